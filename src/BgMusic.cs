@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class BgMusic : MonoBehaviour {
+
+    private AudioSource audioSource;
+    private float timer;
+
+    void Awake()
+    {
+        audioSource = GetComponent<AudioSource>();
+    }
+
+	// Use this for initialization
+	void Start () 
+    {
+        audioSource.volume = 0;
+        timer = 0;
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        if (timer < 1.0f)
+        {
+            timer += Time.deltaTime;
+            audioSource.volume = timer;
+        }
+	}
+}

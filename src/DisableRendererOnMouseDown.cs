@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DisableRendererOnMouseDown : MonoBehaviour
+{
+	void OnMouseDown()
+	{
+		GetComponent<Renderer>().enabled = !GetComponent<Renderer>().enabled;
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class GlobalValue : MonoBehaviour {
+
+    public static bool isHandelModel;
+
+    public static GlobalValue m_Instance = null;
+
+	void Awake () {
+        DontDestroyOnLoad(this.gameObject);
+        if (m_Instance == null)
+        {
+            m_Instance = this;
+        }
+        if (!PlayerPrefs.HasKey("InputMode"))
+        {
+            SetModel(0);
+        }
+        else
+        {
+            if (PlayerPrefs.GetInt("InputMode") == 0)
+            {
+                isHandelModel = false;
+            }
+            else
+            {
+                isHandelModel = true;
+            }
+        }
+	}
+	
+    public static void SetModel(int _model)
+    {
+        PlayerPrefs.SetInt("InputMode", _model);
+        if (_model == 0)
+        {
+            isHandelModel = false;
+        }
+        else
+        {
+            isHandelModel = true;
+        }
+    }
+}

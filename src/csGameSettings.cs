@@ -1,0 +1,4 @@
+public class csGameSettings
+{
+    public static bool itemsNotDelivered = false;
+}

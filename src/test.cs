@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class test : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

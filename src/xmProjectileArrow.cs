@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class xmProjectileArrow : xmProjectile
+{
+
+    private void OnEnable()
+    {
+        if (target != null)
+        {
+            StartCoroutine("MissileRoutine");
+        }
+        else
+        {
+            StartCoroutine(StraightShoot(transform.forward,10f));
+        }
+    }
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class xmloadCtrl : MonoBehaviour {
+
+    public static string nextLevel;
+    void Awake()
+    {
+    }
+}
