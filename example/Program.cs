@@ -1,0 +1,77 @@
+// The host: what the Unity player would do. It builds the start objects of the scene named on
+// the command line, runs frames, feeds the input lines of standard input to the engine stand-in
+// and prints what happens. It holds no game logic.
+//   tap X Y    press and release the left mouse button at X,Y (pixels from the top left)
+//   key NAME   press and release a key (Escape, Menu, Space...)
+//   wait S     run S seconds of frames
+//   quit       stop
+// At the end of the input the host runs three more seconds, then stops; it stops at once when
+// the game quits.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+static class Program
+{
+    // The start scenes: the objects each one holds when it loads.
+    static readonly Dictionary<string, Action> StartScenes = new Dictionary<string, Action>
+    {
+        { "BlankScene", () => new GameObject("BlankScene").AddComponent<BlankScene>() },
+    };
+
+    static int Main(string[] args)
+    {
+        string start = args.Length > 0 ? args[0] : "Load";
+        if (!StartScenes.ContainsKey(start))
+        {
+            Console.Error.WriteLine("Unknown start scene " + start + "; the start scenes are: " + string.Join(", ", StartScenes.Keys));
+            return 2;
+        }
+        Engine.SceneHook = name =>
+        {
+            Action build;
+            if (StartScenes.TryGetValue(name, out build))
+                build();
+        };
+        Application.LoadLevel(start);
+        Engine.Step();
+        string line;
+        while (!Quit() && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                continue;
+            switch (words[0])
+            {
+                case "tap":
+                    Engine.Tap(Number(words[1]), Number(words[2]));
+                    break;
+                case "key":
+                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    break;
+                case "wait":
+                    Engine.Run(Number(words[1]));
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.Error.WriteLine("Unknown input: " + line);
+                    break;
+            }
+        }
+        for (float t = 0f; t < 3f && !Quit(); t += Engine.FrameTime)
+            Engine.Step();
+        return 0;
+    }
+
+    static bool Quit()
+    {
+        return Engine.Output.Contains("[quit]");
+    }
+
+    static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+}
