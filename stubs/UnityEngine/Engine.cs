@@ -65,6 +65,7 @@ namespace UnityEngine
             Input.Reset();
             Screen.Reset();
             SystemInfo.Reset();
+            AndroidJavaObject.Reset();
             Application.Reset();
             PlayerPrefs.DeleteAll();
             Random.Reset();
