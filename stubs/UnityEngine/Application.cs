@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine's Application and PlayerPrefs. Scene loads go through the Engine
-// (at the end of the frame, then the host's SceneHook); OpenURL and Quit are printed, not acted on.
-// PlayerPrefs live in memory, with Unity's defaults for absent keys.
+// Stand-in for the Unity engine's Application, Handheld and PlayerPrefs. Scene loads go through
+// the Engine (at the end of the frame, then the host's SceneHook); OpenURL, Quit and Handheld's
+// movies are printed, not acted on. PlayerPrefs live in memory, with Unity's defaults for absent
+// keys.
 using System.Collections.Generic;
 using System.IO;
 
@@ -59,6 +60,16 @@ namespace UnityEngine
         public static void Quit()
         {
             Engine.Print("[quit]");
+        }
+    }
+
+    // The device's full-screen movie player: the movie is printed, not played.
+    public static class Handheld
+    {
+        public static bool PlayFullScreenMovie(string path)
+        {
+            Engine.Print("[movie] " + path);
+            return true;
         }
     }
 

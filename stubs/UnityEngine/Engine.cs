@@ -68,6 +68,7 @@ namespace UnityEngine
             AndroidJavaObject.Reset();
             Application.Reset();
             PlayerPrefs.DeleteAll();
+            PreviewLabs.PlayerPrefs.Reset();
             Random.Reset();
             AudioListener.volume = 1f;
             AudioListener.pause = false;

@@ -1,0 +1,376 @@
+/*
+ * The sprite-menu game's manager. Load adds it to the GameObject "csGameManager", which survives
+ * scene loads; every screen reads and writes its static state: the level library (zones, chapters,
+ * levels and LevelData), the level flow, the crystals, the settings, sound, alerts and the
+ * analytics log. DisplayMenu is the screen switcher: the current screen's Close() runs, its sprite
+ * layer goes and its component is destroyed; then the new screen's static Setup() runs and its
+ * component is added to this object, so that its Awake starts its input loop. The component itself
+ * opens the first screen, draws the sprite layers each frame and advances the GUI tweens.
+ */
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+public class csGameManager : MonoBehaviour
+{
+	public enum ControlSchemes { JoystickFixed, JoystickFloating, JoystickOriginal, DPadLeft, DPadRight, PathDrawing }
+	public enum ProductionAPIs { STANDARD, MOBAGE }
+
+	// The sounds of the result screens' buttons.
+	public static class InterLevelControl
+	{
+		public static AudioClip sRetry;
+		public static AudioClip sNext;
+		public static AudioClip sMain;
+	}
+
+	public static csGameManager Game;
+	public static GameObject PlayerGHPrefab;
+	public static GameObject PoofPrefab;
+	public static GameObject SmokePrefab;
+	public static csPlayer Player = new csPlayer();
+	public static Component ActiveLevelScript;
+
+	// Device and build
+	public static string CurrentLanguage = "chi";
+	public static Vector2 BaseResolution = new Vector2(1024f, 768f);
+	public static Vector2 InverseResolution;
+	public static float LastZoomLevel;
+	public static ProductionAPIs ProductionAPI = ProductionAPIs.STANDARD;
+
+	// Sound and settings
+	public static AudioClip sClick;
+	public static AudioClip sPurchase;
+	public static bool IsMuted;
+	public static bool Setting_MusicEnabled = true;
+	public static bool Setting_SwipeEnabled = true;
+	public static bool Setting_FixedDPad;
+	public static ControlSchemes ControlScheme = ControlSchemes.JoystickFixed;
+	public static bool HasShownControlSelection;
+
+	// The level library and where the player is in it
+	public static List<ZoneData> Zones = new List<ZoneData>();
+	public static Dictionary<string, Dictionary<string, int>> LevelData = new Dictionary<string, Dictionary<string, int>>();
+	public static int CurrentZone;
+	public static int CurrentChapter;
+	public static int CurrentLevel;
+	public static int CurrentPrologueLevel = 1;
+	public static int PrologueLevelId;
+	public static int FinalLevel;
+	public static int MotionComicId = 1;
+	public static int MediaID;
+	public static bool IsMediaCutscene;
+	public static bool AllLevelsArePlayable;
+	public static bool GHP1;
+	public static bool GHP2;
+	public static bool GHP3;
+	public static int TotalButterfliesCollected;
+
+	// Input that the HUDs hand to the player
+	public static Vector2 DFocus;
+	public static Vector2 DTouch;
+	public static float DMagnitude;
+	public static bool ContinueMoving;
+	public static float LevelFadeAlpha;
+
+	// Gameplay state
+	public static string ActiveHat = "Basic";
+	public static bool GameplayActive;
+	public static bool GameplayEnded;
+	public static float GameTimeScale = 1f;
+	public static bool ModalScreenIsActive;
+	public static float TimePauseStarted;
+	public static float TimeLevelPaused;
+	public static bool Alarmed;
+	public static float PrologueTooltipActiveTime;
+
+	// Level results
+	public static bool FoundHiddenItem;
+	public static bool GotAchievement;
+	public static bool UnlockedNewChapter;
+	public static bool UnlockedBonusLevel;
+	public static int BonusTacosCollected;
+	public static int BonusTacosTotal;
+	public static int LevelsReplayed;
+	public static Rect ChallengeStarTexture;
+	public static int ChartBoostCounter;
+
+	// Crystals and what the power-ups cost
+	public static int PlayerCrystalsEarned;
+	public static int PlayerCrystalsPurchased;
+	public static int PlayerCrystalsSpent;
+	public static int InAppPurchasesThisSession;
+	public static bool HasObtainedFreeCrystalsFromFacebook;
+	public static int LightningPurchaseCost = 50;
+	public static int GhostPurchaseCost = 50;
+	public static int BeakerPurchaseCost = 50;
+	public static int WelkHatPurchaseCost = 50;
+	public static int MightyMuckPurchaseCost = 150;
+
+	public static int PlayerCrystals
+	{
+		get { return PlayerCrystalsEarned + PlayerCrystalsPurchased - PlayerCrystalsSpent; }
+	}
+
+	// Ads
+	public static bool NewAdsExist;
+	public static bool AdDownloadCompleted;
+	public static bool AdImageDownloadCompleted;
+
+	// The analytics log: every tracked event, with its value when it has one.
+	public static List<string> TrackedEvents = new List<string>();
+
+	// The first screen, and the one the Load scene opens when a level returns to the menus.
+	static string StartScreen = "LoadingScreen_Zalrizo";
+	static string CurrentScreen;
+	static Component CurrentScreenComponent;
+	AudioSource Audio;
+
+	void Awake()
+	{
+		Audio = gameObject.AddComponent<AudioSource>();
+		sClick = Resources.Load("Sounds/Click") as AudioClip;
+		sPurchase = Resources.Load("Sounds/Purchase") as AudioClip;
+		InterLevelControl.sRetry = Resources.Load("Sounds/Retry") as AudioClip;
+		InterLevelControl.sNext = Resources.Load("Sounds/Next") as AudioClip;
+		InterLevelControl.sMain = Resources.Load("Sounds/Main") as AudioClip;
+	}
+
+	void Start()
+	{
+		CurrentScreen = null;
+		DisplayMenu(StartScreen);
+	}
+
+	void Update()
+	{
+		SelrolinGUIInterpolation.Advance();
+	}
+
+	void OnGUI()
+	{
+		SpriteCollection.Draw();
+	}
+
+	// ---------- Screens ---------- //
+
+	public static void DisplayMenu(string name)
+	{
+		Debug.Log("Menu: " + name);
+		if (CurrentScreen != null)
+		{
+			CallStatic(CurrentScreen, "Close");
+			SpriteCollection.RemoveLayers();
+			if (CurrentScreenComponent != null)
+				DestroyImmediate(CurrentScreenComponent);
+		}
+		CurrentScreen = null;
+		CurrentScreenComponent = null;
+		if (name == "NONE")
+			return;
+		Type screen = typeof(csGameManager).Assembly.GetType(name);
+		if (screen == null)
+		{
+			Debug.LogWarning("No screen " + name + " in this build");
+			return;
+		}
+		CurrentScreen = name;
+		CallStatic(name, "Setup");
+		CurrentScreenComponent = Game.gameObject.AddComponent(screen);
+	}
+
+	static void CallStatic(string type, string method)
+	{
+		try
+		{
+			typeof(csGameManager).Assembly.GetType(type).GetMethod(method).Invoke(null, null);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+	}
+
+	// ---------- The level library ---------- //
+
+	// One zone of seven chapters: 0 the prologue (three parts), 1 to 4 the 132 regular levels,
+	// 5 the fifteen bonus levels (Index 132 on), 6 the butterfly chapter. Regular and bonus levels
+	// keep their records in LevelData under "L" + (Index + 1).
+	public static void BuildZoneLibrary()
+	{
+		Zones.Clear();
+		ZoneData zone = new ZoneData(0);
+		Zones.Add(zone);
+		int[] counts = { 3, 36, 36, 36, 24, 15, 1 };
+		int index = 0;
+		for (int c = 0; c < counts.Length; c++)
+		{
+			ChapterData chapter = new ChapterData(c);
+			zone.Chapters.Add(chapter);
+			for (int i = 0; i < counts[c]; i++)
+			{
+				global::LevelData level;
+				if (c == 0)
+					level = new global::LevelData(i, global::LevelData.ChallengeTypes.Training, null);
+				else if (c == 6)
+					level = new global::LevelData(i, global::LevelData.ChallengeTypes.Butterflies, null);
+				else if (c == 5)
+					level = new global::LevelData(index++, global::LevelData.ChallengeTypes.Bonus, null);
+				else
+				{
+					level = new global::LevelData(index, global::LevelData.ChallengeTypes.Sneaky + index % 8, index % 6 == 1 && index / 6 < FirstTimeDisplays.Length ? FirstTimeDisplays[index / 6] : null);
+					index++;
+				}
+				chapter.Levels.Add(level);
+				if (c >= 1 && c <= 5 && !LevelData.ContainsKey("L" + (level.Index + 1)))
+					LevelData.Add("L" + (level.Index + 1), new Dictionary<string, int> { { "A", 0 }, { "C", 0 } });
+			}
+		}
+	}
+
+	// What the pre-level briefing introduces, one every six levels from level 2.
+	static readonly string[] FirstTimeDisplays = {
+		"Challenge_Sneaky", "Pickup_Ghost", "Challenge_Speedy", "Pickup_Flash", "Pickup_Rampage",
+		"Challenge_Bully", "Challenge_Greedy", "Trap_OozePit", "Enemy_WelkScientist", "Obstacle_SwitchesAndDoors",
+		"Challenge_Risky", "Trap_Gaseous", "Challenge_Heroic", "Trap_Firepit", "Enemy_TCB3",
+		"Challenge_Showoff", "Pickup_WelkUniform", "Challenge_Clever", "Enemy_Guardamaton", "Trap_LaserGrid" };
+
+	// Stars earned over the regular levels.
+	public static int GetAchievementCount()
+	{
+		int count = 0;
+		for (int i = 1; i <= 132; i++)
+			count += LevelData["L" + i]["A"];
+		return count;
+	}
+
+	// The slot of a level (its number counts from 1) inside the current chapter.
+	public static int GetAdjustedIndex(int levelNumber)
+	{
+		return levelNumber - 1 - Zones[CurrentZone].Chapters[CurrentChapter].Levels[0].Index;
+	}
+
+	public static int GetAdjustedIndex()
+	{
+		return GetAdjustedIndex(CurrentLevel);
+	}
+
+	// ---------- Level flow ---------- //
+
+	// Starts a level: the prologue through its comic the first time (the comic loads its scene),
+	// the first level through the opening comics the first time, every level through its briefing.
+	public static void LoadLevel(int levelNumber)
+	{
+		CurrentLevel = levelNumber;
+		if (CurrentChapter == 0 && PreviewLabs.PlayerPrefs.GetInt("MC2") != 1)
+			ShowComic(4);
+		else if (CurrentChapter == 0)
+			ReloadPrologueLevel();
+		else if (CurrentChapter == 1 && levelNumber == 1 && PreviewLabs.PlayerPrefs.GetInt("MC3") != 1)
+			ShowComic(1);
+		else
+			DisplayMenu("PreLevelMenu");
+	}
+
+	static void ShowComic(int id)
+	{
+		MotionComicId = id;
+		DisplayMenu("MotionComic");
+	}
+
+	public static void NextLevel()
+	{
+		if (CurrentChapter == 0)
+		{
+			if (++CurrentPrologueLevel <= Zones[CurrentZone].Chapters[0].Levels.Count)
+			{
+				ReloadPrologueLevel();
+				return;
+			}
+			CurrentChapter = 1;
+			CurrentLevel = 0;
+		}
+		foreach (ChapterData chapter in Zones[CurrentZone].Chapters)
+		{
+			if (chapter.Index >= 1 && chapter.Index <= 5 && chapter.Levels.Exists(l => l.Index == CurrentLevel))
+				CurrentChapter = chapter.Index;
+		}
+		LoadLevel(CurrentLevel + 1);
+	}
+
+	public static void ReloadLevel()
+	{
+		LoadScene("Level" + CurrentLevel, null);
+	}
+
+	public static void ReloadPrologueLevel()
+	{
+		LoadScene("Level" + PrologueLevelId, null);
+	}
+
+	public static void ReturnToLevelSelect()
+	{
+		LoadScene("Load", "LevelSelect");
+	}
+
+	public static void ReturnToChapterSelect()
+	{
+		LoadScene("Load", "ChapterSelect");
+	}
+
+	// Leaves the current screen and loads a scene; the Load scene rebuilds the manager, which
+	// then opens `screen`.
+	static void LoadScene(string scene, string screen)
+	{
+		DisplayMenu("NONE");
+		Time.timeScale = 1f;
+		if (screen != null)
+			StartScreen = screen;
+		Application.LoadLevel(scene);
+	}
+
+	public static void LoadCutScene(string file)
+	{
+		Handheld.PlayFullScreenMovie(file);
+	}
+
+	// ---------- Sound, alerts, analytics ---------- //
+
+	public static void PlaySound(AudioClip clip, Vector3 position)
+	{
+		if (Game != null && clip != null)
+			Game.Audio.PlayOneShot(clip);
+	}
+
+	// A native one-button alert: shown in the log; its button's answer comes back the next frame
+	// as the message AlertButtonClicked on this object, where the open screen receives it.
+	public static void ShowAlert(string title, string message, string button)
+	{
+		Debug.Log("Alert: " + title + " | " + message + " [" + button + "]");
+		Game.StartCoroutine(Game.AnswerAlert(button));
+	}
+
+	IEnumerator AnswerAlert(string button)
+	{
+		yield return null;
+		SendMessage("AlertButtonClicked", button, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static void TrackEvent(string name)
+	{
+		TrackEvent(name, true);
+	}
+
+	public static void TrackEvent(string name, bool shouldSend)
+	{
+		TrackedEvents.Add(name);
+	}
+
+	public static void TrackEvent(string name, float value, bool shouldSend)
+	{
+		TrackedEvents.Add(name + ": " + value);
+	}
+}
