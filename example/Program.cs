@@ -18,6 +18,7 @@ static class Program
     static readonly Dictionary<string, Action> StartScenes = new Dictionary<string, Action>
     {
         { "BlankScene", () => new GameObject("BlankScene").AddComponent<BlankScene>() },
+        { "Load", () => { new GameObject("Load").AddComponent<Load>(); new GameObject("StartMenuController").AddComponent<AudioSource>(); } },
     };
 
     static int Main(string[] args)

@@ -224,6 +224,11 @@ public class AboutPage : MonoBehaviour
 		// A positive shifty moves the sprite up from the page centre and a negative one moves it
 		// down.
 		s.ScreenPosition = new Rect(TouchX + (xMod * i) + hw - ((s.TexturePosition.width * .5f) * aspectX), hh - ((s.TexturePosition.height * .5f + shifty) * aspectY), s.TexturePosition.width * aspectX, s.TexturePosition.height * aspectY);
+		
+		//Selrolin_PrivacyPolicy, the link under the heading
+		s = Selrolin_PrivacyPolicy;
+		shifty = -120;
+		s.ScreenPosition = new Rect(TouchX + (xMod * i) + hw - ((s.TexturePosition.width * .5f) * aspectX), hh - ((s.TexturePosition.height * .5f + shifty) * aspectY), s.TexturePosition.width * aspectX, s.TexturePosition.height * aspectY);
 		Panels[i].SetSize(new Vector2(500 * aspectX, 420 * aspectY));
 		Panels[i].SetPosition(new Vector2(TouchX + (xMod * i) + hw, hh + (35 * aspectY)));
 		Panels[i].SetAlpha(.35f);

@@ -42,6 +42,7 @@ public class LoadingScreen_TorlaNex : MonoBehaviour
 	{
 		float halfW = screenWidth * 0.5f;
 		float halfH = screenHeight * 0.5f;
+		SelrolinLogo.ScreenPosition = new Rect(halfW - (SelrolinLogo.TexturePosition.width * 0.5f) * GUIAtlas.AspectMod.x, halfH - (SelrolinLogo.TexturePosition.height * 0.5f) * GUIAtlas.AspectMod.y, SelrolinLogo.TexturePosition.width * GUIAtlas.AspectMod.x, SelrolinLogo.TexturePosition.height * GUIAtlas.AspectMod.y);
 	}
 
 	public static void Close()

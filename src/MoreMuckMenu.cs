@@ -275,7 +275,7 @@ public class MoreMuckMenu : MonoBehaviour {
 				// Only holds under one second count, and only once images are loaded.
 				if (HoldCounter < 1f && csGameManager.AdDownloadCompleted && csGameManager.AdImageDownloadCompleted) {
 					int i = (int) Mathf.Round(activePage);
-					if (Icons[i] != null) {
+					if (Icons.ContainsKey(i)) {
 						if (Icons[i].ScreenPosition.Contains(mouseDown)) {
 							if (Icons[i].ScreenPosition.Contains(mouseUp)) {
 								Application.OpenURL(AdURLs[i]);

@@ -137,6 +137,12 @@ public class csGameManager : MonoBehaviour
 		InterLevelControl.sRetry = Resources.Load("Sounds/Retry") as AudioClip;
 		InterLevelControl.sNext = Resources.Load("Sounds/Next") as AudioClip;
 		InterLevelControl.sMain = Resources.Load("Sounds/Main") as AudioClip;
+		// The list of the studio's other games comes from its server, which this build does not
+		// reach: it is empty.
+		MoreMuckMenu.AdURLs = new List<string>();
+		MoreMuckMenu.ImageURLs = new List<string>();
+		MoreMuckMenu.ImageNames = new List<string>();
+		AdDownloadCompleted = true;
 	}
 
 	void Start()
