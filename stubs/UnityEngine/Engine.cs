@@ -96,6 +96,7 @@ namespace UnityEngine
                     Call(b, "Start", null, true);
                 }
             }
+            SendMouseEvents();
             CallAll("Update");
             foreach (Coroutine co in coroutines.ToArray())
             {
@@ -164,7 +165,11 @@ namespace UnityEngine
         public static void DrawGizmos()
         {
             Gizmos.Reset();
-            CallAll("OnDrawGizmos");
+            foreach (Behaviour b in ActiveBehaviours())
+            {
+                if (b.enabled && !b.destroyed)
+                    Call(b, "OnDrawGizmos", null, false);
+            }
         }
 
         public static void Print(string line)
@@ -201,6 +206,15 @@ namespace UnityEngine
                         yield return (Behaviour)c;
                 }
             }
+        }
+
+        // Unity's OnMouseDown: a left press over a collider, seen through the main camera.
+        static void SendMouseEvents()
+        {
+            Camera camera = Camera.main;
+            RaycastHit hit;
+            if (Input.GetMouseButtonDown(0) && camera != null && Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit, camera.farClipPlane))
+                hit.collider.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
         }
 
         static void CallAll(string method)

@@ -90,6 +90,16 @@ namespace UnityEngine
             }
         }
 
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float sx = position.x / Screen.width * 2f - 1f;
+            float sy = position.y / Screen.height * 2f - 1f;
+            if (orthographic)
+                return new Ray(transform.TransformPoint(new Vector3(sx * orthographicSize * aspect, sy * orthographicSize, 0f)), transform.forward);
+            float t = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f);
+            return new Ray(transform.position, transform.TransformDirection(new Vector3(sx * t * aspect, sy * t, 1f)));
+        }
+
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 p = transform.InverseTransformDirection(position - transform.position);
