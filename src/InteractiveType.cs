@@ -1,0 +1,11 @@
+public enum InteractiveType {
+	UserNameInputField,
+	PasswardInputField,
+	LoginBtn,
+	ExitBtn,
+	KeyboardCharBtn,
+	KeyboardDelBtn,
+	KeyboardDoneBtn,
+	KeyboardSpaceBtn,
+	KeyboardULBtn
+}

@@ -1,0 +1,7 @@
+public enum MENUTYPE
+{
+    Pause,
+    InGame,
+    Fail,
+    Win
+}
