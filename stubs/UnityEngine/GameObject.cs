@@ -2,6 +2,7 @@
 // Transform hierarchy and the components, with Unity's lifecycle on AddComponent and SetActive.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -111,10 +112,26 @@ namespace UnityEngine
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            CreateSerializedObjects(c);
             Attach(c);
             if (activeInHierarchy && !isAsset)
                 Engine.Awaken(c);
             return c;
+        }
+
+        // Unity's serializer gives each serialized field of a [Serializable] class its own object.
+        static void CreateSerializedObjects(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false)
+                        && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
+            }
         }
 
         internal void Attach(Component c)

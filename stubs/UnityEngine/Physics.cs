@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine's physics queries: colliders have world bounds (axis-aligned
 // boxes), and Raycast, OverlapSphere and CheckSphere test those bounds and the layer mask.
-// LayerMask knows Unity's built-in layer names.
+// LayerMask knows Unity's built-in layer names and the project's, from the project settings
+// (ProjectSettings/Layers.txt beside the program: "number;name" a line).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -23,6 +25,16 @@ namespace UnityEngine
             names["Ignore Raycast"] = 2;
             names["Water"] = 4;
             names["UI"] = 5;
+            string settings = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
+            if (File.Exists(settings))
+            {
+                foreach (string line in File.ReadAllLines(settings))
+                {
+                    string[] split = line.Split(';');
+                    if (split.Length == 2)
+                        names[split[1].Trim()] = int.Parse(split[0]);
+                }
+            }
         }
 
         static LayerMask()
