@@ -99,6 +99,11 @@ public class xmProjectileMagicGear : xmProjectile {
         }
 		
 		
+        if (fromT == null)
+        {
+            DisableGameObject();
+            yield break;
+        }
         startPos = thisT.position;
         currentDist = Vector3.Distance(thisT.position, fromT.position);
         thisT.LookAt(fromT.position);
