@@ -1,0 +1,4 @@
+// The kind of a hero (HeroInfo). The code names none of its values.
+public enum EHeroType
+{
+}

@@ -1,0 +1,8 @@
+// The faces of a character (xmBodyItem).
+public enum ExpressionType
+{
+    Normal,
+    Sad,
+    Happy,
+    Crazy
+}
