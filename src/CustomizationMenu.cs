@@ -422,6 +422,7 @@ public class CustomizationMenu : MonoBehaviour
 		CustomizationMenuInstance = this;
 		startTime = 0;	
 		lastTime = Time.realtimeSinceStartup;
+		StartCoroutine(CoroutineUpdate());
 	}
 	
 	void Start() 
@@ -717,8 +718,8 @@ public class CustomizationMenu : MonoBehaviour
 								}
 								else
 								{
-									// This only records the id. The purchase runs when the alert
-									// answers "Yes" through AlertButtonClicked.
+									// Asks the player; the purchase runs when the alert answers
+									// "Yes" through AlertButtonClicked.
 									ActiveDialogue = true;
 									ConfirmPurchaseItem(item.Key);
 								}
@@ -825,6 +826,7 @@ public class CustomizationMenu : MonoBehaviour
 	void ConfirmPurchaseItem( int id )
 	{
 		ConfirmationId = id;
+		csGameManager.ShowAlert("Purchase", "Buy " + GetNameForHatId(id) + " for 200 crystals?", "Yes", "No");
 	}
 	
 	IEnumerator PurchaseItem( int id )

@@ -135,6 +135,11 @@ public class HUD : MonoBehaviour
 		SpriteCollection.PushBack (layer, Fader);
 		Fader.TexturePosition = new Rect (GUIAtlas.HUDAtlas_GRAPHIC_Fader);
 		
+		Present = new Sprite(mat);
+		SpriteCollection.PushBack (layer, Present);
+		Present.TexturePosition = new Rect (GUIAtlas.HUDAtlas_GRAPHIC_Crystal);
+		Present.Alpha = 0;
+		
 		// These are statics, so they keep values across scene loads and must be reset on every
 		// setup.
 		DFocused = false;
@@ -165,6 +170,9 @@ public class HUD : MonoBehaviour
 
 	public static void Redraw (int screenWidth, int screenHeight)
 	{
+		// The fader covers the screen; a found present pops in at its centre.
+		Fader.ScreenPosition = new Rect (0, 0, screenWidth, screenHeight);
+		Present.ScreenPosition = new Rect (screenWidth * 0.5f - Present.TexturePosition.width * 0.5f * GUIAtlas.AspectMod.x, screenHeight * 0.5f - Present.TexturePosition.height * 0.5f * GUIAtlas.AspectMod.y, Present.TexturePosition.width * GUIAtlas.AspectMod.x, Present.TexturePosition.height * GUIAtlas.AspectMod.y);
 	}
 
 	public static void FoundCrystal ()
@@ -283,10 +291,6 @@ public class HUD : MonoBehaviour
 		instance = this;
 		LastTouchPosition = new Vector2(0,0);
 		DTimer = 0.0f;
-		
-		StartCoroutine(CoroutineUpdate ());
-		StartCoroutine(CoroutineRefresh());
-		StartCoroutine(ReadyDelay());
 		
 		// The goggle glow starts only if goggles were already active when this HUD started.
 		if(CrystalGogglesActive)

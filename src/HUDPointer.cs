@@ -85,9 +85,6 @@ public class HUDPointer
                     }
                     else
                     {
-                        // Angles that no branch covers, such as 180 or 270 from GetAngle's
-                        // exact-axis cases, keep the previous texture and position while alpha
-                        // still updates.
                         if (angle <= 90 && angle > 45)
                         {
                             Arrow.TexturePosition = TexturePositionLeft;
@@ -129,20 +126,20 @@ public class HUDPointer
 
     public float GetAngle(float X1, float Y1, float X2, float Y2)
     {
-        // When the second coordinates are equal, returns 180 if the target lies toward lower x and
-        // 0 otherwise, including when both points coincide.
+        // On an axis the angle is what the formula below tends to: 90 toward higher x, -90 toward
+        // lower x, 0 ahead (also when both points coincide), -180 behind.
         if (Y2 == Y1)
         {
             if (X1 > X2)
-                return 180;
-            return 0;
+                return -90;
+            return X2 > X1 ? 90 : 0;
         }
 
         if (X2 == X1)
         {
             if (Y2 > Y1)
-                return 90;
-            return 270;
+                return 0;
+            return -180;
         }
 
         float adj = X2 - X1;

@@ -159,6 +159,8 @@ public class PauseMenu : MonoBehaviour
             CStarLeft.TexturePosition = csGameManager.ChallengeStarTexture;
         }
         CStarLeft.Scale = 0f;
+        CStarRight = AddSprite(layer, HUDAtlas, CStarLeft.TexturePosition);
+        CStarRight.Scale = 0f;
 
         ReloadLevel = AddSprite(layer, HUDAtlas, GUIAtlas.HUDAtlas_GRAPHIC_StartOverButton);
         ReloadLevel.Scale = 0f;
@@ -288,6 +290,7 @@ public class PauseMenu : MonoBehaviour
         float halfRowWidth = (titleWidth + levelWidth + starWidth + 40f) * 0.5f;
 
         CStarLeft.ScreenPosition = SizedRect(centerX - halfRowWidth * aspectX, centerY - (CStarLeft.TexturePosition.height * 0.5f + 120f) * aspectY, CStarLeft);
+        CStarRight.ScreenPosition = SizedRect(centerX + (halfRowWidth + 20f) * aspectX, CStarLeft.ScreenPosition.y, CStarRight);
         LevelText.SetPosition(new Rect(centerX - (halfRowWidth - (starWidth + 20f)) * aspectX, centerY - (LevelText.TotalHeight * 0.5f + 120f) * aspectY, levelWidth * aspectX, LevelText.TotalHeight * aspectY));
 
         float titleY = centerY - (TitleText.TexturePosition.height * 0.5f + 120f) * aspectY;

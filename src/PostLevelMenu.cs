@@ -679,15 +679,16 @@ public class PostLevelMenu : MonoBehaviour
         yield return new WaitForSeconds(2f);
 
         SetupLoadingScreen();
-        // The prompt is skipped for good once RVWDON is 1. When RVWCTR reaches 3 it is reset and
-        // this coroutine waits until AskingForRating is cleared; AlertButtonClicked clears it for
-        // "Awesome" and "Later". If the flag is never cleared, the next level never loads.
+        // The prompt is skipped for good once RVWDON is 1. When RVWCTR reaches 3 (csGameManager
+        // counts the levels continued) it is reset and the rating question is asked; this
+        // coroutine waits until AlertButtonClicked clears AskingForRating for "Awesome" or "Later".
         if (PreviewLabs.PlayerPrefs.GetInt("RVWDON") != 1)
         {
             if (PreviewLabs.PlayerPrefs.GetInt("RVWCTR") >= 3)
             {
                 PreviewLabs.PlayerPrefs.SetInt("RVWCTR", 0);
                 AskingForRating = true;
+                csGameManager.ShowAlert("Rate this game", "Enjoying the game? Rate it and earn 50 crystals!", "Awesome", "Later");
 
                 while (AskingForRating) yield return null;
             }

@@ -106,8 +106,6 @@ public class PreLevelMenu : MonoBehaviour {
 			Title2 = new Sprite(texLoadingText); SpriteCollection.PushBack(sl,Title2); Title2.Scale = 0;
 			Title3 = new Sprite(texLoadingText); SpriteCollection.PushBack(sl,Title3); Title3.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingExclamationMark; Title3.Scale = 0;
 			
-			TapToContinue = new Sprite(texLoadingText); SpriteCollection.PushBack(sl, TapToContinue); TapToContinue.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_DarkOrangeTapToContinue; TapToContinue.Alpha = 0;
-			
 			switch (tmp[0])
 			{
 			case "Challenge": Title2.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingChallenge; break;
@@ -147,6 +145,8 @@ public class PreLevelMenu : MonoBehaviour {
             case "LaserGrid": IllusImage.TexturePosition = GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_LaserIllustration; break;
             }
 		}
+		
+		TapToContinue = new Sprite(texLoadingText); SpriteCollection.PushBack(sl, TapToContinue); TapToContinue.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_DarkOrangeTapToContinue; TapToContinue.Alpha = 0;
 		
 		// LEVEL LOADING
 		// Loading BG
@@ -188,16 +188,16 @@ public class PreLevelMenu : MonoBehaviour {
 		// bottom edge then rests at SH-74*YMOD, which matches BGBottomStretch's 74*YMOD height.
 		BGBottom.ScreenPosition = new Rect(0,SH ,SW,GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameBottom.height * YMOD);		
 		
-		// HEADER OFFSET
-		float Title1W = Title1.TexturePosition.width * XMOD;
-		float Title2W = Title2.TexturePosition.width * XMOD;
-		float Title3W = Title3.TexturePosition.width * XMOD;
-		float tW = Title1W + Title2W + Title3W;
-		
 		// MAIN PANEL POSITION AND COVERS
 		// Only run if first time display
 		if (level.FirstTimeDisplay != null)
 		{
+			// HEADER OFFSET
+			float Title1W = Title1.TexturePosition.width * XMOD;
+			float Title2W = Title2.TexturePosition.width * XMOD;
+			float Title3W = Title3.TexturePosition.width * XMOD;
+			float tW = Title1W + Title2W + Title3W;
+			
 			// Header
 			Title1.ScreenPosition = new Rect(CX - (tW*0.5f), 60 * YMOD, Title1W, Title1.TexturePosition.height * YMOD);		
 			// The 10 and 5 pixel gaps are not scaled by XMOD and are not part of tW. The header
@@ -250,6 +250,9 @@ public class PreLevelMenu : MonoBehaviour {
 		// first call.
 		startTime = 0;
 		ReadyToContinue = false;
+		// Without a briefing there is no panel, text or header to animate: those steps count as done.
+		LevelData level = csGameManager.Zones[csGameManager.CurrentZone].Chapters[csGameManager.CurrentChapter].Levels[csGameManager.GetAdjustedIndex()];
+		a2 = a3 = a6 = a7 = a8 = level.FirstTimeDisplay == null;
 		StartCoroutine(CoroutineUpdate());
 	}
 	

@@ -58,7 +58,8 @@ public class csGameManager : MonoBehaviour
 	public static int CurrentChapter;
 	public static int CurrentLevel;
 	public static int CurrentPrologueLevel = 1;
-	public static int PrologueLevelId;
+	// The prologue part being played names its scene: "Level" + PrologueLevelId.
+	public static string PrologueLevelId { get { return "Prologue" + CurrentPrologueLevel; } }
 	public static int FinalLevel;
 	public static int MotionComicId = 1;
 	public static int MediaID;
@@ -287,8 +288,10 @@ public class csGameManager : MonoBehaviour
 		DisplayMenu("MotionComic");
 	}
 
+	// Each level continued counts towards the rating question (PostLevelMenu asks after three).
 	public static void NextLevel()
 	{
+		PreviewLabs.PlayerPrefs.SetInt("RVWCTR", PreviewLabs.PlayerPrefs.GetInt("RVWCTR") + 1);
 		if (CurrentChapter == 0)
 		{
 			if (++CurrentPrologueLevel <= Zones[CurrentZone].Chapters[0].Levels.Count)
@@ -338,6 +341,25 @@ public class csGameManager : MonoBehaviour
 		Application.LoadLevel(scene);
 	}
 
+	// A level scene has loaded: the manager is its level script (ActiveLevelScript, told OnLevelLoad
+	// when the control-scheme picker has its answer) and hands HUD the level (xmGameData); the
+	// picker opens while it has not been shown, else the tip card, which returns to HUD or
+	// PrologueHUD.
+	void OnLevelWasLoaded(int level)
+	{
+		if (!Application.loadedLevelName.StartsWith("Level"))
+			return;
+		ActiveLevelScript = this;
+		xmGameData.selectChapterNum = CurrentChapter;
+		xmGameData.selectLevelNum = CurrentLevel;
+		DisplayMenu(HasShownControlSelection ? "PreLevelOfferMenu" : "SelectController");
+	}
+
+	void OnLevelLoad()
+	{
+		GameplayActive = true;
+	}
+
 	public static void LoadCutScene(string file)
 	{
 		Handheld.PlayFullScreenMovie(file);
@@ -357,6 +379,13 @@ public class csGameManager : MonoBehaviour
 	{
 		Debug.Log("Alert: " + title + " | " + message + " [" + button + "]");
 		Game.StartCoroutine(Game.AnswerAlert(button));
+	}
+
+	// A native two-button question: shown in the log; the player's answer comes back as the
+	// message AlertButtonClicked on this object.
+	public static void ShowAlert(string title, string message, string button, string otherButton)
+	{
+		Debug.Log("Alert: " + title + " | " + message + " [" + button + "] [" + otherButton + "]");
 	}
 
 	IEnumerator AnswerAlert(string button)
