@@ -2,6 +2,7 @@
 // the command line, runs frames, feeds the input lines of standard input to the engine stand-in
 // and prints what happens. It holds no game logic.
 //   tap X Y    press and release the left mouse button at X,Y (pixels from the top left)
+//   swipe X Y X2 Y2  press at X,Y, move to X2,Y2, release
 //   key NAME   press and release a key (Escape, Menu, Space...)
 //   wait S     run S seconds of frames
 //   quit       stop
@@ -47,6 +48,9 @@ static class Program
             {
                 case "tap":
                     Engine.Tap(Number(words[1]), Number(words[2]));
+                    break;
+                case "swipe":
+                    Engine.Swipe(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
                     break;
                 case "key":
                     Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));

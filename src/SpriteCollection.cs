@@ -50,7 +50,7 @@ public static class SpriteCollection
 				Rect r = s.ScreenPosition;
 				if (s.Alpha <= 0f || s.Scale <= 0f || r.width == 0f || r.height == 0f)
 					continue;
-				Rect screen = new Rect(r.center.x - r.width * s.Scale * 0.5f, r.center.y - r.height * s.Scale * 0.5f, r.width * s.Scale, r.height * s.Scale);
+				Rect screen = new Rect(r.x + r.width * (1f - s.Scale) * 0.5f, r.y + r.height * (1f - s.Scale) * 0.5f, r.width * s.Scale, r.height * s.Scale);
 				Texture tex = s.RenderMaterial != null ? s.RenderMaterial.mainTexture : null;
 				Rect source = s.TexturePosition;
 				if (tex != null && tex.width > 0 && tex.height > 0)

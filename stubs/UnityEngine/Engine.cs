@@ -152,6 +152,22 @@ namespace UnityEngine
             PressKey(KeyCode.Mouse0);
         }
 
+        // Host input: a swipe in GUI coordinates: press at (x, y), hold 0.1 s, move to (toX, toY)
+        // over ten frames, release, a frame.
+        public static void Swipe(float x, float y, float toX, float toY)
+        {
+            Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
+            Input.SetKey(KeyCode.Mouse0, true);
+            Run(0.1f);
+            for (int i = 1; i <= 10; i++)
+            {
+                Input.SetMousePosition(new Vector3(x + (toX - x) * i / 10f, Screen.height - (y + (toY - y) * i / 10f), 0f));
+                Step();
+            }
+            Input.SetKey(KeyCode.Mouse0, false);
+            Step();
+        }
+
         // Host input: a key held for one frame, then released for one frame.
         public static void PressKey(KeyCode key)
         {

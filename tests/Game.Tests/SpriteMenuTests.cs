@@ -52,19 +52,39 @@ public class SpriteMenuTests : EngineTest
         Engine.Run(0.5f);
     }
 
-    // Press at (x, y), hold, drag by dx over ten frames, release, let it settle.
+    // A swipe by dx, then time to settle.
     static void Drag(float x, float y, float dx)
     {
-        Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
-        Input.SetKey(KeyCode.Mouse0, true);
-        Engine.Run(0.1f);
-        for (int i = 1; i <= 10; i++)
-        {
-            Input.SetMousePosition(new Vector3(x + dx * i / 10f, Screen.height - y, 0f));
-            Engine.Step();
-        }
-        Input.SetKey(KeyCode.Mouse0, false);
+        Engine.Swipe(x, y, x + dx, y);
         Engine.Run(2f);
+    }
+
+    // The text a label shows, read back from its glyphs.
+    static string Text(TextLabel label)
+    {
+        return string.Concat(label.Characters.Select(c => label.FontMap.First(g => g.Value == c.TexturePosition).Key));
+    }
+
+    static void StarLevels(int first, int last, int stars)
+    {
+        for (int i = first; i <= last; i++)
+            csGameManager.LevelData["L" + i]["A"] = stars;
+    }
+
+    // Swipes the chapter carousel one page to the right (+1) or left (-1).
+    static void SwipeChapters(int pages)
+    {
+        for (int i = 0; i < System.Math.Abs(pages); i++)
+            Drag(512f, 200f, pages > 0 ? -400f : 400f);
+    }
+
+    // Level select of a chapter, as chapter select opens it.
+    static void OpenLevelSelect(int chapter)
+    {
+        csGameManager.CurrentChapter = chapter;
+        LevelSelect.ResetPositions();
+        csGameManager.DisplayMenu("LevelSelect");
+        Engine.Run(0.5f);
     }
 
     static bool Drawn(Sprite s)
@@ -166,5 +186,332 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal(SettingsMenu.SetControl_Line.ScreenPosition.x - 3f, SettingsMenu.SetControl_Selected.ScreenPosition.x);
         Tap(SettingsMenu.BackButton);
         Assert.Equal("StartMenu", Menu());
+    }
+
+    [Fact]
+    public void ChapterSelectShowsCountsLocksByStarsAndOpensAChapter()
+    {
+        ToStartMenu();
+        StarLevels(1, 11, 3);
+        csGameManager.DisplayMenu("ChapterSelect");
+        Engine.Run(0.5f);
+        Assert.Equal("33/108", Text(ChapterSelect.ChapterTextSprites[1]));
+        Assert.Equal("0/15", Text(ChapterSelect.ChapterTextSprites[5]));
+        Assert.Equal("33/396", Text(ChapterSelect.ChallengeCountText));
+        Assert.Equal("   36S U", Text(ChapterSelect.ChapterTextSprites[2]));
+        SwipeChapters(2);
+        Assert.Equal(2f, ChapterSelect.activePage);
+        Tap(ChapterSelect.ChapterCtnrSprites[2]);
+        Assert.Equal("ChapterSelect", Menu());
+
+        StarLevels(12, 12, 3);
+        csGameManager.DisplayMenu("ChapterSelect");
+        Engine.Run(0.5f);
+        Assert.False(ChapterSelect.ChapterLocks[2]);
+        Assert.True(ChapterSelect.ChapterLocks[3]);
+        SwipeChapters(2);
+        Tap(ChapterSelect.ChapterCtnrSprites[2]);
+        Assert.Equal("LevelSelect", Menu());
+        Assert.Equal(2, csGameManager.CurrentChapter);
+        Engine.PressKey(KeyCode.Escape);
+        Assert.Equal("ChapterSelect", Menu());
+        Tap(ChapterSelect.ButtonBack);
+        Assert.Equal("StartMenu", Menu());
+    }
+
+    [Fact]
+    public void ChapterSelectStartsThePrologueAndTheButterflyChapter()
+    {
+        Open("ChapterSelect");
+        Tap(ChapterSelect.ChapterCtnrSprites[0]);
+        Assert.Equal(0, csGameManager.CurrentChapter);
+        Assert.Equal(1, csGameManager.CurrentLevel);
+        Assert.Equal("MotionComic", Menu());
+        Assert.Equal(4, csGameManager.MotionComicId);
+
+        csGameManager.GHP1 = csGameManager.GHP2 = csGameManager.GHP3 = true;
+        csGameManager.DisplayMenu("ChapterSelect");
+        Engine.Run(0.5f);
+        SwipeChapters(6);
+        Tap(ChapterSelect.GH_BG);
+        Assert.Equal(6, csGameManager.CurrentChapter);
+        Assert.Equal("PreLevelMenu", Menu());
+    }
+
+    [Fact]
+    public void TheLikeButtonGivesFreeCrystalsOnce()
+    {
+        Open("ChapterSelect");
+        SwipeChapters(-1);
+        Assert.Equal(-1f, ChapterSelect.activePage);
+        Tap(ChapterSelect.FacebookLikeButton);
+        Assert.Equal(50, csGameManager.PlayerCrystals);
+        Assert.Contains("[url] http://www.studio.example/like.html", Engine.Output);
+        Assert.Contains("userLikedUsOnFacebook", csGameManager.TrackedEvents);
+        Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("FFBC"));
+        Assert.Equal(GUIAtlas.SocialAtlas_Text_BeSocial, ChapterSelect.GetFreeCrystals.TexturePosition);
+        Tap(ChapterSelect.FacebookLikeButton);
+        Assert.Equal(50, csGameManager.PlayerCrystals);
+        Assert.Contains("[url] http://www.studio.example/facebook.php", Engine.Output);
+    }
+
+    [Fact]
+    public void LevelSelectShowsStarsLocksAndPagesAndStartsALevel()
+    {
+        ToStartMenu();
+        StarLevels(1, 1, 2);
+        OpenLevelSelect(1);
+        Assert.Equal(GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue, LevelSelect.LevelStar2Sprites[0].TexturePosition);
+        Assert.Equal(GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark, LevelSelect.LevelStar3Sprites[0].TexturePosition);
+        Assert.True(LevelSelect.LevelUnlockedSprites.ContainsKey(1));
+        Assert.True(LevelSelect.LevelLockedSprites.ContainsKey(2));
+        Assert.Equal("2", Text(LevelSelect.LevelTextSprites[1]));
+        Assert.Equal("2/108", Text(LevelSelect.ChallengeCountText));
+        Assert.Equal(2f, LevelSelect.lastPage);
+
+        Tap(LevelSelect.ArrowRight);
+        Engine.Run(1f);
+        Assert.Equal(1f, LevelSelect.activePage);
+        Tap(LevelSelect.ArrowLeft);
+        Engine.Run(1f);
+        Assert.Equal(0f, LevelSelect.activePage);
+        Tap(LevelSelect.LevelLockedSprites[2]);
+        Assert.Equal("LevelSelect", Menu());
+        Tap(LevelSelect.LevelUnlockedSprites[1]);
+        Assert.Equal(2, csGameManager.CurrentLevel);
+        Assert.Equal("PreLevelMenu", Menu());
+    }
+
+    [Fact]
+    public void BonusLevelsOpenWithTheStarCount()
+    {
+        ToStartMenu();
+        StarLevels(1, 9, 3);
+        OpenLevelSelect(5);
+        Assert.Equal(new[] { 0 }, LevelSelect.LevelUnlockedSprites.Keys);
+        Assert.Equal("23S N", Text(LevelSelect.DescriptionText));
+        Assert.Equal("27/396", Text(LevelSelect.ChallengeCountText));
+    }
+
+    [Fact]
+    public void StoreListsCrystalsCreditsAPurchaseAndGoesBackToLevelSelect()
+    {
+        ToStartMenu();
+        OpenLevelSelect(1);
+        Tap(LevelSelect.ButtonStore);
+        Assert.Equal("StoreMenu", Menu());
+        Assert.Equal(new[] { "$0.99", "$1.99", "$4.99", "$9.99" }, StoreMenu.Prices.Values.Select(Text));
+        Assert.Equal("P0", Text(StoreMenu.CurrencyCounter));
+
+        Tap(StoreMenu.Containers[1]);
+        Assert.True(StoreMenu.ShowingErrorPanel);
+        StoreMenu.StoreMenuInstance.OnPurchaseFailed("torlanex.csGameManager.500crystals", "");
+        Assert.Equal(0, csGameManager.PlayerCrystals);
+        StoreMenu.StoreMenuInstance.OnPurchaseCompleted("torlanex.csGameManager.500crystals", "");
+        Assert.Equal(500, csGameManager.PlayerCrystals);
+        Assert.Equal("P500", Text(StoreMenu.CurrencyCounter));
+        Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("FLE_uniquePayingUser"));
+        Engine.Tap(500f, 100f);
+        Assert.False(StoreMenu.ShowingErrorPanel);
+
+        Tap(StoreMenu.ButtonBack);
+        Assert.Equal("LevelSelect", Menu());
+    }
+
+    [Fact]
+    public void GamecenterMenuButtonsPulseAndBackReturns()
+    {
+        Open("GamecenterMenu");
+        Input.SetMousePosition(new Vector3(GamecenterMenu.LeaderboardButton.ScreenPosition.center.x, Screen.height - GamecenterMenu.LeaderboardButton.ScreenPosition.center.y, 0f));
+        Engine.PressKey(KeyCode.Mouse0);
+        Engine.Run(0.1f);
+        Assert.True(GamecenterMenu.LeaderboardButton.Scale > 1f);
+        Engine.Run(2f);
+        Assert.Equal(1f, GamecenterMenu.LeaderboardButton.Scale);
+        Tap(GamecenterMenu.AchievementButton);
+        Assert.Equal("GamecenterMenu", Menu());
+        Tap(GamecenterMenu.BackButton);
+        Assert.Equal("StartMenu", Menu());
+        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Options Menu"));
+    }
+
+    [Fact]
+    public void MoreGamesMenuLoadsItsAdListAndGoesBack()
+    {
+        Open("MoreMuckMenu");
+        Assert.True(csGameManager.AdImageDownloadCompleted);
+        Assert.Equal(0, MoreMuckMenu.TotalPages);
+        Assert.Equal(0f, MoreMuckMenu.Loading.Alpha);
+        Tap(MoreMuckMenu.ButtonBack);
+        Assert.Equal("StartMenu", Menu());
+    }
+
+    [Fact]
+    public void MediaGalleryOpensTheComicPagesThatWereSeen()
+    {
+        ToStartMenu();
+        PreviewLabs.PlayerPrefs.SetInt("MC3", 1);
+        csGameManager.DisplayMenu("MediaMenu");
+        Engine.Run(0.5f);
+        Assert.Equal(new[] { 1, 3, 4, 5, 6, 7, 8, 9, 10 }, MediaMenu.Locks.Keys.OrderBy(k => k));
+        Drag(700f, 200f, -400f);
+        Assert.Equal(1f, MediaMenu.activePage);
+        Tap(MediaMenu.Icons[1]);
+        Assert.Equal("MediaMenu", Menu());
+        Drag(700f, 200f, -400f);
+        Tap(MediaMenu.Icons[2]);
+        Assert.Equal("MediaViewer", Menu());
+        Assert.Equal(3, csGameManager.MediaID);
+        Assert.Equal(GUIAtlas.TitleAtlas_TEXT_CrackInTheWall, MediaViewer.Title.TexturePosition);
+    }
+
+    [Fact]
+    public void MediaViewerShowsItsBarsZoomsAndGoesBack()
+    {
+        ToStartMenu();
+        csGameManager.MediaID = 5;
+        csGameManager.DisplayMenu("MediaViewer");
+        Engine.Run(0.5f);
+        Assert.Equal(new Rect(0f, 343f, 1024f, 338f), MediaViewer.Image.TexturePosition);
+        Assert.True(MediaViewer.ButtonBack.ScreenPosition.y > Screen.height);
+        Engine.Tap(500f, 400f);
+        Engine.Run(0.5f);
+        Assert.True(MediaViewer.BarsLoaded);
+        Assert.True(MediaViewer.ButtonBack.ScreenPosition.yMax < Screen.height);
+
+        Input.SetTouches(
+            new Touch { position = new Vector2(300f, 400f), deltaPosition = new Vector2(-100f, 0f) },
+            new Touch { position = new Vector2(700f, 400f), deltaPosition = new Vector2(100f, 0f) });
+        Engine.Step();
+        Input.SetTouches();
+        Assert.True(MediaViewer.ZoomLevel > 1f);
+        Assert.Equal(MediaViewer.ZoomLevel, MediaViewer.Image.Scale);
+
+        Tap(MediaViewer.ButtonBack);
+        Assert.Equal("MediaMenu", Menu());
+    }
+
+    [Fact]
+    public void TextLabelsAndPanelsDrawTheirPiecesInTheMenus()
+    {
+        ToStartMenu();
+        OpenLevelSelect(1);
+        Tap(LevelSelect.ButtonStore);
+        StoreMenu.StoreMenuInstance.OnPurchaseCompleted("torlanex.csGameManager.500crystals", "");
+        StoreMenu.StoreMenuInstance.OnPurchaseCompleted("torlanex.csGameManager.200crystals", "");
+        Engine.Run(0.3f);
+        TextLabel counter = StoreMenu.CurrencyCounter;
+        Assert.Equal("P700", Text(counter));
+        Assert.InRange(counter.Characters[0].Scale, 1.5f, 2f);
+        Assert.InRange(counter.Characters[0].Alpha, 0f, 0.5f);
+        Engine.Run(0.5f);
+        Assert.All(counter.Characters, c => Assert.True(c.Scale == 1f && c.Alpha == 1f && Drawn(c)));
+        Assert.Equal(counter.Characters[0].ScreenPosition.x + 24f + counter.Kerning, counter.Characters[1].ScreenPosition.x);
+        Assert.Equal(4, Graphics.Drawn.Count(d => StoreMenu.CurrencyCounter.FontMap.ContainsValue(d.source) && d.rect.y == counter.ScreenPosition.y));
+
+        csGameManager.DisplayMenu("SettingsMenu");
+        Engine.Run(0.1f);
+        GUIPanel panel = SettingsMenu.Panel;
+        Assert.Equal(new Rect(512f - 380f, 391f - 225f, 16f, 16f), panel.Slices["TL"].ScreenPosition);
+        Assert.Equal(new Rect(512f - 364f, 391f - 209f, 728f, 418f), panel.Slices["CC"].ScreenPosition);
+        Assert.Equal(new Rect(512f + 364f, 391f + 209f, 16f, 16f), panel.Slices["BR"].ScreenPosition);
+        Assert.All(panel.Slices.Values, slice => Assert.True(Drawn(slice)));
+        panel.Clear();
+        Engine.Step();
+        Assert.DoesNotContain(Graphics.Drawn, d => d.rect == new Rect(512f - 364f, 391f - 209f, 728f, 418f));
+    }
+
+    [Fact]
+    public void SpritesDrawByLayerAndPushOrderScaledAboutTheirCentre()
+    {
+        ToStartMenu();
+        Engine.Run(0.5f);
+        var order = Graphics.Drawn.Select(d => d.rect).ToList();
+        int play = order.IndexOf(StartMenu.ButtonPlay.ScreenPosition);
+        int info = order.IndexOf(StartMenu.ButtonInfo.ScreenPosition);
+        Assert.InRange(play, 0, info - 1);
+        Assert.DoesNotContain(StartMenu.IntroBG.ScreenPosition, order);
+        Assert.Equal(GUIAtlas.TitleAtlas_TEXT_PlayButton, Graphics.Drawn[play].source);
+
+        StartMenu.ButtonPlay.Scale = 2f;
+        Engine.Step();
+        Rect r = StartMenu.ButtonPlay.ScreenPosition;
+        Assert.Contains(Graphics.Drawn, d => d.rect == new Rect(r.x - r.width / 2f, r.y - r.height / 2f, r.width * 2f, r.height * 2f));
+    }
+
+    [Fact]
+    public void MenuTweensRunOnRealTimeAndMoveBySteps()
+    {
+        ToStartMenu();
+        Time.timeScale = 0f;
+        csGameManager.DisplayMenu("MediaMenu");
+        Engine.Run(0.5f);
+        Assert.Equal(40f, MediaMenu.BGTop.ScreenPosition.y);
+        Assert.Equal(0f, MediaMenu.BGTopStretch.ScreenPosition.y);
+
+        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, Vector3.zero, new Vector3(100f, 0f, 0f), 1f);
+        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, Vector3.zero, new Vector3(0f, 50f, 0f), 1f);
+        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, new Vector3(1f, 0f, 0f), new Vector3(0f, 0f, 0f), 1f);
+        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, new Vector3(0f, 0f, 0f), new Vector3(0.5f, 0f, 0f), 1f);
+        Engine.Run(0.5f);
+        Assert.Equal(50f, MediaMenu.BGTop.ScreenPosition.x, 2);
+        Assert.Equal(0.25f, MediaMenu.BGTop.Alpha, 2);
+        Engine.Run(0.6f);
+        Assert.Equal(100f, MediaMenu.BGTop.ScreenPosition.x, 3);
+        Assert.Equal(90f, MediaMenu.BGTop.ScreenPosition.y, 3);
+        Assert.Equal(0.5f, MediaMenu.BGTop.Alpha);
+    }
+
+    [Fact]
+    public void DisplayMenuClosesTheScreenItLeaves()
+    {
+        Open("SettingsMenu");
+        GameObject manager = GameObject.Find("csGameManager");
+        Assert.NotNull(manager.GetComponent<SettingsMenu>());
+        csGameManager.DisplayMenu("NONE");
+        Engine.Step();
+        Assert.Null(manager.GetComponent<SettingsMenu>());
+        Assert.Empty(Graphics.Drawn);
+        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Options Menu"));
+        Engine.PressKey(KeyCode.Escape);
+        Assert.Equal("NONE", Menu());
+    }
+
+    [Fact]
+    public void AnAlertsAnswerReachesTheOpenScreen()
+    {
+        Open("ChapterSelect");
+        ChapterSelect.ShowPurchaseDialogue("Chapter", "Buy it?");
+        Assert.Equal(0.85f, ChapterSelect.LoadingBG.Alpha);
+        csGameManager.ShowAlert("Chapter", "Buy it?", "Okay");
+        Assert.Contains("Alert: Chapter | Buy it? [Okay]", Engine.Output);
+        Engine.Run(0.1f);
+        Assert.False(ChapterSelect.ShowingErrorPanel);
+        Assert.Equal(0f, ChapterSelect.LoadingBG.Alpha);
+    }
+
+    [Fact]
+    public void LevelFlowReloadsAdvancesAndReturnsToTheMenus()
+    {
+        ToStartMenu();
+        csGameManager.CurrentChapter = 1;
+        csGameManager.CurrentLevel = 36;
+        csGameManager.ReloadLevel();
+        Engine.Step();
+        Assert.Equal("Level36", Application.loadedLevelName);
+        Assert.Equal("NONE", Menu());
+
+        csGameManager.NextLevel();
+        Assert.Equal(2, csGameManager.CurrentChapter);
+        Assert.Equal(37, csGameManager.CurrentLevel);
+        Assert.Equal(0, csGameManager.GetAdjustedIndex());
+        Assert.Equal("PreLevelMenu", Menu());
+
+        csGameManager.ReturnToLevelSelect();
+        Engine.Run(0.5f);
+        Assert.Equal("Load", Application.loadedLevelName);
+        Assert.Equal("LevelSelect", Menu());
+        Assert.Equal(2, LevelSelect.Chapter.Index);
+        Assert.DoesNotContain("Menu: LoadingScreen_Zalrizo", Engine.Output.SkipWhile(l => l != "[scene] Level36"));
     }
 }
