@@ -228,6 +228,8 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal(1, csGameManager.CurrentLevel);
         Assert.Equal("MotionComic", Menu());
         Assert.Equal(4, csGameManager.MotionComicId);
+        Engine.Run(0.5f);
+        Assert.Single(Engine.Output, "Menu: MotionComic");
 
         csGameManager.GHP1 = csGameManager.GHP2 = csGameManager.GHP3 = true;
         csGameManager.DisplayMenu("ChapterSelect");
@@ -280,6 +282,8 @@ public class SpriteMenuTests : EngineTest
         Tap(LevelSelect.LevelUnlockedSprites[1]);
         Assert.Equal(2, csGameManager.CurrentLevel);
         Assert.Equal("PreLevelMenu", Menu());
+        Engine.Run(0.5f);
+        Assert.Single(Engine.Output, "Menu: PreLevelMenu");
     }
 
     [Fact]
