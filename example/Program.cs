@@ -5,6 +5,8 @@
 //   swipe X Y X2 Y2  press at X,Y, move to X2,Y2, release
 //   key NAME   press and release a key (Escape, Menu, Space...)
 //   wait S     run S seconds of frames
+//   alert TEXT answer the game's native alert with its button TEXT (the alert plugin sends
+//              AlertButtonClicked to the game's csGameManager object, as Unity's plugins do)
 //   quit       stop
 // At the end of the input the host runs three more seconds, then stops; it stops at once when
 // the game quits.
@@ -54,6 +56,9 @@ static class Program
                     break;
                 case "key":
                     Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    break;
+                case "alert":
+                    GameObject.Find("csGameManager").SendMessage("AlertButtonClicked", words[1], SendMessageOptions.DontRequireReceiver);
                     break;
                 case "wait":
                     Engine.Run(Number(words[1]));

@@ -503,7 +503,7 @@ public class SpriteMenuTests : EngineTest
         csGameManager.ReloadLevel();
         Engine.Step();
         Assert.Equal("Level36", Application.loadedLevelName);
-        Assert.Equal("NONE", Menu());
+        Assert.Equal("SelectController", Menu());
 
         csGameManager.NextLevel();
         Assert.Equal(2, csGameManager.CurrentChapter);
