@@ -18,6 +18,7 @@ static class Program
     static readonly Dictionary<string, Action> StartScenes = new Dictionary<string, Action>
     {
         { "BlankScene", () => new GameObject("BlankScene").AddComponent<BlankScene>() },
+        { "Splash", () => { new GameObject("IAP").AddComponent<csIAP>(); new GameObject("Splash").AddComponent<Splash>(); } },
     };
 
     static int Main(string[] args)
@@ -28,6 +29,12 @@ static class Program
             Console.Error.WriteLine("Unknown start scene " + start + "; the start scenes are: " + string.Join(", ", StartScenes.Keys));
             return 2;
         }
+        // The build order (Application.LoadLevel(int), loadedLevel): the maze game's scenes, its
+        // levels 1-20 at 2-21.
+        Engine.SceneNames.AddRange(new[] { "Splash", "IslandMenu" });
+        for (int level = 1; level <= 20; level++)
+            Engine.SceneNames.Add("Maze" + level);
+        Engine.SceneNames.AddRange(new[] { "Loading", "BlankScene" });
         Engine.SceneHook = name =>
         {
             Action build;

@@ -77,8 +77,8 @@ public class MainMenuManager : MonoBehaviour
     public Text starNumText;
 
 	public SpriteRenderer BtnRender;
-	public Sprite _Active;
-	public Sprite _Button;
+	public UnityEngine.Sprite _Active;
+	public UnityEngine.Sprite _Button;
 
     void Start()
 	{

@@ -75,6 +75,8 @@ namespace UnityEngine
             Gizmos.Reset();
             Resources.Reset();
             LayerMask.Reset();
+            Oculus.Platform.IAP.Reset();
+            OVRInput.Reset();
         }
 
         // Runs one frame of `seconds` real time.

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+// The VR pointer of the menu and the levels, created where they first ask for it. Its ray starts
+// at the hand controller while one is connected and the controller mode is on, else at the head
+// camera; OnSelected / OnDisselected switch the laser between its selected and normal look.
+public class HandleManager : MonoBehaviour
+{
+    static HandleManager m_Instance;
+
+    public Transform hand;      // the controller's anchor, posed by the device
+    public bool isSelected;
+
+    public static HandleManager Instance
+    {
+        get
+        {
+            if (m_Instance == null)
+            {
+                m_Instance = new GameObject("HandleManager").AddComponent<HandleManager>();
+            }
+            return m_Instance;
+        }
+    }
+
+    void Awake()
+    {
+        hand = new GameObject("Hand").transform;
+        hand.parent = transform;
+    }
+
+    public bool isConnected
+    {
+        get { return OVRInput.IsControllerConnected(OVRInput.Controller.RTrackedRemote); }
+    }
+
+    public Transform rayTrans
+    {
+        get
+        {
+            if (isConnected && GlobalValue.isHandelModel)
+            {
+                return hand;
+            }
+            return Camera.main.transform;
+        }
+    }
+
+    public void OnSelected()
+    {
+        isSelected = true;
+    }
+
+    public void OnDisselected()
+    {
+        isSelected = false;
+    }
+}

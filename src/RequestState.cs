@@ -1,0 +1,6 @@
+// The outcome that csIAP hands to its callbacks.
+public enum RequestState
+{
+    Success,
+    Fail
+}

@@ -1,0 +1,93 @@
+// Stand-in for the Oculus Utilities' OVRInput (the hand controller's buttons and connection) and
+// OVRTouchpad (the headset's touchpad gestures): device state that the host sets. A button let go
+// reads as up (GetUp) on the next frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class OVRInput
+{
+    public enum Button
+    {
+        One,
+        PrimaryIndexTrigger,
+        Left,
+        Right
+    }
+
+    public enum Controller
+    {
+        None,
+        RTrackedRemote,
+        Active
+    }
+
+    static readonly HashSet<Button> held = new HashSet<Button>();
+    static readonly Dictionary<Button, int> upFrame = new Dictionary<Button, int>();
+    static Controller connected;
+
+    internal static void Reset()
+    {
+        held.Clear();
+        upFrame.Clear();
+        connected = Controller.None;
+    }
+
+    // ---- host side ----
+
+    public static void SetButton(Button button, bool down)
+    {
+        if (down)
+            held.Add(button);
+        else if (held.Remove(button))
+            upFrame[button] = Time.frameCount + 1;
+    }
+
+    public static void SetConnected(Controller controller)
+    {
+        connected = controller;
+    }
+
+    // ---- the scripts' surface ----
+
+    public static bool Get(Button button, Controller controller)
+    {
+        return held.Contains(button);
+    }
+
+    public static bool GetUp(Button button)
+    {
+        int frame;
+        return upFrame.TryGetValue(button, out frame) && frame == Time.frameCount;
+    }
+
+    public static bool IsControllerConnected(Controller controller)
+    {
+        return controller != Controller.None && controller == connected;
+    }
+}
+
+public static class OVRTouchpad
+{
+    public enum TouchEvent
+    {
+        SingleTap,
+        DoubleTap,
+        Left,
+        Right,
+        Up,
+        Down
+    }
+
+    public class TouchArgs : EventArgs
+    {
+        public TouchEvent TouchType;
+    }
+
+    public static event EventHandler TouchHandler;
+
+    // The stand-in's touchpad needs no setting up.
+    public static void Create()
+    {
+    }
+}
