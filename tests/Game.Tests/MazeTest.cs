@@ -4,7 +4,8 @@ using UnityEngine;
 
 // Scene building for the VR maze game's tests: a component whose engine-typed fields (objects,
 // transforms, renderers, texts...) are filled as the scene's Inspector would fill them, colliders
-// for the pointer ray, and a head camera at the origin that the ray starts from.
+// for the pointer ray, and a head camera at the origin (kept across scene loads) that the ray
+// starts from.
 public abstract class MazeTest : EngineTest
 {
     protected readonly Transform head;
@@ -14,6 +15,7 @@ public abstract class MazeTest : EngineTest
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        UnityEngine.Object.DontDestroyOnLoad(camera);
         head = camera.transform;
     }
 
