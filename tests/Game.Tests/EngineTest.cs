@@ -13,7 +13,7 @@ using Xunit;
 // error (an exception in a script included) while it ran.
 public abstract class EngineTest : IDisposable
 {
-    static List<KeyValuePair<FieldInfo, object>> initialStatics;
+    static List<Saved> initialStatics;
 
     protected EngineTest()
     {
@@ -27,45 +27,63 @@ public abstract class EngineTest : IDisposable
         Assert.Empty(Engine.Errors);
     }
 
+    // A field's value as the program started; the fields of an object of the game's own classes
+    // held in a static field are saved too.
+    class Saved
+    {
+        public FieldInfo field;
+        public object target;
+        public object value;
+    }
+
     static void RestoreStatics()
     {
         if (initialStatics == null)
         {
-            initialStatics = new List<KeyValuePair<FieldInfo, object>>();
-            foreach (Type t in typeof(GameObjectUtils).Assembly.GetTypes())
+            initialStatics = new List<Saved>();
+            Assembly game = typeof(GameObjectUtils).Assembly;
+            foreach (Type t in game.GetTypes())
             {
                 if (t.ContainsGenericParameters)
                     continue;
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsLiteral)
-                        initialStatics.Add(new KeyValuePair<FieldInfo, object>(f, Snapshot(f.GetValue(null))));
+                    if (f.IsLiteral)
+                        continue;
+                    object value = f.GetValue(null);
+                    initialStatics.Add(new Saved { field = f, value = Snapshot(value) });
+                    if (value == null || value.GetType().Assembly != game || value is UnityEngine.Object || value is Delegate)
+                        continue;
+                    for (Type vt = value.GetType(); vt != null && vt != typeof(object); vt = vt.BaseType)
+                    {
+                        foreach (FieldInfo vf in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            initialStatics.Add(new Saved { field = vf, target = value, value = Snapshot(vf.GetValue(value)) });
+                    }
                 }
             }
         }
-        foreach (KeyValuePair<FieldInfo, object> s in initialStatics)
+        foreach (Saved s in initialStatics)
         {
-            object current = s.Key.GetValue(null);
-            if (current is IDictionary && s.Value is IDictionary)
+            object current = s.field.GetValue(s.target);
+            if (current is IDictionary && s.value is IDictionary)
             {
                 IDictionary d = (IDictionary)current;
                 d.Clear();
-                foreach (DictionaryEntry e in (IDictionary)s.Value)
+                foreach (DictionaryEntry e in (IDictionary)s.value)
                     d[e.Key] = e.Value;
             }
-            else if (current is IList && !(current is Array) && s.Value is IList)
+            else if (current is IList && !(current is Array) && s.value is IList)
             {
                 IList l = (IList)current;
                 l.Clear();
-                foreach (object o in (IList)s.Value)
+                foreach (object o in (IList)s.value)
                     l.Add(o);
             }
-            else if (!s.Key.IsInitOnly)
-                s.Key.SetValue(null, s.Value is Array ? ((Array)s.Value).Clone() : s.Value);
+            else if (!s.field.IsInitOnly)
+                s.field.SetValue(s.target, s.value is Array ? ((Array)s.value).Clone() : s.value);
         }
     }
-
     // A copy of a collection's contents (the field keeps its own collection object).
     static object Snapshot(object value)
     {
