@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The xm game's smaller parts: analytics (C5), character face and hit flash (C6), the message
-// banner (C8), hero stats (C11) and the pooled effects that hide themselves (C13).
+// The xm game's smaller parts: analytics (C5), character face and hit flash (C6), the help panel
+// (C7), the message banner (C8), hero stats (C11) and the pooled effects that hide themselves (C13).
 public class XmGameplayPartsTests : EngineTest
 {
     [Fact]
@@ -49,6 +49,23 @@ public class XmGameplayPartsTests : EngineTest
         int changed = faces.FindIndex(f => f == ExpressionType.Happy || f == ExpressionType.Crazy);
         Assert.True(changed > 0);
         Assert.Equal(ExpressionType.Normal, faces[changed + 1]);
+    }
+
+    [Fact]
+    public void TheHelpPanelShowsThePictureAndTextOfTheControlScheme()
+    {
+        csGameManager.ControlScheme = csGameManager.ControlSchemes.PathDrawing;
+        var panel = new GameObject("Help");
+        var help = panel.AddComponent<xmHelpMenu>();
+        help.helpSprite = panel.AddComponent<dfSprite>();
+        help.helpLabel = panel.AddComponent<dfLabel>();
+        Engine.Step();
+        Assert.Equal("Crazy McKee (10)", help.helpSprite.SpriteName);
+        Assert.Equal("手指画线移动角色", help.helpLabel.Text);
+        csGameManager.ControlScheme = csGameManager.ControlSchemes.JoystickFixed;
+        xmHelpMenu.instance.Init();
+        Assert.Equal("Crazy McKee (9)", help.helpSprite.SpriteName);
+        Assert.Equal("转动手指控制方向", help.helpLabel.Text);
     }
 
     [Fact]
