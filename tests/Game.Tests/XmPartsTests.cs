@@ -100,7 +100,7 @@ public class XmPartsTests : EngineTest
         list.Sort(string.CompareOrdinal);
         Assert.Equal("c", list[0]);
         list.Clear();
-        Assert.Equal(0, list.Count);
+        Assert.Empty(list);
     }
 
     [Fact]
