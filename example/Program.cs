@@ -22,6 +22,7 @@ static class Program
     {
         { "BlankScene", () => new GameObject("BlankScene").AddComponent<BlankScene>() },
         { "Load", () => { new GameObject("Load").AddComponent<Load>(); new GameObject("StartMenuController").AddComponent<AudioSource>(); } },
+        { "Splash", () => { new GameObject("IAP").AddComponent<csIAP>(); new GameObject("Splash").AddComponent<Splash>(); } },
     };
 
     static int Main(string[] args)
@@ -32,6 +33,12 @@ static class Program
             Console.Error.WriteLine("Unknown start scene " + start + "; the start scenes are: " + string.Join(", ", StartScenes.Keys));
             return 2;
         }
+        // The build order (Application.LoadLevel(int), loadedLevel): the maze game's scenes, its
+        // levels 1-20 at 2-21.
+        Engine.SceneNames.AddRange(new[] { "Splash", "IslandMenu" });
+        for (int level = 1; level <= 20; level++)
+            Engine.SceneNames.Add("Maze" + level);
+        Engine.SceneNames.AddRange(new[] { "Loading", "BlankScene" });
         Engine.SceneHook = name =>
         {
             Action build;
