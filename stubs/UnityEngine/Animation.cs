@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed = 1f;
         public string playing;
 
         public void Play(string stateName)
@@ -42,10 +41,6 @@ namespace UnityEngine
             return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0;
         }
 
-        public void SetTrigger(string name)
-        {
-            parameters[name] = true;
-        }
     }
 
     public sealed class Animation : Behaviour

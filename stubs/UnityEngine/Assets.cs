@@ -39,12 +39,6 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            color = source.color;
-        }
     }
 
     public class Texture : Object
@@ -68,7 +62,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
     public class Sprite : Object

@@ -6,9 +6,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         bool playing;
 
@@ -50,6 +47,5 @@ namespace UnityEngine
     public static class AudioListener
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 }

@@ -71,7 +71,6 @@ namespace UnityEngine
             PreviewLabs.PlayerPrefs.Reset();
             Random.Reset();
             AudioListener.volume = 1f;
-            AudioListener.pause = false;
             Graphics.Reset();
             Gizmos.Reset();
             Resources.Reset();
@@ -151,7 +150,7 @@ namespace UnityEngine
         // (origin at the top left, as the menus' screen rects).
         public static void Tap(float x, float y)
         {
-            Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
+            MouseAt(x, y);
             PressKey(KeyCode.Mouse0);
         }
 
@@ -159,16 +158,22 @@ namespace UnityEngine
         // over ten frames, release, a frame.
         public static void Swipe(float x, float y, float toX, float toY)
         {
-            Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
+            MouseAt(x, y);
             Input.SetKey(KeyCode.Mouse0, true);
             Run(0.1f);
             for (int i = 1; i <= 10; i++)
             {
-                Input.SetMousePosition(new Vector3(x + (toX - x) * i / 10f, Screen.height - (y + (toY - y) * i / 10f), 0f));
+                MouseAt(x + (toX - x) * i / 10f, y + (toY - y) * i / 10f);
                 Step();
             }
             Input.SetKey(KeyCode.Mouse0, false);
             Step();
+        }
+
+        // The mouse at a point in GUI coordinates (Unity's mouse has its origin at the bottom left).
+        static void MouseAt(float x, float y)
+        {
+            Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
         }
 
         // Host input: a key held for one frame, then released for one frame.

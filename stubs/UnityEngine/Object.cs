@@ -20,11 +20,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -87,11 +82,6 @@ namespace UnityEngine
                 go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
@@ -101,19 +91,6 @@ namespace UnityEngine
                     found.AddRange(go.GetComponents<T>());
             }
             return found.ToArray();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                Component c = go.GetComponent(type);
-                if (c != null)
-                    return c;
-            }
-            return null;
         }
 
         public static Object Instantiate(Object original)

@@ -173,23 +173,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-                Vector3 p = transform.TransformPoint(center);
-                var e = new Vector3(r, r, r);
-                return new Bounds { min = p - e, max = p + e };
-            }
-        }
-    }
-
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
