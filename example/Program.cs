@@ -65,7 +65,11 @@ static class Program
                     Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                     break;
                 case "alert":
-                    GameObject.Find("csGameManager").SendMessage("AlertButtonClicked", words[1], SendMessageOptions.DontRequireReceiver);
+                    GameObject game = GameObject.Find("csGameManager");
+                    if (game == null)
+                        Console.Error.WriteLine("No alert in this game: " + line);
+                    else
+                        game.SendMessage("AlertButtonClicked", words[1], SendMessageOptions.DontRequireReceiver);
                     break;
                 case "wait":
                     Engine.Run(Number(words[1]));

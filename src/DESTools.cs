@@ -9,7 +9,14 @@ public static class DESTools
     public static string DESEnCode2(string text, string key)
     {
         using (DES des = Create(key))
-            return Convert.ToHexString(des.EncryptCbc(Encoding.UTF8.GetBytes(text), des.IV));
+        {
+            byte[] plain = Encoding.UTF8.GetBytes(text);
+            byte[] cipher = des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
+            StringBuilder hex = new StringBuilder();
+            foreach (byte b in cipher)
+                hex.Append(b.ToString("X2"));
+            return hex.ToString();
+        }
     }
 
     // Text that is no cipher under this key (an empty or error reply) decodes to "".
@@ -17,8 +24,13 @@ public static class DESTools
     {
         try
         {
+            if (text.Length % 2 != 0)
+                return "";
+            byte[] cipher = new byte[text.Length / 2];
+            for (int i = 0; i < cipher.Length; i++)
+                cipher[i] = Convert.ToByte(text.Substring(i * 2, 2), 16);
             using (DES des = Create(key))
-                return Encoding.UTF8.GetString(des.DecryptCbc(Convert.FromHexString(text), des.IV));
+                return Encoding.UTF8.GetString(des.CreateDecryptor().TransformFinalBlock(cipher, 0, cipher.Length));
         }
         catch (FormatException)
         {

@@ -2,12 +2,12 @@ using UnityEngine;
 
 // The VR pointer of the menu and the levels, created where they first ask for it. Its ray starts
 // at the hand controller while one is connected and the controller mode is on, else at the head
-// camera; OnSelected / OnDisselected switch the laser between its selected and normal look.
+// camera; OnSelected / OnDisselected set isSelected.
 public class HandleManager : MonoBehaviour
 {
     static HandleManager m_Instance;
 
-    public Transform hand;      // the controller's anchor, posed by the device
+    public Transform hand;      // the controller's anchor, a child of this object
     public bool isSelected;
 
     public static HandleManager Instance

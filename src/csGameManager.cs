@@ -11,8 +11,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 public class csGameManager : MonoBehaviour
 {
@@ -178,27 +176,14 @@ public class csGameManager : MonoBehaviour
 		CurrentScreenComponent = null;
 		if (name == "NONE")
 			return;
-		Type screen = typeof(csGameManager).Assembly.GetType(name);
-		if (screen == null)
-		{
-			Debug.LogWarning("No screen " + name + " in this build");
-			return;
-		}
 		CurrentScreen = name;
 		CallStatic(name, "Setup");
-		CurrentScreenComponent = Game.gameObject.AddComponent(screen);
+		CurrentScreenComponent = Game.gameObject.AddComponent(typeof(csGameManager).Assembly.GetType(name));
 	}
 
 	static void CallStatic(string type, string method)
 	{
-		try
-		{
-			typeof(csGameManager).Assembly.GetType(type).GetMethod(method).Invoke(null, null);
-		}
-		catch (TargetInvocationException e)
-		{
-			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-		}
+		typeof(csGameManager).Assembly.GetType(type).GetMethod(method).Invoke(null, null);
 	}
 
 	// ---------- The level library ---------- //
@@ -373,25 +358,16 @@ public class csGameManager : MonoBehaviour
 			Game.Audio.PlayOneShot(clip);
 	}
 
-	// A native one-button alert: shown in the log; its button's answer comes back the next frame
-	// as the message AlertButtonClicked on this object, where the open screen receives it.
+	// A native alert with one or two buttons: shown in the log; the player's answer comes back as
+	// the message AlertButtonClicked on this object, where the open screen receives it.
 	public static void ShowAlert(string title, string message, string button)
 	{
 		Debug.Log("Alert: " + title + " | " + message + " [" + button + "]");
-		Game.StartCoroutine(Game.AnswerAlert(button));
 	}
 
-	// A native two-button question: shown in the log; the player's answer comes back as the
-	// message AlertButtonClicked on this object.
 	public static void ShowAlert(string title, string message, string button, string otherButton)
 	{
 		Debug.Log("Alert: " + title + " | " + message + " [" + button + "] [" + otherButton + "]");
-	}
-
-	IEnumerator AnswerAlert(string button)
-	{
-		yield return null;
-		SendMessage("AlertButtonClicked", button, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static void TrackEvent(string name)

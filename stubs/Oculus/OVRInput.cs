@@ -1,6 +1,7 @@
-// Stand-in for the Oculus Utilities' OVRInput (the hand controller's buttons and connection) and
-// OVRTouchpad (the headset's touchpad gestures): device state that the host sets. A button let go
-// reads as up (GetUp) on the next frame.
+// Stand-in for the Oculus Utilities' OVRInput (the hand controller's buttons and connection:
+// device state that the host sets; a button let go reads as up (GetUp) on the next frame) and
+// OVRTouchpad (the headset's touchpad: TouchHandler is an event the scripts subscribe to, never
+// raised here).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

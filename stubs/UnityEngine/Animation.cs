@@ -52,30 +52,9 @@ namespace UnityEngine
             playing = animation;
             return true;
         }
-
-        public bool isPlaying
-        {
-            get { return playing != null; }
-        }
     }
 
     public sealed class ParticleSystem : Component
     {
-        bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
-
-        public void Play()
-        {
-            playing = true;
-        }
-
-        public void Stop()
-        {
-            playing = false;
-        }
     }
 }

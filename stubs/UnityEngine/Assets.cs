@@ -20,7 +20,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Shader shader;
         public Texture mainTexture;
         public Color color = Color.white;
 
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
     }

@@ -4,20 +4,12 @@ namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
-        public bool playOnAwake = true;
         bool playing;
 
         public bool isPlaying
         {
             get { return playing; }
-        }
-
-        void Awake()
-        {
-            if (playOnAwake && clip != null)
-                playing = true;
         }
 
         public void Play()
@@ -30,16 +22,7 @@ namespace UnityEngine
             playing = false;
         }
 
-        public void Pause()
-        {
-            playing = false;
-        }
-
         public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
         }
     }

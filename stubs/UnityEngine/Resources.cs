@@ -11,7 +11,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
     }
 
     public static class Resources
@@ -45,25 +44,12 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object asset = Load(path);
-            return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-        }
-
         static Object Read(string file)
         {
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".txt":
-                case ".bytes":
-                    byte[] bytes = File.ReadAllBytes(file);
-                    return new TextAsset { bytes = bytes, text = File.ReadAllText(file) };
+                    return new TextAsset { text = File.ReadAllText(file) };
                 case ".prefab":
                     return ReadPrefab(file);
                 case ".mat":

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public readonly string url;
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
 
@@ -17,15 +16,11 @@ namespace UnityEngine
         {
             this.url = url;
             text = "";
-            bytes = new byte[0];
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 string path = Uri.UnescapeDataString(url.Substring("file://".Length));
                 if (File.Exists(path))
-                {
-                    bytes = File.ReadAllBytes(path);
                     text = File.ReadAllText(path);
-                }
                 else
                     error = "Couldn't open file " + path;
             }

@@ -8,16 +8,25 @@ using Xunit;
 // not in src.
 public class LevelFlowTests : EngineTest
 {
-    // The start scene Load, as the example holds it, and Escape past both logos to the start menu.
-    internal static void Boot()
+    // The start scene Load, as the example holds it.
+    internal static void Start()
     {
         Engine.SceneHook = name =>
         {
             if (name == "Load")
+            {
                 new GameObject("Load").AddComponent<Load>();
+                new GameObject("StartMenuController").AddComponent<AudioSource>();
+            }
         };
         Application.LoadLevel("Load");
         Engine.Step();
+    }
+
+    // The start scene, and Escape past both logos to the start menu.
+    internal static void Boot()
+    {
+        Start();
         Engine.Step();
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(0.6f);
@@ -69,6 +78,13 @@ public class LevelFlowTests : EngineTest
         csGameManager.NextLevel();
         Assert.Equal("PreLevelMenu", Menu());
         Assert.Equal(39, csGameManager.CurrentLevel);
+
+        csGameManager.CurrentChapter = 1;
+        csGameManager.CurrentLevel = 36;
+        csGameManager.NextLevel();
+        Assert.Equal(2, csGameManager.CurrentChapter);
+        Assert.Equal(37, csGameManager.CurrentLevel);
+        Assert.Equal(0, csGameManager.GetAdjustedIndex());
 
         csGameManager.CurrentChapter = 0;
         csGameManager.CurrentPrologueLevel = 1;

@@ -1,21 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static LevelFlowTests;
 
 // The sprite-menu game's screens in a level and after it: HUD and its enemy pointers, the prologue
 // HUD, the pause menu with help and customization, and the result screens (jobs A18-A25).
 public class LevelScreensTests : EngineTest
 {
-    static string Menu()
-    {
-        return LevelFlowTests.Menu();
-    }
-
-    static void Tap(Sprite s)
-    {
-        LevelFlowTests.Tap(s);
-    }
-
     static void Press(float x, float y)
     {
         Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));

@@ -1,35 +1,16 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static LevelFlowTests;
 
 // The sprite-menu game from its start scene Load: boot, splash logos, the menus before a level,
 // and the parts they rest on (jobs A1-A12, A26).
 public class SpriteMenuTests : EngineTest
 {
-    // The start scene Load, as the example holds it.
-    static void Boot()
-    {
-        Engine.SceneHook = name =>
-        {
-            if (name == "Load")
-            {
-                new GameObject("Load").AddComponent<Load>();
-                new GameObject("StartMenuController").AddComponent<AudioSource>();
-            }
-        };
-        Application.LoadLevel("Load");
-        Engine.Step();
-    }
-
     // Boots and skips both logos.
     static void ToStartMenu()
     {
         Boot();
-        Engine.Step();
-        Engine.PressKey(KeyCode.Escape);
-        Engine.Run(0.6f);
-        Engine.PressKey(KeyCode.Escape);
-        Engine.Run(0.6f);
         Assert.Equal("StartMenu", Menu());
     }
 
@@ -37,18 +18,6 @@ public class SpriteMenuTests : EngineTest
     {
         ToStartMenu();
         csGameManager.DisplayMenu(screen);
-        Engine.Run(0.5f);
-    }
-
-    // The screen DisplayMenu opened last.
-    static string Menu()
-    {
-        return Engine.Output.Last(l => l.StartsWith("Menu: ")).Substring(6);
-    }
-
-    static void Tap(Sprite s)
-    {
-        Engine.Tap(s.ScreenPosition.center.x, s.ScreenPosition.center.y);
         Engine.Run(0.5f);
     }
 
@@ -95,7 +64,7 @@ public class SpriteMenuTests : EngineTest
     [Fact]
     public void BootBuildsTheLibraryAndOpensTheFirstLogo()
     {
-        Boot();
+        Start();
         Assert.NotNull(GameObject.Find("csGameManager").GetComponent<csGameManager>());
         Assert.Single(csGameManager.Zones);
         var chapters = csGameManager.Zones[0].Chapters;
@@ -112,7 +81,7 @@ public class SpriteMenuTests : EngineTest
     [Fact]
     public void SplashLogosMoveOnByThemselvesThenATapSkips()
     {
-        Boot();
+        Start();
         Engine.Run(2.4f);
         Assert.Equal("LoadingScreen_Zalrizo", Menu());
         Engine.Run(0.7f);
@@ -186,6 +155,7 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal(SettingsMenu.SetControl_Line.ScreenPosition.x - 3f, SettingsMenu.SetControl_Selected.ScreenPosition.x);
         Tap(SettingsMenu.BackButton);
         Assert.Equal("StartMenu", Menu());
+        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Options Menu"));
     }
 
     [Fact]
@@ -423,99 +393,5 @@ public class SpriteMenuTests : EngineTest
         panel.Clear();
         Engine.Step();
         Assert.DoesNotContain(Graphics.Drawn, d => d.rect == new Rect(512f - 364f, 391f - 209f, 728f, 418f));
-    }
-
-    [Fact]
-    public void SpritesDrawByLayerAndPushOrderScaledAboutTheirCentre()
-    {
-        ToStartMenu();
-        Engine.Run(0.5f);
-        var order = Graphics.Drawn.Select(d => d.rect).ToList();
-        int play = order.IndexOf(StartMenu.ButtonPlay.ScreenPosition);
-        int info = order.IndexOf(StartMenu.ButtonInfo.ScreenPosition);
-        Assert.InRange(play, 0, info - 1);
-        Assert.DoesNotContain(StartMenu.IntroBG.ScreenPosition, order);
-        Assert.Equal(GUIAtlas.TitleAtlas_TEXT_PlayButton, Graphics.Drawn[play].source);
-
-        StartMenu.ButtonPlay.Scale = 2f;
-        Engine.Step();
-        Rect r = StartMenu.ButtonPlay.ScreenPosition;
-        Assert.Contains(Graphics.Drawn, d => d.rect == new Rect(r.x - r.width / 2f, r.y - r.height / 2f, r.width * 2f, r.height * 2f));
-    }
-
-    [Fact]
-    public void MenuTweensRunOnRealTimeAndMoveBySteps()
-    {
-        ToStartMenu();
-        Time.timeScale = 0f;
-        csGameManager.DisplayMenu("MediaMenu");
-        Engine.Run(0.5f);
-        Assert.Equal(40f, MediaMenu.BGTop.ScreenPosition.y);
-        Assert.Equal(0f, MediaMenu.BGTopStretch.ScreenPosition.y);
-
-        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, Vector3.zero, new Vector3(100f, 0f, 0f), 1f);
-        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, Vector3.zero, new Vector3(0f, 50f, 0f), 1f);
-        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, new Vector3(1f, 0f, 0f), new Vector3(0f, 0f, 0f), 1f);
-        SelrolinGUIInterpolation.InterpolateGUI(MediaMenu.BGTop, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.LINEAR, new Vector3(0f, 0f, 0f), new Vector3(0.5f, 0f, 0f), 1f);
-        Engine.Run(0.5f);
-        Assert.Equal(50f, MediaMenu.BGTop.ScreenPosition.x, 2);
-        Assert.Equal(0.25f, MediaMenu.BGTop.Alpha, 2);
-        Engine.Run(0.6f);
-        Assert.Equal(100f, MediaMenu.BGTop.ScreenPosition.x, 3);
-        Assert.Equal(90f, MediaMenu.BGTop.ScreenPosition.y, 3);
-        Assert.Equal(0.5f, MediaMenu.BGTop.Alpha);
-    }
-
-    [Fact]
-    public void DisplayMenuClosesTheScreenItLeaves()
-    {
-        Open("SettingsMenu");
-        GameObject manager = GameObject.Find("csGameManager");
-        Assert.NotNull(manager.GetComponent<SettingsMenu>());
-        csGameManager.DisplayMenu("NONE");
-        Engine.Step();
-        Assert.Null(manager.GetComponent<SettingsMenu>());
-        Assert.Empty(Graphics.Drawn);
-        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Options Menu"));
-        Engine.PressKey(KeyCode.Escape);
-        Assert.Equal("NONE", Menu());
-    }
-
-    [Fact]
-    public void AnAlertsAnswerReachesTheOpenScreen()
-    {
-        Open("ChapterSelect");
-        ChapterSelect.ShowPurchaseDialogue("Chapter", "Buy it?");
-        Assert.Equal(0.85f, ChapterSelect.LoadingBG.Alpha);
-        csGameManager.ShowAlert("Chapter", "Buy it?", "Okay");
-        Assert.Contains("Alert: Chapter | Buy it? [Okay]", Engine.Output);
-        Engine.Run(0.1f);
-        Assert.False(ChapterSelect.ShowingErrorPanel);
-        Assert.Equal(0f, ChapterSelect.LoadingBG.Alpha);
-    }
-
-    [Fact]
-    public void LevelFlowReloadsAdvancesAndReturnsToTheMenus()
-    {
-        ToStartMenu();
-        csGameManager.CurrentChapter = 1;
-        csGameManager.CurrentLevel = 36;
-        csGameManager.ReloadLevel();
-        Engine.Step();
-        Assert.Equal("Level36", Application.loadedLevelName);
-        Assert.Equal("SelectController", Menu());
-
-        csGameManager.NextLevel();
-        Assert.Equal(2, csGameManager.CurrentChapter);
-        Assert.Equal(37, csGameManager.CurrentLevel);
-        Assert.Equal(0, csGameManager.GetAdjustedIndex());
-        Assert.Equal("PreLevelMenu", Menu());
-
-        csGameManager.ReturnToLevelSelect();
-        Engine.Run(0.5f);
-        Assert.Equal("Load", Application.loadedLevelName);
-        Assert.Equal("LevelSelect", Menu());
-        Assert.Equal(2, LevelSelect.Chapter.Index);
-        Assert.DoesNotContain("Menu: LoadingScreen_Zalrizo", Engine.Output.SkipWhile(l => l != "[scene] Level36"));
     }
 }

@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -50,7 +53,14 @@ public class XmStoreTests : EngineTest
         store.StartCoroutine("CheckActiveCode", "GIFT2014");
         Engine.Step();
         string url = Engine.Output.Single(l => l.StartsWith("http://payment.example/PayMobilePbs/servlet/activeCode/QueryActiveCode?message="));
-        Assert.Equal("{\"codetype\":\"00\",\"activecode\":\"GIFT2014\"}", DESTools.DESDeCode2(url.Substring(url.IndexOf('=') + 1), "YOURKEY8"));
+        string cipher = url.Substring(url.IndexOf('=') + 1);
+        Assert.Matches("^([0-9A-F]{16})+$", cipher);
+        using (DES des = DES.Create())
+        {
+            des.Key = Encoding.ASCII.GetBytes("YOURKEY8");
+            byte[] plain = des.DecryptCbc(Convert.FromHexString(cipher), des.Key, PaddingMode.PKCS7);
+            Assert.Equal("{\"codetype\":\"00\",\"activecode\":\"GIFT2014\"}", Encoding.UTF8.GetString(plain));
+        }
         Assert.Equal("激活码无效", message.Text);
         Assert.True(messagePage.activeSelf);
         Assert.False(menu.m_pages[0].activeSelf);
