@@ -410,8 +410,8 @@ public class ChapterSelect : MonoBehaviour{
     				
     				int bonusCompletionCount = 0;
     				
-    				for(int i = 1; i < 15; i++){
-    					// Reads keys "L133" to "L146". The count stops at the first level whose
+    				for(int i = 1; i <= 15; i++){
+    					// Reads keys "L133" to "L147". The count stops at the first level whose
     					// "C" is 0, so completions after a gap are not counted.
     					if(csGameManager.LevelData["L" + (i + 132).ToString()]["C"] == 0){
     						break;

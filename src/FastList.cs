@@ -380,6 +380,11 @@ public sealed class FastList<T> : System.Collections.IList,
 	}
 	
 	public void Shuffle() {
+		// Fisher-Yates over the first Count slots; the slots past Count are left as they are.
+		for (int i = m_Count - 1; i > 0; i--) {
+			int j = Random.Range(0, i + 1);
+			T swap = m_Data[i]; m_Data[i] = m_Data[j]; m_Data[j] = swap;
+		}
 	}
 	/// <summary>
 	/// Returns a random item from the array.

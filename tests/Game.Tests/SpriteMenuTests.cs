@@ -205,8 +205,11 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal("ChapterSelect", Menu());
 
         StarLevels(12, 12, 3);
+        for (int i = 133; i <= 147; i++)
+            csGameManager.LevelData["L" + i]["C"] = 1;
         csGameManager.DisplayMenu("ChapterSelect");
         Engine.Run(0.5f);
+        Assert.Equal("15/15", Text(ChapterSelect.ChapterTextSprites[5]));
         Assert.False(ChapterSelect.ChapterLocks[2]);
         Assert.True(ChapterSelect.ChapterLocks[3]);
         SwipeChapters(2);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -101,6 +102,15 @@ public class XmPartsTests : EngineTest
         Assert.Equal("c", list[0]);
         list.Clear();
         Assert.Empty(list);
+
+        // Shuffle mixes the first Count items in place; the slots past Count stay as they were.
+        var numbers = new FastList<int>(16);
+        for (int i = 1; i <= 8; i++)
+            numbers.Add(i);
+        numbers.Shuffle();
+        Assert.NotEqual(new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, numbers.ToArray());
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, numbers.ToArray().OrderBy(n => n));
+        Assert.All(numbers.RawArray().Skip(8), n => Assert.Equal(0, n));
     }
 
     [Fact]

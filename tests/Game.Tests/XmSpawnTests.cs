@@ -36,6 +36,8 @@ public class XmSpawnTests : XmSceneTest
         Engine.Run(5.2f);
         Assert.Equal(2, xmGameSettings.m_currentGameWave);
         Assert.Equal(6, manager.m_currentMstList.Count);
+        // Wave two's six use every spawn point, the first of the list too.
+        Assert.Equal(points.Length, manager.m_currentMstList.Select(m => m.transform.position).Distinct().Count());
     }
 
     [Fact]
@@ -46,6 +48,15 @@ public class XmSpawnTests : XmSceneTest
         Assert.Single(manager.m_currentMstList);
         Engine.Run(2f);
         Assert.Equal(3, manager.m_currentMstList.Count);
+
+        // A map with a single spawn point: the monsters come out there.
+        spawner.StopAllCoroutines();
+        GameObject[] found = GameObject.FindGameObjectsWithTag("SpawnPosition");
+        found[1].SetActive(false);
+        found[2].SetActive(false);
+        new GameObject("Spawner").AddComponent<xmSpawnManagerbase>().StartCoroutine("StartWaveOneByOne");
+        Engine.Run(0.1f);
+        Assert.Equal(found[0].transform.position, manager.m_currentMstList[3].transform.position);
     }
 
     [Fact]
