@@ -7,6 +7,9 @@
 //   wait S     run S seconds of frames
 //   alert TEXT answer the game's native alert with its button TEXT (the alert plugin sends
 //              AlertButtonClicked to the game's csGameManager object, as Unity's plugins do)
+//   end H A [C T]  the level's gameplay ends the level: H and A (0 or 1) say whether the hidden
+//              item was found and the achievement got, C of T crystals were collected in a bonus
+//              level; then csGameManager.LevelCompleted records it and opens the results
 //   quit       stop
 // At the end of the input the host runs three more seconds, then stops; it stops at once when
 // the game quits.
@@ -70,6 +73,21 @@ static class Program
                         Console.Error.WriteLine("No alert in this game: " + line);
                     else
                         game.SendMessage("AlertButtonClicked", words[1], SendMessageOptions.DontRequireReceiver);
+                    break;
+                case "end":
+                    if (GameObject.Find("csGameManager") == null)
+                    {
+                        Console.Error.WriteLine("No level to end in this game: " + line);
+                        break;
+                    }
+                    csGameManager.FoundHiddenItem = words[1] == "1";
+                    csGameManager.GotAchievement = words[2] == "1";
+                    if (words.Length > 4)
+                    {
+                        csGameManager.BonusTacosCollected = (int)Number(words[3]);
+                        csGameManager.BonusTacosTotal = (int)Number(words[4]);
+                    }
+                    csGameManager.LevelCompleted();
                     break;
                 case "wait":
                     Engine.Run(Number(words[1]));

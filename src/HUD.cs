@@ -170,8 +170,10 @@ public class HUD : MonoBehaviour
 
 	public static void Redraw (int screenWidth, int screenHeight)
 	{
-		// The fader covers the screen; a found present pops in at its centre.
+		// The fader covers the screen; a found present pops in at its centre; the pause button sits
+		// in the top left corner, as in PrologueHUD.
 		Fader.ScreenPosition = new Rect (0, 0, screenWidth, screenHeight);
+		Pause.ScreenPosition = new Rect (10, 10, Pause.TexturePosition.width * GUIAtlas.AspectMod.x, Pause.TexturePosition.height * GUIAtlas.AspectMod.y);
 		Present.ScreenPosition = new Rect (screenWidth * 0.5f - Present.TexturePosition.width * 0.5f * GUIAtlas.AspectMod.x, screenHeight * 0.5f - Present.TexturePosition.height * 0.5f * GUIAtlas.AspectMod.y, Present.TexturePosition.width * GUIAtlas.AspectMod.x, Present.TexturePosition.height * GUIAtlas.AspectMod.y);
 	}
 
@@ -394,6 +396,16 @@ public class HUD : MonoBehaviour
 			UpdateJoystick();
 			UpdateJoystickToggle();
 			
+			// Pressed and released on the pause button during live gameplay: the pause menu, as
+			// PrologueHUD opens it.
+			if (Pause.ScreenPosition.Contains(mouseDown) && Pause.ScreenPosition.Contains(mouseUp) && !csGameManager.Player.HasDied && csGameManager.GameplayActive && !csGameManager.GameplayEnded)
+			{
+				csGameManager.PlaySound(csGameManager.sClick, Vector3.zero);
+				Time.timeScale = 1e-17f;
+				csGameManager.GameplayActive = false;
+				csGameManager.DisplayMenu("NONE");
+				csGameManager.DisplayMenu("PauseMenu");
+			}
 		}
 		
 		//SWIPE

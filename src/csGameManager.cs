@@ -253,19 +253,28 @@ public class csGameManager : MonoBehaviour
 	// ---------- Level flow ---------- //
 
 	// Starts a level: the prologue through its comic the first time (the comic loads its scene),
-	// the first level through the opening comics the first time, every level through its briefing.
+	// the first level through the opening comics the first time, the first level of each later
+	// area through that area's comic the first time, every level through its briefing.
 	public static void LoadLevel(int levelNumber)
 	{
 		CurrentLevel = levelNumber;
+		if (CurrentChapter == 0)
+			PrologueHUD.NeedsIntro = true;
 		if (CurrentChapter == 0 && PreviewLabs.PlayerPrefs.GetInt("MC2") != 1)
 			ShowComic(4);
 		else if (CurrentChapter == 0)
 			ReloadPrologueLevel();
 		else if (CurrentChapter == 1 && levelNumber == 1 && PreviewLabs.PlayerPrefs.GetInt("MC3") != 1)
 			ShowComic(1);
+		else if (CurrentChapter >= 1 && CurrentChapter <= 4 && levelNumber % 15 == 1 && levelNumber > 1 && PreviewLabs.PlayerPrefs.GetInt(AreaComicKeys[levelNumber / 15 - 1]) != 1)
+			ShowComic(4 + levelNumber / 15);
 		else
 			DisplayMenu("PreLevelMenu");
 	}
+
+	// The areas after The Ward (comics 5 to 12) and the keys their comics write. Which levels open
+	// them is not in the scripts: a plain rule stands in, a new area every 15 levels (16, 31 ... 121).
+	static readonly string[] AreaComicKeys = { "MC5", "MC4", "MC6", "MC7", "MC8", "MC9", "MC10", "MC11" };
 
 	static void ShowComic(int id)
 	{
@@ -281,18 +290,50 @@ public class csGameManager : MonoBehaviour
 		{
 			if (++CurrentPrologueLevel <= Zones[CurrentZone].Chapters[0].Levels.Count)
 			{
+				PrologueHUD.NeedsIntro = true;
 				ReloadPrologueLevel();
 				return;
 			}
 			CurrentChapter = 1;
 			CurrentLevel = 0;
 		}
-		foreach (ChapterData chapter in Zones[CurrentZone].Chapters)
+		// The next level's chapter; after the last bonus level and the butterfly chapter's level
+		// there is none, and the player returns to the chapter's menu.
+		ChapterData next = CurrentChapter == 6 ? null : Zones[CurrentZone].Chapters.Find(chapter => chapter.Index >= 1 && chapter.Index <= 5 && chapter.Levels.Exists(l => l.Index == CurrentLevel));
+		if (next == null)
 		{
-			if (chapter.Index >= 1 && chapter.Index <= 5 && chapter.Levels.Exists(l => l.Index == CurrentLevel))
-				CurrentChapter = chapter.Index;
+			if (CurrentChapter == 5)
+				ReturnToLevelSelect();
+			else
+				ReturnToChapterSelect();
+			return;
 		}
+		CurrentChapter = next.Index;
 		LoadLevel(CurrentLevel + 1);
+	}
+
+	// The level's end. Its gameplay has set FoundHiddenItem and GotAchievement (in a bonus level
+	// also BonusTacosCollected and BonusTacosTotal); the level keeps its best stars (1 for finishing,
+	// 1 for the hidden item, 1 for the achievement) and is marked complete; the unlock flags tell
+	// whether the new stars passed a chapter's (36, 72) or a bonus level's (every 25) threshold;
+	// then the results screen opens.
+	public static void LevelCompleted()
+	{
+		int before = GetAchievementCount();
+		Dictionary<string, int> record;
+		if (CurrentChapter >= 1 && CurrentChapter <= 5 && LevelData.TryGetValue("L" + CurrentLevel, out record))
+		{
+			record["A"] = Math.Max(record["A"], 1 + (FoundHiddenItem ? 1 : 0) + (GotAchievement ? 1 : 0));
+			record["C"] = 1;
+		}
+		int after = GetAchievementCount();
+		UnlockedNewChapter = false;
+		for (int chapter = 2; chapter <= 3; chapter++)
+			UnlockedNewChapter |= before < (chapter - 1) * 36 && after >= (chapter - 1) * 36;
+		UnlockedBonusLevel = false;
+		for (int bonus = 1; bonus <= 15; bonus++)
+			UnlockedBonusLevel |= before < bonus * 25 && after >= bonus * 25;
+		DisplayMenu(CurrentChapter == 5 ? "PostBonusMenu" : "PostLevelMenu");
 	}
 
 	public static void ReloadLevel()
@@ -302,6 +343,7 @@ public class csGameManager : MonoBehaviour
 
 	public static void ReloadPrologueLevel()
 	{
+		CurrentLevel = CurrentPrologueLevel;
 		LoadScene("Level" + PrologueLevelId, null);
 	}
 

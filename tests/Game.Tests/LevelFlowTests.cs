@@ -46,6 +46,12 @@ public class LevelFlowTests : EngineTest
         Engine.Run(0.5f);
     }
 
+    // The text a label shows, read back from its glyphs.
+    internal static string Text(TextLabel label)
+    {
+        return string.Concat(label.Characters.Select(c => label.FontMap.First(g => g.Value == c.TexturePosition).Key));
+    }
+
     // Starts a level of `chapter` and taps through its briefing to the level scene.
     internal static void EnterLevel(int chapter, int level)
     {
@@ -86,11 +92,19 @@ public class LevelFlowTests : EngineTest
         Assert.Equal(37, csGameManager.CurrentLevel);
         Assert.Equal(0, csGameManager.GetAdjustedIndex());
 
+        csGameManager.CurrentChapter = 6;
+        csGameManager.CurrentLevel = 1;
+        csGameManager.NextLevel();
+        Engine.Run(0.5f);
+        Assert.Equal("ChapterSelect", Menu());
+
         csGameManager.CurrentChapter = 0;
         csGameManager.CurrentPrologueLevel = 1;
         csGameManager.NextLevel();
         Engine.Step();
         Assert.Equal("LevelPrologue2", Application.loadedLevelName);
+        csGameManager.LevelCompleted();
+        Assert.Equal("0 - 2", Text(PostLevelMenu.LevelText));
         csGameManager.ReloadPrologueLevel();
         Engine.Step();
         Assert.Equal(2, Engine.Output.Count(l => l == "[scene] LevelPrologue2"));
@@ -121,6 +135,17 @@ public class LevelFlowTests : EngineTest
         Engine.Run(1f);
         Assert.Equal("PreLevelMenu", Menu());
         Assert.Equal(1, csGameManager.CurrentLevel);
+
+        csGameManager.LoadLevel(16);
+        Assert.Equal("MotionComic", Menu());
+        Assert.Equal(5, csGameManager.MotionComicId);
+        Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("MC5"));
+        Engine.Run(7f);
+        Assert.Equal("PreLevelMenu", Menu());
+        csGameManager.LoadLevel(31);
+        Assert.Equal(6, csGameManager.MotionComicId);
+        csGameManager.LoadLevel(16);
+        Assert.Equal("PreLevelMenu", Menu());
     }
 
     [Fact]

@@ -157,6 +157,12 @@ public class LevelScreensTests : EngineTest
         Tap(PrologueHUD.Pause);
         Assert.Equal("PauseMenu", Menu());
         Assert.True(Time.timeScale < 1e-6f);
+
+        csGameManager.NextLevel();
+        Engine.Step();
+        csGameManager.DisplayMenu("PrologueHUD");
+        Assert.True(PrologueHUD.IsIntro);
+        Assert.Equal(GUIAtlas.Prologue2Atlas_TEXT_Test2, PrologueHUD.IntroTitle.TexturePosition);
     }
 
     [Fact]
@@ -197,9 +203,16 @@ public class LevelScreensTests : EngineTest
         Assert.Equal("LevelPrologue1", Application.loadedLevelName);
         Assert.Equal(1f, Time.timeScale);
 
-        csGameManager.CurrentChapter = 3;
-        csGameManager.CurrentLevel = 80;
-        csGameManager.DisplayMenu("PauseMenu");
+        csGameManager.CurrentChapter = 1;
+        csGameManager.CurrentLevel = 2;
+        csGameManager.HasShownControlSelection = true;
+        csGameManager.ReloadLevel();
+        Engine.Run(1.1f);
+        Engine.Tap(500f, 400f);
+        Assert.Equal("HUD", Menu());
+        Tap(HUD.Pause);
+        Assert.Equal("PauseMenu", Menu());
+        Assert.Equal("1 - 2", Text(PauseMenu.LevelText));
         Engine.Tap(720f, 80f);
         Engine.Run(0.5f);
         Assert.Equal("Load", Application.loadedLevelName);
@@ -286,13 +299,13 @@ public class LevelScreensTests : EngineTest
         Assert.Equal("PauseMenu", Menu());
     }
 
-    // The results of level 5 (chapter 1), once their buttons take taps.
+    // Level 5 (chapter 1) ends as its gameplay ends it; its results, once their buttons take taps.
     static void LevelEnds()
     {
-        LevelFlowTests.Boot();
         csGameManager.CurrentChapter = 1;
         csGameManager.CurrentLevel = 5;
-        Results("PostLevelMenu");
+        csGameManager.LevelCompleted();
+        Engine.Run(3.1f);
     }
 
     // A results screen opens as the level's end would open it; its buttons take taps after 3 s.
@@ -310,9 +323,17 @@ public class LevelScreensTests : EngineTest
     [Fact]
     public void ThePostLevelTallyCountsTheGoalsAndContinueAsksForARatingEveryThirdLevel()
     {
+        LevelFlowTests.Boot();
         csGameManager.FoundHiddenItem = true;
         PreviewLabs.PlayerPrefs.SetInt("RVWCTR", 2);
+        for (int i = 40; i <= 56; i++)
+            csGameManager.LevelData["L" + i]["A"] = 2;
         LevelEnds();
+        Assert.Equal(2, csGameManager.LevelData["L5"]["A"]);
+        Assert.True(csGameManager.UnlockedNewChapter);
+        Assert.False(csGameManager.UnlockedBonusLevel);
+        Assert.Equal(GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingNewChapter, PostLevelMenu.LevelUnlockedImage1.TexturePosition);
+        Assert.Equal("36/396", Text(PostLevelMenu.ChallengeCountText));
         Assert.Equal(GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingGreat, PostLevelMenu.Phrase.TexturePosition);
         Assert.Equal(GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_BlueStar, PostLevelMenu.Star2.TexturePosition);
         Assert.NotEqual(GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_BlueStar, PostLevelMenu.Star3.TexturePosition);
@@ -320,7 +341,6 @@ public class LevelScreensTests : EngineTest
         Assert.Equal(0f, PostLevelMenu.ChallengeCheckboxVal.Scale);
         Assert.Equal("PostLevel_Great(Clone)", PostLevelMenu.Intro.name);
         Assert.Equal("Intro", Clip(PostLevelMenu.Intro));
-        Assert.Equal(5, PostLevelMenu.ChallengeCountText.Characters.Count);
         Tap(PostLevelMenu.Continue);
         Assert.Equal("Next", Clip(PostLevelMenu.Intro));
         Engine.Run(2.6f);
@@ -343,8 +363,16 @@ public class LevelScreensTests : EngineTest
     [Fact]
     public void ThePostLevelTallySpinsItsHeroSharesOnlyOnlineReplaysAndGoesToTheMenu()
     {
+        LevelFlowTests.Boot();
+        csGameManager.LevelData["L4"]["A"] = 1;
+        for (int i = 40; i <= 50; i++)
+            csGameManager.LevelData["L" + i]["A"] = 2;
+        csGameManager.GotAchievement = true;
         LevelEnds();
-        Assert.Equal("PostLevel_Good(Clone)", PostLevelMenu.Intro.name);
+        Assert.True(csGameManager.UnlockedBonusLevel);
+        Assert.False(csGameManager.UnlockedNewChapter);
+        Assert.Equal(GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingBonusLevel, PostLevelMenu.LevelUnlockedImage1.TexturePosition);
+        Assert.Equal("PostLevel_Great(Clone)", PostLevelMenu.Intro.name);
         Press(100f, 200f);
         MoveTo(300f, 200f);
         Release();
@@ -359,11 +387,17 @@ public class LevelScreensTests : EngineTest
         Assert.Equal(1, AchievementsManager.Progress["LevelsReplayed"]);
         Assert.Contains("Levels Replayed", csGameManager.TrackedEvents);
 
-        Results("PostLevelMenu");
+        csGameManager.GotAchievement = false;
+        LevelEnds();
+        Assert.Equal(2, csGameManager.LevelData["L5"]["A"]);
+        Assert.False(csGameManager.UnlockedBonusLevel);
         Tap(PostLevelMenu.MainMenu);
         Engine.Run(3f);
         Assert.Equal("Load", Application.loadedLevelName);
         Assert.Equal("LevelSelect", Menu());
+        Assert.Equal(GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue, LevelSelect.LevelStar2Sprites[4].TexturePosition);
+        Assert.Equal(GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark, LevelSelect.LevelStar3Sprites[4].TexturePosition);
+        Assert.True(LevelSelect.LevelUnlockedSprites.ContainsKey(5));
     }
 
     [Fact]
@@ -374,7 +408,9 @@ public class LevelScreensTests : EngineTest
         csGameManager.CurrentLevel = 135;
         csGameManager.BonusTacosCollected = 12;
         csGameManager.BonusTacosTotal = 20;
-        csGameManager.DisplayMenu("PostBonusMenu");
+        csGameManager.LevelCompleted();
+        Assert.Equal("PostBonusMenu", Menu());
+        Assert.Equal(1, csGameManager.LevelData["L135"]["C"]);
         Assert.Equal(GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingGreat, PostBonusMenu.Phrase.TexturePosition);
         Engine.Run(3.1f);
         Assert.Equal(5, PostBonusMenu.CrystalText.Characters.Count);
@@ -388,5 +424,12 @@ public class LevelScreensTests : EngineTest
         Engine.Run(2.6f);
         Assert.Equal("PreLevelMenu", Menu());
         Assert.Equal(136, csGameManager.CurrentLevel);
+
+        csGameManager.CurrentLevel = 147;
+        Results("PostBonusMenu");
+        Tap(PostBonusMenu.Continue);
+        Engine.Run(3f);
+        Assert.Equal("LevelSelect", Menu());
+        Assert.Equal(5, LevelSelect.Chapter.Index);
     }
 }

@@ -28,12 +28,6 @@ public class SpriteMenuTests : EngineTest
         Engine.Run(2f);
     }
 
-    // The text a label shows, read back from its glyphs.
-    static string Text(TextLabel label)
-    {
-        return string.Concat(label.Characters.Select(c => label.FontMap.First(g => g.Value == c.TexturePosition).Key));
-    }
-
     static void StarLevels(int first, int last, int stars)
     {
         for (int i = first; i <= last; i++)
