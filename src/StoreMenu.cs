@@ -259,6 +259,12 @@ public class StoreMenu : MonoBehaviour
     LoadingBG = null;
     SpriteCollection.RemoveLayers();
     csGameManager.TrackEvent("Time Logged In Store", Time.time - TimeStarted, true);
+    if (StoreMenuInstance != null)
+    {
+      GooglePlayBilling.PurchaseCompleted -= StoreMenuInstance.OnPurchaseCompleted;
+      GooglePlayBilling.PurchaseFailed -= StoreMenuInstance.OnPurchaseFailed;
+      GooglePlayBilling.PurchaseCancelled -= StoreMenuInstance.OnPurchaseCancelled;
+    }
   }
 
   public static void ResetPositions()
@@ -270,6 +276,9 @@ public class StoreMenu : MonoBehaviour
   void Awake()
   {
     StoreMenuInstance = this;
+    GooglePlayBilling.PurchaseCompleted += OnPurchaseCompleted;
+    GooglePlayBilling.PurchaseFailed += OnPurchaseFailed;
+    GooglePlayBilling.PurchaseCancelled += OnPurchaseCancelled;
     startTime = 0f;
     StartCoroutine(CoroutineUpdate());
 
@@ -622,6 +631,10 @@ public class StoreMenu : MonoBehaviour
     SelrolinGUIInterpolation.InterpolateGUI(Containers[id-1], SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.SHORTTHUMP, new Vector3(1f, 0f, 0f), new Vector3(1f, 0f, 0f), 2f);
 
     csGameManager.PlaySound (csGameManager.sPurchase, Vector3.zero);
+
+    IsMakingPurchase = true;
+    ShowPurchaseDialogue("Purchasing", "Please wait...", true);
+    GooglePlayBilling.Purchase(GetProductIdForListing(id));
 
     yield return(new WaitForSeconds(0f));
   }

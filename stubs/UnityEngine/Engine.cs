@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop (host side, not a Unity API): holds the scene's
-// GameObjects and runs one frame per Step(): FixedUpdate at the fixed step, Start, Update,
-// coroutines after `yield return null`/WaitForSeconds, Invoke timers, LateUpdate, OnGUI,
+// GameObjects and runs one frame per Step(): FixedUpdate at the fixed step, Start, the billing
+// stand-in's answers, Update, coroutines after `yield return null`/WaitForSeconds, Invoke timers, LateUpdate, OnGUI,
 // coroutines after WaitForEndOfFrame, then deferred destroys and a pending scene load.
 // Lifecycle methods are found by name, private or inherited, as Unity does.
 using System;
@@ -76,6 +76,7 @@ namespace UnityEngine
             Resources.Reset();
             LayerMask.Reset();
             Oculus.Platform.IAP.Reset();
+            GooglePlayBilling.Reset();
             OVRInput.Reset();
         }
 
@@ -99,6 +100,7 @@ namespace UnityEngine
                 }
             }
             SendMouseEvents();
+            GooglePlayBilling.SendAnswers();
             CallAll("Update");
             foreach (Coroutine co in coroutines.ToArray())
             {

@@ -307,14 +307,37 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal(new[] { "$0.99", "$1.99", "$4.99", "$9.99" }, StoreMenu.Prices.Values.Select(Text));
         Assert.Equal("P0", Text(StoreMenu.CurrencyCounter));
 
+        GooglePlayBilling.Pays = true;
         Tap(StoreMenu.Containers[1]);
         Assert.True(StoreMenu.ShowingErrorPanel);
-        StoreMenu.StoreMenuInstance.OnPurchaseFailed("torlanex.csGameManager.500crystals", "");
-        Assert.Equal(0, csGameManager.PlayerCrystals);
-        StoreMenu.StoreMenuInstance.OnPurchaseCompleted("torlanex.csGameManager.500crystals", "");
+        Assert.False(StoreMenu.IsMakingPurchase);
         Assert.Equal(500, csGameManager.PlayerCrystals);
         Assert.Equal("P500", Text(StoreMenu.CurrencyCounter));
         Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("FLE_uniquePayingUser"));
+        Engine.Tap(500f, 100f);
+        Assert.False(StoreMenu.ShowingErrorPanel);
+
+        Tap(StoreMenu.ButtonBack);
+        Assert.Equal("LevelSelect", Menu());
+    }
+
+    [Fact]
+    public void StorePurchaseIsRefusedUnpaidAndInputIsFreeAgain()
+    {
+        ToStartMenu();
+        OpenLevelSelect(1);
+        Tap(LevelSelect.ButtonStore);
+        Engine.Tap(StoreMenu.Containers[1].ScreenPosition.center.x, StoreMenu.Containers[1].ScreenPosition.center.y);
+        Assert.True(StoreMenu.IsMakingPurchase);
+        Assert.True(StoreMenu.CannotSkipDialogue);
+        Assert.Equal(0.85f, StoreMenu.LoadingBG.Alpha);
+
+        Engine.Step();
+        Assert.False(StoreMenu.IsMakingPurchase);
+        Assert.False(StoreMenu.CannotSkipDialogue);
+        Assert.True(StoreMenu.ShowingErrorPanel);
+        Assert.Equal(0, csGameManager.PlayerCrystals);
+        Assert.DoesNotContain(csGameManager.TrackedEvents, e => e.StartsWith("Purchased"));
         Engine.Tap(500f, 100f);
         Assert.False(StoreMenu.ShowingErrorPanel);
 
