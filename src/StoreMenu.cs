@@ -408,6 +408,9 @@ public class StoreMenu : MonoBehaviour
   public static void ShowPurchaseDialogue(string title, string msg, bool notSkippable) {
     ShowingErrorPanel = true;
     CannotSkipDialogue = notSkippable;
+    // A dialogue the player may dismiss is a native alert; its button answers AlertButtonClicked.
+    if (!notSkippable)
+      csGameManager.ShowAlert(title, msg, "Okay");
     if (LoadingBG != null)
     {
       SpriteCollection.Remove(mLoadingLayer, LoadingBG);

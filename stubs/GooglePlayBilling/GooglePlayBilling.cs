@@ -36,12 +36,13 @@ public static class GooglePlayBilling
 		}
 	}
 
-	// Also drops the handlers of a screen left open (PurchaseCancelled is never raised).
+	// Also drops the handlers of a screen left open.
 	internal static void Reset()
 	{
 		pending.Clear();
 		Pays = false;
 		PurchaseCompleted = null;
 		PurchaseFailed = null;
+		PurchaseCancelled = null;
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop (host side, not a Unity API): holds the scene's
 // GameObjects and runs one frame per Step(): FixedUpdate at the fixed step, Start, the billing
-// stand-in's answers, Update, coroutines after `yield return null`/WaitForSeconds, Invoke timers, LateUpdate, OnGUI,
-// coroutines after WaitForEndOfFrame, then deferred destroys and a pending scene load.
+// stand-in's answers, Update, coroutines after `yield return null`/WaitForSeconds, Invoke timers,
+// LateUpdate, OnGUI, coroutines after WaitForEndOfFrame, then deferred destroys and a pending
+// scene load.
 // Lifecycle methods are found by name, private or inherited, as Unity does.
 using System;
 using System.Collections;

@@ -305,7 +305,8 @@ public class SpriteMenuTests : EngineTest
         Assert.True(StoreMenu.ShowingErrorPanel);
         Assert.Equal(0, csGameManager.PlayerCrystals);
         Assert.DoesNotContain(csGameManager.TrackedEvents, e => e.StartsWith("Purchased"));
-        Engine.Tap(500f, 100f);
+        Assert.Contains("Alert: Transaction Failed | Please try again later. [Okay]", Engine.Output);
+        GameObject.Find("csGameManager").SendMessage("AlertButtonClicked", "Okay");
         Assert.False(StoreMenu.ShowingErrorPanel);
 
         Tap(StoreMenu.ButtonBack);
