@@ -36,13 +36,12 @@ public static class GooglePlayBilling
 		}
 	}
 
-	// Also drops the handlers of a screen left open.
+	// Also drops the handlers of a screen left open (PurchaseCancelled is never raised).
 	internal static void Reset()
 	{
 		pending.Clear();
 		Pays = false;
 		PurchaseCompleted = null;
 		PurchaseFailed = null;
-		PurchaseCancelled = null;
 	}
 }
