@@ -46,6 +46,12 @@ public class LevelFlowTests : EngineTest
         Engine.Run(0.5f);
     }
 
+    // Whether a sprite was drawn in the last frame where it stands, at its alpha.
+    internal static bool Drawn(Sprite s)
+    {
+        return Graphics.Drawn.Any(d => d.rect == s.ScreenPosition && d.color.a == s.Alpha);
+    }
+
     // The text a label shows, read back from its glyphs.
     internal static string Text(TextLabel label)
     {

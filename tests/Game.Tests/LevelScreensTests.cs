@@ -34,11 +34,6 @@ public class LevelScreensTests : EngineTest
         Assert.Equal(expected.height, actual.height, 2);
     }
 
-    static bool Drawn(Sprite s)
-    {
-        return Graphics.Drawn.Any(d => d.rect == s.ScreenPosition && d.color.a == s.Alpha);
-    }
-
     // In the prologue's first level after its intro card: its pause button opens the pause menu.
     static void Pause()
     {

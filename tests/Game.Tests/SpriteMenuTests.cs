@@ -50,11 +50,6 @@ public class SpriteMenuTests : EngineTest
         Engine.Run(0.5f);
     }
 
-    static bool Drawn(Sprite s)
-    {
-        return Graphics.Drawn.Any(d => d.rect == s.ScreenPosition && d.color.a == s.Alpha);
-    }
-
     [Fact]
     public void BootBuildsTheLibraryAndOpensTheFirstLogo()
     {
