@@ -43,7 +43,7 @@ public class csMovePlatform : MonoBehaviour
 		else
 		{
 			isOpen = true;
-			while( Vector3.Distance(MovingT.position,m_EndPoint) > 0.5f)
+			while(isOpen && Vector3.Distance(MovingT.position,m_EndPoint) > 0.5f)
 			{
 				if(MovingT.GetComponent<Rigidbody>() != null)
 				{
@@ -51,7 +51,7 @@ public class csMovePlatform : MonoBehaviour
 				}
 				else
 				{
-					MovingT.Translate( Vector3.Normalize(m_EndPoint - MovingT.position) * MoveSpeed * Time.deltaTime);
+					MovingT.Translate( Vector3.Normalize(m_EndPoint - MovingT.position) * MoveSpeed * Time.deltaTime, Space.World);
 				}
 				
 				yield return new WaitForFixedUpdate();
@@ -68,9 +68,9 @@ public class csMovePlatform : MonoBehaviour
 		else
 		{
 			isOpen = false;
-			while(Vector3.Distance(MovingT.position,m_StartPoint) > 0.5f)
+			while(!isOpen && Vector3.Distance(MovingT.position,m_StartPoint) > 0.5f)
 			{
-				MovingT.position += Vector3.Normalize(m_StartPoint - MovingT.position) * Time.deltaTime;
+				MovingT.position += Vector3.Normalize(m_StartPoint - MovingT.position) * MoveSpeed * Time.deltaTime;
 				
 				yield return new WaitForFixedUpdate();
 			}

@@ -43,6 +43,17 @@ public class UtilityTests : EngineTest
         mover.StartToClose();
         Engine.Run(3f);
         Assert.InRange(platform.transform.position.x, 0.4f, 0.51f);
+
+        // A turned platform still moves toward its end point; a close while opening wins.
+        platform.transform.position = Vector3.zero;
+        platform.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        mover.MoveSpeed = 1f;
+        mover.StartToOpen();
+        Engine.Run(1f);
+        Assert.InRange(platform.transform.position.x, 0.9f, 1.1f);
+        mover.StartToClose();
+        Engine.Run(2f);
+        Assert.InRange(platform.transform.position.x, 0.4f, 0.51f);
     }
 
     [Fact]
