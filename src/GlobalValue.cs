@@ -7,10 +7,10 @@ public class GlobalValue : MonoBehaviour {
     public static GlobalValue m_Instance = null;
 
 	void Awake () {
-        DontDestroyOnLoad(this.gameObject);
         if (m_Instance == null)
         {
             m_Instance = this;
+            DontDestroyOnLoad(this.gameObject);
         }
         if (!PlayerPrefs.HasKey("InputMode"))
         {

@@ -97,6 +97,8 @@ public class MainMenuManager : MonoBehaviour
         GameObjectExtension._SetActiveRecursively(animBoard, false);
         colorLogoColor = colorLogo.color;
         StartCoroutine("HideLogo");
+        GameObjectExtension._SetActiveRecursively(swipeTutorial, false);
+        isLift = false;
         if (PlayerPrefs.HasKey("lastLevel"))
         {
             int lastLevel = PlayerPrefs.GetInt("lastLevel");
@@ -113,8 +115,6 @@ public class MainMenuManager : MonoBehaviour
             }
         }
         PlayerPrefs.SetInt("lastLevel", 0);
-        GameObjectExtension._SetActiveRecursively(swipeTutorial, false);
-        isLift = false;
 
         OVRTouchpad.Create();
         OVRTouchpad.TouchHandler += HandleTouchHandler;
@@ -214,6 +214,11 @@ public class MainMenuManager : MonoBehaviour
     }
 
 
+    void OnDestroy()
+    {
+        OVRTouchpad.TouchHandler -= HandleTouchHandler;
+    }
+
     private void HandleTouchHandler(object sender, EventArgs e)
     {
         OVRTouchpad.TouchArgs touchArgs = e as OVRTouchpad.TouchArgs;
@@ -259,7 +264,7 @@ public class MainMenuManager : MonoBehaviour
             if (countDownTimer < 0f) StartCoroutine("Load");
         }
 
-        if (OVRInput.Get(OVRInput.Button.Left, OVRInput.Controller.Active) || OVRInput.Get(OVRInput.Button.Right, OVRInput.Controller.Active) || Input.GetKeyDown(KeyCode.RightArrow))
+        if (OVRInput.GetDown(OVRInput.Button.Left, OVRInput.Controller.Active) || OVRInput.GetDown(OVRInput.Button.Right, OVRInput.Controller.Active) || Input.GetKeyDown(KeyCode.RightArrow))
         {
             NextPage();
         }

@@ -741,6 +741,11 @@ public class MazeController : MonoBehaviour
 			}
 	}
 	
+	void OnDestroy()
+	{
+		OVRTouchpad.TouchHandler -= HandleTouchHandler;
+	}
+
 	void HandleTouchHandler(object sender, System.EventArgs e)
 	{
 		OVRTouchpad.TouchArgs touchArgs = ( OVRTouchpad.TouchArgs )e;

@@ -1,5 +1,6 @@
 // Stand-in for the Oculus Utilities' OVRInput (the hand controller's buttons and connection:
-// device state that the host sets; a button let go reads as up (GetUp) on the next frame) and
+// device state that the host sets; a button pressed reads as down (GetDown), and one let go as up
+// (GetUp), on the next frame) and
 // OVRTouchpad (the headset's touchpad: TouchHandler is an event the scripts subscribe to, never
 // raised here).
 using System;
@@ -25,12 +26,14 @@ public static class OVRInput
 
     static readonly HashSet<Button> held = new HashSet<Button>();
     static readonly Dictionary<Button, int> upFrame = new Dictionary<Button, int>();
+    static readonly Dictionary<Button, int> downFrame = new Dictionary<Button, int>();
     static Controller connected;
 
     internal static void Reset()
     {
         held.Clear();
         upFrame.Clear();
+        downFrame.Clear();
         connected = Controller.None;
     }
 
@@ -39,7 +42,10 @@ public static class OVRInput
     public static void SetButton(Button button, bool down)
     {
         if (down)
-            held.Add(button);
+        {
+            if (held.Add(button))
+                downFrame[button] = Time.frameCount + 1;
+        }
         else if (held.Remove(button))
             upFrame[button] = Time.frameCount + 1;
     }
@@ -51,9 +57,10 @@ public static class OVRInput
 
     // ---- the scripts' surface ----
 
-    public static bool Get(Button button, Controller controller)
+    public static bool GetDown(Button button, Controller controller)
     {
-        return held.Contains(button);
+        int frame;
+        return downFrame.TryGetValue(button, out frame) && frame == Time.frameCount;
     }
 
     public static bool GetUp(Button button)

@@ -169,6 +169,7 @@ public class MazeMenuTests : MazeTest
         Assert.Equal("Level2In", menu.levelAnimator.playing);
         OVRInput.SetButton(OVRInput.Button.Left, true);
         Engine.Step();
+        Engine.Step();
         OVRInput.SetButton(OVRInput.Button.Left, false);
         Assert.Equal("Level1In", menu.levelAnimator.playing);
         Choose(shopBoard);
