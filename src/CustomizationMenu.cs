@@ -636,7 +636,11 @@ public class CustomizationMenu : MonoBehaviour
 		}
 		else
 		{
-			HoldCounter = 0.0f;
+			// The release frame keeps the count, so the tap test below sees how long the press lasted.
+			if( !mouseDownLastFrame )
+			{
+				HoldCounter = 0.0f;
+			}
 			Holding = false;
 		}
 		
@@ -644,6 +648,7 @@ public class CustomizationMenu : MonoBehaviour
 		{
 			mouseHold = new Vector2(X, Y);
 			mouseDown = new Vector2(X, Y);
+			LastHoldTime = Time.realtimeSinceStartup;
 		}
 		
 		if (mouseDownLastFrame && !mouseDownThisFrame) 

@@ -266,6 +266,11 @@ public class LevelScreensTests : EngineTest
         Pause();
         Tap(PauseMenu.CustomizationButton);
         Assert.Equal(new[] { 998, 2, 1 }, CustomizationMenu.OrderedSet.Take(3));
+        Press(CustomizationMenu.Containers[2].ScreenPosition.center.x, CustomizationMenu.Containers[2].ScreenPosition.center.y);
+        Engine.Run(1.2f);
+        Release();
+        Engine.Run(0.5f);
+        Assert.Equal("CustomizationMenu", Menu());
         Tap(CustomizationMenu.Containers[2]);
         Assert.Equal("Cowboy", csGameManager.ActiveHat);
         Assert.Equal("PauseMenu", Menu());
