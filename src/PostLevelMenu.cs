@@ -727,7 +727,8 @@ public class PostLevelMenu : MonoBehaviour
 
     /// <summary>
     /// After the 0.3 s thump, if there is no connection this resets the menu state, unlocks input
-    /// and shows an alert whose "Okay" goes through AlertButtonClicked.
+    /// and shows an alert whose "Okay" goes through AlertButtonClicked. With a connection it only
+    /// unlocks input: nothing here posts.
     /// </summary>
     private IEnumerator FacebookShareClicked()
     {
@@ -747,6 +748,10 @@ public class PostLevelMenu : MonoBehaviour
             ClickReceived = false;
             csGameManager.ShowAlert("Error", "Internet not available", "Okay");
             yield return 0;
+        }
+        else
+        {
+            ClickReceived = false;
         }
     }
 

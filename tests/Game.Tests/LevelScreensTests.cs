@@ -379,6 +379,8 @@ public class LevelScreensTests : EngineTest
         Assert.Equal(90f, PostLevelMenu.Intro.transform.eulerAngles.y, 2);
         Tap(PostLevelMenu.FacebookShare);
         Assert.Contains("Alert: Error | Internet not available [Okay]", Engine.Output);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Tap(PostLevelMenu.FacebookShare);
 
         Tap(PostLevelMenu.ReloadLevel);
         Engine.Run(2.6f);
