@@ -430,7 +430,7 @@ public class PostLevelMenu : MonoBehaviour
             LevelUnlockedImage2.ScreenPosition = new Rect(130 * aspectModX, midH + 165 * aspectModY, LevelUnlockedImage2.TexturePosition.width * aspectModX, LevelUnlockedImage2.TexturePosition.height * aspectModY);
         }
 
-        FacebookShare.ScreenPosition = new Rect(width - (FacebookShare.TexturePosition.width + 30) * GUIAtlas.AspectMod.x, height - (FacebookShare.TexturePosition.height + 20) * GUIAtlas.AspectMod.x, FacebookShare.TexturePosition.width * GUIAtlas.AspectMod.x, FacebookShare.TexturePosition.height * GUIAtlas.AspectMod.y);
+        FacebookShare.ScreenPosition = new Rect(width - (FacebookShare.TexturePosition.width + 30) * GUIAtlas.AspectMod.x, height - (FacebookShare.TexturePosition.height + 20) * GUIAtlas.AspectMod.y, FacebookShare.TexturePosition.width * GUIAtlas.AspectMod.x, FacebookShare.TexturePosition.height * GUIAtlas.AspectMod.y);
     }
 
     public static void Close()
