@@ -467,6 +467,7 @@ public class CustomizationMenu : MonoBehaviour
 			else if( text == "No" )
 			{
 				ConfirmationId = -1;
+				ActiveDialogue = false;
 			}	            
         }
 		//Ignore otherwise. If the user can't skip the message, you cannot attempt to close it with the Alert Button (Android Back)
@@ -546,8 +547,8 @@ public class CustomizationMenu : MonoBehaviour
 		float distance = (-TouchX % distanceMod);
 		// After a leftward drag, commit to the next page once the row has passed 20% of a slot. In
 		// the example 100 > 60, so the offset becomes -200 and the snap heads for -900 instead of
-		// -600. The TouchX test stops it aiming beyond the (TotalPages-1) slot.
-		if( distance > distanceMod * 0.2f && TouchXAccel > 0 && TouchX > (TotalPages-1) * -distanceMod)
+		// -600. The TouchX test stops it aiming beyond the TotalPages slot, the last item's.
+		if( distance > distanceMod * 0.2f && TouchXAccel > 0 && TouchX > TotalPages * -distanceMod)
 		{
 			distance = (distanceMod - distance) * -1;
 		}
@@ -606,15 +607,16 @@ public class CustomizationMenu : MonoBehaviour
 					float distance = mouseHold.x - X;
 					TouchX -= distance;
 					
-					// Limit the drag to just under half a slot beyond either end. In the example
-					// TouchX stays within [-4944, 144], i.e. -(17 - 0.52) × 300 to 0.48 × 300.
+					// Limit the drag to just under half a slot beyond either end; the last item sits
+					// TotalPages slots in. In the example TouchX stays within [-5244, 144], i.e.
+					// -(17 + 0.48) × 300 to 0.48 × 300.
 					if( TouchX > distanceMod * 0.48f  )
 					{
 						TouchX = distanceMod * 0.48f;
 					}
-					if ( TouchX < (TotalPages -0.52f) * distanceMod * -1 )
+					if ( TouchX < (TotalPages +0.48f) * distanceMod * -1 )
 					{
-						TouchX = (TotalPages -0.52f) * distanceMod * -1;
+						TouchX = (TotalPages +0.48f) * distanceMod * -1;
 					}
 					
 					// Only the direction of the last movement is kept. DoUpdate uses it to choose
