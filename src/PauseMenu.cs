@@ -1005,7 +1005,7 @@ public class PauseMenu : MonoBehaviour
         }
         else
         {
-            AudioListener.volume = 1f;
+            AudioListener.volume = 0.4f;
             Unmute.Alpha = 0f;
         }
     }
