@@ -1376,6 +1376,7 @@ public class PrologueHUD : MonoBehaviour
                 {
                     if (Pause.ScreenPosition.Contains(mouseUp))
                     {
+                        DFocused = false;
                         // The pause menu only opens during live gameplay.
                         if (!csGameManager.Player.HasDied && csGameManager.GameplayActive && !csGameManager.GameplayEnded)
                         {
