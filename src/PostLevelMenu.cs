@@ -430,7 +430,7 @@ public class PostLevelMenu : MonoBehaviour
             LevelUnlockedImage2.ScreenPosition = new Rect(130 * aspectModX, midH + 165 * aspectModY, LevelUnlockedImage2.TexturePosition.width * aspectModX, LevelUnlockedImage2.TexturePosition.height * aspectModY);
         }
 
-        FacebookShare.ScreenPosition = new Rect(width - (FacebookShare.TexturePosition.width + 30) * GUIAtlas.AspectMod.x, height - (FacebookShare.TexturePosition.height + 20) * GUIAtlas.AspectMod.x, FacebookShare.TexturePosition.width * GUIAtlas.AspectMod.x, FacebookShare.TexturePosition.height * GUIAtlas.AspectMod.y);
+        FacebookShare.ScreenPosition = new Rect(width - (FacebookShare.TexturePosition.width + 30) * GUIAtlas.AspectMod.x, height - (FacebookShare.TexturePosition.height + 20) * GUIAtlas.AspectMod.y, FacebookShare.TexturePosition.width * GUIAtlas.AspectMod.x, FacebookShare.TexturePosition.height * GUIAtlas.AspectMod.y);
     }
 
     public static void Close()
@@ -727,7 +727,8 @@ public class PostLevelMenu : MonoBehaviour
 
     /// <summary>
     /// After the 0.3 s thump, if there is no connection this resets the menu state, unlocks input
-    /// and shows an alert whose "Okay" goes through AlertButtonClicked.
+    /// and shows an alert whose "Okay" goes through AlertButtonClicked. With a connection it only
+    /// unlocks input: nothing here posts.
     /// </summary>
     private IEnumerator FacebookShareClicked()
     {
@@ -747,6 +748,10 @@ public class PostLevelMenu : MonoBehaviour
             ClickReceived = false;
             csGameManager.ShowAlert("Error", "Internet not available", "Okay");
             yield return 0;
+        }
+        else
+        {
+            ClickReceived = false;
         }
     }
 
