@@ -271,7 +271,7 @@ public class xmProjectile :MonoBehaviour
         velocity = transform.forward;
         float radius = 0.5f;
 
-        int WallMask = 13;
+        int WallMask = 1 << 13;
         Collider hitWall = null;
         Vector3 hitPoint = Vector3.zero;
         

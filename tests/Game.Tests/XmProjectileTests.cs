@@ -24,6 +24,19 @@ public class XmProjectileTests : XmSceneTest
         Assert.Equal(70, monster.m_Health);
         Assert.False(shot.gameObject.activeSelf);
         Assert.Equal(1, Shown(CacheType.AttackEffect));
+
+        // A wall on layer 13 (clear of the ground-level check) stops a shot; the monster behind is spared.
+        var wall = new GameObject("Wall", typeof(BoxCollider));
+        wall.layer = 13;
+        wall.transform.position = new Vector3(10f, 2f, 5f);
+        wall.GetComponent<BoxCollider>().size = new Vector3(4f, 2.5f, 0.5f);
+        xmMstBase behind = Monster(new Vector3(10f, 0f, 8f));
+        var walled = Projectile<xmProjectileNormal>();
+        walled.Init(new Vector3(10f, 1f, 0f), Quaternion.identity, 30);
+        Fire(walled, player);
+        Engine.Run(1f);
+        Assert.Equal(100, behind.m_Health);
+        Assert.True(walled.transform.position.z < 6f);
     }
 
     [Fact]
