@@ -173,6 +173,7 @@ public class HeroInfo
         this.m_Name = nameid;
         m_Talent = talent;
         this.m_Health = health;
+        m_MaxHealth = health;
         m_Armor = armor;
         this.m_MoveSpeed = movespeed;
         m_AtkDamage = atkDamge;

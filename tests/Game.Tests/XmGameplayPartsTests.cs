@@ -102,6 +102,7 @@ public class XmGameplayPartsTests : EngineTest
         hero.SetData(default(EHeroType), "hero_02", 3, 20f, 150, 4f, 5f, 1f, 7f, 2f, 0.2f, 0.3f);
         Assert.Equal("hero_02", hero.Name);
         Assert.Equal(150, hero.Health);
+        Assert.Equal(150, hero.MaxHealth);
     }
 
     [Fact]
