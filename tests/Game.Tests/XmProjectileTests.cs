@@ -117,6 +117,15 @@ public class XmProjectileTests : XmSceneTest
         Engine.Run(1.5f);
         Assert.False(gear.gameObject.activeSelf);
         Assert.True(Vector3.Distance(gear.transform.position, player.transform.position) < 1.5f);
+
+        // With no launch point to come back to, the gear is put away at the end of its way out.
+        var lost = Projectile<xmProjectileMagicGear>();
+        lost.Init(null, new Vector3(10f, 0.5f, 0f), Quaternion.identity, 20);
+        lost.targetPos = new Vector3(10f, 0.5f, 8f);
+        Fire(lost, player);
+        Engine.Run(0.6f);
+        Assert.False(lost.gameObject.activeSelf);
+        Assert.Empty(Engine.Output);
     }
 
     [Fact]
