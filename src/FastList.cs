@@ -27,7 +27,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	// Implement the IList interface
 	bool  System.Collections.IList.    IsFixedSize { get { return false; } }
 	bool  System.Collections.IList.    IsReadOnly { get { return false; } }
-	bool  System.Collections.ICollection.    IsSynchronized { get { return true; } }
+	bool  System.Collections.ICollection.    IsSynchronized { get { return false; } }
 	bool  System.Collections.Generic.ICollection<T>.    IsReadOnly { get { return false; } }
 
 	int		System.Collections.IList.	Add( System.Object value )		

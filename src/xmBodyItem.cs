@@ -23,7 +23,7 @@ public class xmBodyItem : MonoBehaviour {
             }
         }
 
-        if (m_materials.Count > 0 && m_materials[0].HasProperty("color"))
+        if (m_materials.Count > 0 && m_materials[0].HasProperty("_Color"))
         {
             color = m_materials[0].color;
         }
@@ -61,7 +61,7 @@ public class xmBodyItem : MonoBehaviour {
     {
         foreach (Material mat in m_materials)
         {
-            mat.color = Color.white;
+            mat.color = color;
         }
     }
 

@@ -396,7 +396,7 @@ public class xmProjectile :MonoBehaviour
 		if(hit) return;
         Vector3 iMove = target - thisT.position;
         Vector3 fwd = thisT.position + iMove * Settings.Speed * Time.deltaTime;
-        thisT.LookAt(iMove);
+        thisT.LookAt(target);
 		thisT.position = fwd;
 	}
 	
