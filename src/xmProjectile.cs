@@ -271,7 +271,7 @@ public class xmProjectile :MonoBehaviour
         velocity = transform.forward;
         float radius = 0.5f;
 
-        int WallMask = 13;
+        int WallMask = 1 << 13;
         Collider hitWall = null;
         Vector3 hitPoint = Vector3.zero;
         
@@ -396,7 +396,7 @@ public class xmProjectile :MonoBehaviour
 		if(hit) return;
         Vector3 iMove = target - thisT.position;
         Vector3 fwd = thisT.position + iMove * Settings.Speed * Time.deltaTime;
-        thisT.LookAt(iMove);
+        thisT.LookAt(target);
 		thisT.position = fwd;
 	}
 	
