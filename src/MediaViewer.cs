@@ -394,7 +394,7 @@ public class MediaViewer : MonoBehaviour
 
 			// A step of more than one pixel counts as a drag, so the release that ends it will not
 			// toggle the bars.
-			if (friction > 1.0f)
+			if (Mathf.Abs(friction) > 1.0f)
 				Tapped = true;
 		}
 		if(dirty)

@@ -311,7 +311,7 @@ public class MoreMuckMenu : MonoBehaviour {
 			
 			HoldCounter += Time.deltaTime;
 			
-			if (distance > 3f || distance > 3f) {
+			if (distance > 3f || distance < -3f) {
 				Tapped = true;
 			}
 		}

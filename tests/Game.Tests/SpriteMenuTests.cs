@@ -332,6 +332,11 @@ public class SpriteMenuTests : EngineTest
         Assert.True(csGameManager.AdImageDownloadCompleted);
         Assert.Equal(0, MoreMuckMenu.TotalPages);
         Assert.Equal(0f, MoreMuckMenu.Loading.Alpha);
+        // A drag to the right that ends on Back is a drag, not a tap.
+        Rect back = MoreMuckMenu.ButtonBack.ScreenPosition;
+        Engine.Swipe(back.center.x - 20f, back.center.y, back.center.x + 20f, back.center.y);
+        Engine.Run(0.5f);
+        Assert.Equal("MoreMuckMenu", Menu());
         Tap(MoreMuckMenu.ButtonBack);
         Assert.Equal("StartMenu", Menu());
     }
@@ -368,6 +373,10 @@ public class SpriteMenuTests : EngineTest
         Engine.Run(0.5f);
         Assert.True(MediaViewer.BarsLoaded);
         Assert.True(MediaViewer.ButtonBack.ScreenPosition.yMax < Screen.height);
+        // A drag to the right leaves the bars as they are.
+        Engine.Swipe(300f, 400f, 500f, 400f);
+        Engine.Run(0.5f);
+        Assert.True(MediaViewer.BarsLoaded);
 
         Input.SetTouches(
             new Touch { position = new Vector2(300f, 400f), deltaPosition = new Vector2(-100f, 0f) },
