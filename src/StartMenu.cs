@@ -149,13 +149,10 @@ public class StartMenu : MonoBehaviour {
 		ButtonGearAnimate = false;
 		ButtonGearAnimateOut = false;
 		
-		// The backdrop sprite exists only when the intro flag is set.
-		if(UseIntroBG)
-		{
-			IntroBG = new Sprite(IconAtlas);
-			SpriteCollection.PushBack(layer, IntroBG);
-			IntroBG.TexturePosition = GUIAtlas.TitleAtlas_GRAPHIC_WhiteSpace;
-		}
+		// The backdrop sprite is always made; the intro flag sets whether it shows.
+		IntroBG = new Sprite(IconAtlas);
+		SpriteCollection.PushBack(layer, IntroBG);
+		IntroBG.TexturePosition = GUIAtlas.TitleAtlas_GRAPHIC_WhiteSpace;
 		
 		if(UseIntroBG)
 		{

@@ -88,6 +88,11 @@ public class SpriteMenuTests : EngineTest
     [Fact]
     public void StartMenuButtonsOpenTheirScreensAndEscapeQuits()
     {
+        // Opened before the logos set the intro flag, it shows no backdrop.
+        Start();
+        Engine.Step();
+        csGameManager.DisplayMenu("StartMenu");
+        Assert.Equal(0f, StartMenu.IntroBG.Alpha);
         ToStartMenu();
         Tap(StartMenu.ButtonMedia);
         Assert.Contains("[url] http://www.baidu.com", Engine.Output);
