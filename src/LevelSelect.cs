@@ -486,7 +486,7 @@ public class LevelSelect : MonoBehaviour
 					
 			// Rows are offset by 1.5 rows from the middle, so row 0 sits 168 units above it before
 			// the extra 50 unit drop.
-			pos.y = ((height/aspectX) * 0.5f)
+			pos.y = ((height/aspectY) * 0.5f)
 					+ 50f + ((Mathf.Floor((tmp % (buttonWidth*buttonHeight))/buttonWidth) - (buttonHeight * 0.5f) ) * 112);		
 			
 			if(LevelUnlockedSprites.ContainsKey(iA))

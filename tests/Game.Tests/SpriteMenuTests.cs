@@ -237,6 +237,14 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal("2", Text(LevelSelect.LevelTextSprites[1]));
         Assert.Equal("2/108", Text(LevelSelect.ChallengeCountText));
         Assert.Equal(2f, LevelSelect.lastPage);
+        // A 1024x576 screen draws the grid as the 1024x768 one, three quarters as high.
+        float top = LevelSelect.LevelUnlockedSprites[0].ScreenPosition.y;
+        Screen.SetResolution(1024, 576);
+        GUIAtlas.Init();
+        LevelSelect.Redraw(1024, 576);
+        Assert.Equal(top * 0.75f, LevelSelect.LevelUnlockedSprites[0].ScreenPosition.y);
+        Screen.SetResolution(1024, 768);
+        GUIAtlas.Init();
 
         Tap(LevelSelect.ArrowRight);
         Engine.Run(1f);
