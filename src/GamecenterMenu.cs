@@ -125,7 +125,7 @@ public class GamecenterMenu : MonoBehaviour
     public static void Close()
     {
         // Logs the seconds since Setup last ran.
-        csGameManager.TrackEvent("Time Logged In Options Menu", Time.time - TimeStarted, true);
+        csGameManager.TrackEvent("Time Logged In Gamecenter Menu", Time.time - TimeStarted, true);
     }
 
     private void Awake()

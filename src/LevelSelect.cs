@@ -954,7 +954,7 @@ public class LevelSelect : MonoBehaviour
 		if(LevelLockedSprites.ContainsKey(aIndex))
 			SelrolinGUIInterpolation.InterpolateGUI(LevelLockedSprites[aIndex],SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.SHORTTHUMP, new Vector3(1,0,0),new Vector3(1,0,0),2);	
 
-		if(lIndex < 108)
+		if(lIndex < 132)
 		{
 			if(LevelStar1Sprites.ContainsKey(aIndex))
 				SelrolinGUIInterpolation.InterpolateGUI(LevelStar1Sprites[aIndex],SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.SHORTTHUMP, new Vector3(1,0,0),new Vector3(1,0,0),2);

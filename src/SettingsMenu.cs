@@ -64,8 +64,8 @@ public class SettingsMenu : MonoBehaviour {
 		Modal.Alpha = 0.85f;
 		
 		Panel = new GUIPanel(layer, titleAtlas, GUIAtlas.TitleAtlas_9SLICE_Standard);
-		// Panel2 (734x422) is 26 by 28 units smaller than Panel, giving a 13-unit side border and
-		// a 14-unit top and bottom border.
+		// Panel2 (734x422) is 26 by 28 units smaller than Panel, giving a 13-unit side border;
+		// Redraw sets it 2 units higher, so its top border is 12 units and its bottom 16.
 		Panel.SetSize(new Vector2(760*xm, 450*ym));
 		Panel.SetAlpha(1);
 		

@@ -289,7 +289,7 @@ public class StoreMenu : MonoBehaviour
   void Start()
   {
   }
-  void Destroy()
+  void OnDestroy()
   {
     Debug.Log("StoreMenu Instance was destroyed");
   }

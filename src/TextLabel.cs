@@ -51,6 +51,7 @@ public class TextLabel
   {
     Clear();
     float tW = 0f;
+    TotalHeight = 0f;
 
     for (int i = 0 ; i < text.Length; i ++)
     {
@@ -72,7 +73,7 @@ public class TextLabel
 
         if (animate)
         {
-          SelrolinGUIInterpolation.InterpolateGUI(newChar, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0f,0f,0f), new Vector3(1f,0f,0f), (i+2) * .1f);
+          SelrolinGUIInterpolation.InterpolateGUI(newChar, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0f,0f,0f), new Vector3(cScale,0f,0f), (i+2) * .1f);
         }
       }
       else{

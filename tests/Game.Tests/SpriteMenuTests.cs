@@ -335,7 +335,7 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal("GamecenterMenu", Menu());
         Tap(GamecenterMenu.BackButton);
         Assert.Equal("StartMenu", Menu());
-        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Options Menu"));
+        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Gamecenter Menu"));
     }
 
     [Fact]
