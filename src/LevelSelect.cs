@@ -486,7 +486,7 @@ public class LevelSelect : MonoBehaviour
 					
 			// Rows are offset by 1.5 rows from the middle, so row 0 sits 168 units above it before
 			// the extra 50 unit drop.
-			pos.y = ((height/aspectX) * 0.5f)
+			pos.y = ((height/aspectY) * 0.5f)
 					+ 50f + ((Mathf.Floor((tmp % (buttonWidth*buttonHeight))/buttonWidth) - (buttonHeight * 0.5f) ) * 112);		
 			
 			if(LevelUnlockedSprites.ContainsKey(iA))
@@ -954,7 +954,7 @@ public class LevelSelect : MonoBehaviour
 		if(LevelLockedSprites.ContainsKey(aIndex))
 			SelrolinGUIInterpolation.InterpolateGUI(LevelLockedSprites[aIndex],SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.SHORTTHUMP, new Vector3(1,0,0),new Vector3(1,0,0),2);	
 
-		if(lIndex < 108)
+		if(lIndex < 132)
 		{
 			if(LevelStar1Sprites.ContainsKey(aIndex))
 				SelrolinGUIInterpolation.InterpolateGUI(LevelStar1Sprites[aIndex],SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.SHORTTHUMP, new Vector3(1,0,0),new Vector3(1,0,0),2);

@@ -88,6 +88,11 @@ public class SpriteMenuTests : EngineTest
     [Fact]
     public void StartMenuButtonsOpenTheirScreensAndEscapeQuits()
     {
+        // Opened before the logos set the intro flag, it shows no backdrop.
+        Start();
+        Engine.Step();
+        csGameManager.DisplayMenu("StartMenu");
+        Assert.Equal(0f, StartMenu.IntroBG.Alpha);
         ToStartMenu();
         Tap(StartMenu.ButtonMedia);
         Assert.Contains("[url] http://www.baidu.com", Engine.Output);
@@ -232,6 +237,14 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal("2", Text(LevelSelect.LevelTextSprites[1]));
         Assert.Equal("2/108", Text(LevelSelect.ChallengeCountText));
         Assert.Equal(2f, LevelSelect.lastPage);
+        // A 1024x576 screen draws the grid as the 1024x768 one, three quarters as high.
+        float top = LevelSelect.LevelUnlockedSprites[0].ScreenPosition.y;
+        Screen.SetResolution(1024, 576);
+        GUIAtlas.Init();
+        LevelSelect.Redraw(1024, 576);
+        Assert.Equal(top * 0.75f, LevelSelect.LevelUnlockedSprites[0].ScreenPosition.y);
+        Screen.SetResolution(1024, 768);
+        GUIAtlas.Init();
 
         Tap(LevelSelect.ArrowRight);
         Engine.Run(1f);
@@ -322,7 +335,7 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal("GamecenterMenu", Menu());
         Tap(GamecenterMenu.BackButton);
         Assert.Equal("StartMenu", Menu());
-        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Options Menu"));
+        Assert.Contains(csGameManager.TrackedEvents, e => e.StartsWith("Time Logged In Gamecenter Menu"));
     }
 
     [Fact]
@@ -332,6 +345,11 @@ public class SpriteMenuTests : EngineTest
         Assert.True(csGameManager.AdImageDownloadCompleted);
         Assert.Equal(0, MoreMuckMenu.TotalPages);
         Assert.Equal(0f, MoreMuckMenu.Loading.Alpha);
+        // A drag to the right that ends on Back is a drag, not a tap.
+        Rect back = MoreMuckMenu.ButtonBack.ScreenPosition;
+        Engine.Swipe(back.center.x - 20f, back.center.y, back.center.x + 20f, back.center.y);
+        Engine.Run(0.5f);
+        Assert.Equal("MoreMuckMenu", Menu());
         Tap(MoreMuckMenu.ButtonBack);
         Assert.Equal("StartMenu", Menu());
     }
@@ -368,6 +386,10 @@ public class SpriteMenuTests : EngineTest
         Engine.Run(0.5f);
         Assert.True(MediaViewer.BarsLoaded);
         Assert.True(MediaViewer.ButtonBack.ScreenPosition.yMax < Screen.height);
+        // A drag to the right leaves the bars as they are.
+        Engine.Swipe(300f, 400f, 500f, 400f);
+        Engine.Run(0.5f);
+        Assert.True(MediaViewer.BarsLoaded);
 
         Input.SetTouches(
             new Touch { position = new Vector2(300f, 400f), deltaPosition = new Vector2(-100f, 0f) },
