@@ -1,8 +1,7 @@
 // Stand-in for the Oculus Utilities' OVRInput (the hand controller's buttons and connection:
-// device state that the host sets; a button pressed reads as down (GetDown), and one let go as up
-// (GetUp), on the next frame) and
-// OVRTouchpad (the headset's touchpad: TouchHandler is an event the scripts subscribe to, never
-// raised here).
+// device state that the host sets; a button pressed reads as down (GetDown), and one let go as
+// up (GetUp), on the next frame) and OVRTouchpad (the headset's touchpad: TouchHandler is an
+// event the scripts subscribe to, never raised here).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
