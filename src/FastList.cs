@@ -100,9 +100,9 @@ public sealed class FastList<T> : System.Collections.IList,
 			// Capacity only grows; smaller values are ignored, so shrinking needs Trim.
 			if (m_Data.Length < value)
 			{
-				T[] newList = m_Data;
+				T[] oldData = m_Data;
 				m_Data = new T[value];
-				if (m_Count > 0) System.Array.Copy(newList, m_Data, m_Count);
+				if (m_Count > 0) System.Array.Copy(oldData, m_Data, m_Count);
 			}
 		}
 	}
@@ -366,7 +366,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	/// Checks to see if any element within the list matches specified criteria.
 	/// </summary>
 
-	public bool Exists (System.Predicate<T> match) { return (FindIndex(match) != IndexAll); }
+	public bool Exists (System.Predicate<T> match) { return (FindIndex(match) != NotFound); }
 
 	/// <summary>
 	/// Sort the buffer using the specified comparer.
@@ -482,5 +482,5 @@ public sealed class FastList<T> : System.Collections.IList,
 	/// <summary>
 	/// Same value as the not-found index, which Exists compares against.
 	/// </summary>
-	const int IndexAll = -1;
+	const int NotFound = -1;
 }
