@@ -410,21 +410,21 @@ public class xmProjectile :MonoBehaviour
                 xmGameManager.Instance.GetDamagedAction(m_hitObject.gameObject)(m_damageValue,(int)m_WeaponType);
             }
 			
-			Transform go = null;
+			Transform effect = null;
 			if(m_hitObject.gameObject.layer == LayerMask.NameToLayer("Enemy")
                 || m_hitObject.gameObject.layer == LayerMask.NameToLayer("Player"))
 			{
-				go = xmCacheManager.m_Instance.Get(CacheType.AttackEffect).transform;
+				effect = xmCacheManager.m_Instance.Get(CacheType.AttackEffect).transform;
 			}
 			else
 			{
-				go = xmCacheManager.m_Instance.Get(CacheType.HitEffectWhite).transform;
+				effect = xmCacheManager.m_Instance.Get(CacheType.HitEffectWhite).transform;
 			}
 			
-            if (go != null && m_hitObject != null)
+            if (effect != null && m_hitObject != null)
             {
-                go.position = m_hitObject.ClosestPointOnBounds(thisT.position);
-                go.gameObject._SetActiveRecursively(true);
+                effect.position = m_hitObject.ClosestPointOnBounds(thisT.position);
+                effect.gameObject._SetActiveRecursively(true);
             }
 		}
 	}

@@ -20,14 +20,14 @@ public class xmProjectileGrenade : xmProjectile
     
     public override void ShowHitEffect()
     {    	
-    	Transform go=null;
+    	Transform effect=null;
 		if(m_hitObject != null)
 		{
-			go = xmCacheManager.m_Instance.Get(CacheType.ExpolosionNormal).transform;
+			effect = xmCacheManager.m_Instance.Get(CacheType.ExpolosionNormal).transform;
 		}
 		else
 		{
-			go = xmCacheManager.m_Instance.Get(CacheType.ExpolosionEffect).transform;
+			effect = xmCacheManager.m_Instance.Get(CacheType.ExpolosionEffect).transform;
 		}
 		
 		if(m_audioCtrl)
@@ -35,10 +35,10 @@ public class xmProjectileGrenade : xmProjectile
             m_audioCtrl.PlaySound("explosion" + Random.Range(1,3));
         }
         
-		if(go != null)
+		if(effect != null)
 		{
-            go.position = thisT.position;
-            go.gameObject._SetActiveRecursively(true);
+            effect.position = thisT.position;
+            effect.gameObject._SetActiveRecursively(true);
 		}
 		
 		if (Physics.CheckSphere(thisT.position, 2f))

@@ -19,18 +19,18 @@ public class xmProjectileLauncher : xmProjectile
     
     public override void ShowHitEffect()
     {
-		Transform go=null;
-        go = xmCacheManager.m_Instance.Get(CacheType.ExpolosionNormal).transform;
+		Transform effect=null;
+        effect = xmCacheManager.m_Instance.Get(CacheType.ExpolosionNormal).transform;
 		
 		if(m_audioCtrl)
         {
             m_audioCtrl.PlaySound("explosion" + Random.Range(1,3));
         }
 		
-		if(go != null)
+		if(effect != null)
 		{
-			go.position = thisT.position;
-			go.gameObject._SetActiveRecursively(true);
+			effect.position = thisT.position;
+			effect.gameObject._SetActiveRecursively(true);
 		}
 		
 		if (Physics.CheckSphere(thisT.position, 5f))

@@ -30,13 +30,13 @@ public class xmProjectileMagic : xmProjectile
             }
 			
             m_hitObject.SendMessage("EventToFrozen",SendMessageOptions.DontRequireReceiver);
-            Transform go = xmCacheManager.m_Instance.Get(CacheType.FrozenEffect).transform;
+            Transform effect = xmCacheManager.m_Instance.Get(CacheType.FrozenEffect).transform;
             
-            if (go != null && m_hitObject != null)
+            if (effect != null && m_hitObject != null)
             {
-                go.position = m_hitObject.transform.position;
-                go.localEulerAngles = new Vector3(0f, Random.Range(0, 360), 0f);
-                go.gameObject._SetActiveRecursively(true);
+                effect.position = m_hitObject.transform.position;
+                effect.localEulerAngles = new Vector3(0f, Random.Range(0, 360), 0f);
+                effect.gameObject._SetActiveRecursively(true);
             }
         }
     }
