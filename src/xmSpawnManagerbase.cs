@@ -19,14 +19,14 @@ public class xmSpawnManagerbase : MonoBehaviour
 
 	protected List<WaveData> GetWaveData(int waveNum)
 	{
-		string[] tempdata = xmDataReader.GetDataByName("Wave" + waveNum, "Data_SpawnMap1");
-		List<WaveData> tempWaveData = new List<WaveData>();
-		tempWaveData.Add(new WaveData(int.Parse(tempdata[0]),int.Parse(tempdata[1]))); //怪物类型，数量
-		tempWaveData.Add(new WaveData(int.Parse(tempdata[2]),int.Parse(tempdata[3]))); //怪物类型，数量
-		tempWaveData.Add(new WaveData(int.Parse(tempdata[4]),int.Parse(tempdata[5]))); //怪物类型，数量
-		tempWaveData.Add(new WaveData(int.Parse(tempdata[6]),int.Parse(tempdata[7]))); //怪物类型，数量
-		tempWaveData.Add(new WaveData(int.Parse(tempdata[8]),int.Parse(tempdata[9]))); //怪物类型，数量
-		return tempWaveData;
+		string[] row = xmDataReader.GetDataByName("Wave" + waveNum, "Data_SpawnMap1");
+		List<WaveData> waveData = new List<WaveData>();
+		waveData.Add(new WaveData(int.Parse(row[0]),int.Parse(row[1]))); //怪物类型，数量
+		waveData.Add(new WaveData(int.Parse(row[2]),int.Parse(row[3]))); //怪物类型，数量
+		waveData.Add(new WaveData(int.Parse(row[4]),int.Parse(row[5]))); //怪物类型，数量
+		waveData.Add(new WaveData(int.Parse(row[6]),int.Parse(row[7]))); //怪物类型，数量
+		waveData.Add(new WaveData(int.Parse(row[8]),int.Parse(row[9]))); //怪物类型，数量
+		return waveData;
 	}
 
 	public virtual void Init()
@@ -42,9 +42,9 @@ public class xmSpawnManagerbase : MonoBehaviour
 
 	protected IEnumerator StartWaveOneByOne()
 	{
-		int waveCount = xmGameSettings.m_currentGameWave;
+		int waveNum = xmGameSettings.m_currentGameWave;
 		yield return new WaitForSeconds(0);
-		List<WaveData> waveData = GetWaveData(waveCount);
+		List<WaveData> waveData = GetWaveData(waveNum);
 		for(int i = 0;i<waveData.Count;i++)
 		{
 			for(int j = 0;j<waveData[i].m_num;j++)
@@ -73,8 +73,8 @@ public class xmSpawnManagerbase : MonoBehaviour
 
 	 protected virtual IEnumerator StartWaveAll()
 	{
-		int waveCount = xmGameSettings.m_currentGameWave;
-		List<WaveData> waveData = GetWaveData(waveCount);
+		int waveNum = xmGameSettings.m_currentGameWave;
+		List<WaveData> waveData = GetWaveData(waveNum);
 		for(int i = 0;i<waveData.Count;i++)
 		{
 			for(int j = 0;j<waveData[i].m_num;j++)
