@@ -5,17 +5,17 @@ public class xmHealthBar : MonoBehaviour
 	public Camera mainCam;
 	public Camera healthCam;
 	public Transform target;
-	private Transform Transform;
+	private Transform thisT;
 	private Vector3 pos;
 	
 	void Awake()
 	{
-		Transform = transform;
+		thisT = transform;
 	}
 	
 	void Update ()
 	{
 		pos = mainCam.WorldToScreenPoint(target.position);
-		Transform.position = pos;
+		thisT.position = pos;
 	}
 }
