@@ -80,8 +80,8 @@ public class xmLocalizationManager : MonoBehaviour
 			if(tline.Contains("0")){
 				string[] split = tline.Split(';');
 				string key = split[0];
-				LocalData tempdata = new LocalData(split[1],string.Empty);
-				_DataBase.Add(key,tempdata);
+				LocalData data = new LocalData(split[1],string.Empty);
+				_DataBase.Add(key,data);
 			}
 		}		
 		sr.Dispose();
