@@ -40,7 +40,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	bool	System.Collections.IList.	Contains( System.Object value ) 
 		{ return (value is T) ? Contains((T)value) : false; }
 	int		System.Collections.IList.	IndexOf( System.Object value ) 
-		{ return (value is T) ? IndexOf((T)value) : -1; }
+		{ return (value is T) ? IndexOf((T)value) : NotFound; }
 	void	System.Collections.IList.	Insert( int index, System.Object value ) 
 		{ if( value is T ) Insert( index, (T)value ); }
 	void	System.Collections.IList.	Remove( System.Object value ) 
@@ -48,7 +48,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	void	System.Collections.Generic.ICollection<T>.	CopyTo( T[] array, int index )
 		{ CopyTo( array, index ); }
 	bool	System.Collections.Generic.ICollection<T>.	Remove( T element )
-		{ int idx = IndexOf(element); if( idx == -1 ) { return false; } else { RemoveAt(idx); return true; } }
+		{ int idx = IndexOf(element); if( idx == NotFound ) { return false; } else { RemoveAt(idx); return true; } }
 		
 	/// <summary>
 	/// Writes of values that are not T are ignored, like out-of-range writes.
@@ -283,7 +283,7 @@ public sealed class FastList<T> : System.Collections.IList,
 		// object.Equals matches nulls and uses the type's own Equals; value types are boxed for
 		// each compare.
 		for (int i = 0; i < m_Count; ++i) { if (object.Equals(m_Data[i], element)) { return i; } }
-		return -1;
+		return NotFound;
 	}
 	
 	/// <summary>
@@ -326,7 +326,7 @@ public sealed class FastList<T> : System.Collections.IList,
 		for (int i = 0; i < m_Count; ++i)
 			if (match(m_Data[i]))
 				return i;
-		return -1;
+		return NotFound;
 	}
 
 	/// <summary>
@@ -336,7 +336,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	public int FindLastIndex (System.Predicate<T> match)
 	{
 		for (int i = m_Count; --i >= 0;) if (match(m_Data[i])) { return i; }
-		return -1;
+		return NotFound;
 	}
 
 	/// <summary>
@@ -347,7 +347,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	{
 		// idx is clamped to the last element; a negative idx returns -1 without calling match.
 		for (idx = Mathf.Min(idx, m_Count - 1); idx >= 0; --idx) if (match(m_Data[idx])) { return idx; }
-		return -1;
+		return NotFound;
 	}
 
 	/// <summary>
