@@ -39,7 +39,7 @@ public class xmCacheManager : MonoBehaviour
             if (!go.activeSelf)
                 return go;
         }
-        GameObject created = (GameObject)Instantiate(item.m_prefab);
+        GameObject created = Instantiate(item.m_prefab);
         // Awake once, as an instance of an active prefab, then wait.
         created.SetActive(true);
         created.SetActive(false);
