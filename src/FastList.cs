@@ -40,7 +40,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	bool	System.Collections.IList.	Contains( System.Object value ) 
 		{ return (value is T) ? Contains((T)value) : false; }
 	int		System.Collections.IList.	IndexOf( System.Object value ) 
-		{ return (value is T) ? IndexOf((T)value) : -1; }
+		{ return (value is T) ? IndexOf((T)value) : NotFound; }
 	void	System.Collections.IList.	Insert( int index, System.Object value ) 
 		{ if( value is T ) Insert( index, (T)value ); }
 	void	System.Collections.IList.	Remove( System.Object value ) 
@@ -48,7 +48,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	void	System.Collections.Generic.ICollection<T>.	CopyTo( T[] array, int index )
 		{ CopyTo( array, index ); }
 	bool	System.Collections.Generic.ICollection<T>.	Remove( T element )
-		{ int idx = IndexOf(element); if( idx == -1 ) { return false; } else { RemoveAt(idx); return true; } }
+		{ int idx = IndexOf(element); if( idx == NotFound ) { return false; } else { RemoveAt(idx); return true; } }
 		
 	/// <summary>
 	/// Writes of values that are not T are ignored, like out-of-range writes.
@@ -100,9 +100,9 @@ public sealed class FastList<T> : System.Collections.IList,
 			// Capacity only grows; smaller values are ignored, so shrinking needs Trim.
 			if (m_Data.Length < value)
 			{
-				T[] newList = m_Data;
+				T[] oldData = m_Data;
 				m_Data = new T[value];
-				if (m_Count > 0) System.Array.Copy(newList, m_Data, m_Count);
+				if (m_Count > 0) System.Array.Copy(oldData, m_Data, m_Count);
 			}
 		}
 	}
@@ -283,7 +283,7 @@ public sealed class FastList<T> : System.Collections.IList,
 		// object.Equals matches nulls and uses the type's own Equals; value types are boxed for
 		// each compare.
 		for (int i = 0; i < m_Count; ++i) { if (object.Equals(m_Data[i], element)) { return i; } }
-		return -1;
+		return NotFound;
 	}
 	
 	/// <summary>
@@ -326,7 +326,7 @@ public sealed class FastList<T> : System.Collections.IList,
 		for (int i = 0; i < m_Count; ++i)
 			if (match(m_Data[i]))
 				return i;
-		return -1;
+		return NotFound;
 	}
 
 	/// <summary>
@@ -336,7 +336,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	public int FindLastIndex (System.Predicate<T> match)
 	{
 		for (int i = m_Count; --i >= 0;) if (match(m_Data[i])) { return i; }
-		return -1;
+		return NotFound;
 	}
 
 	/// <summary>
@@ -347,7 +347,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	{
 		// idx is clamped to the last element; a negative idx returns -1 without calling match.
 		for (idx = Mathf.Min(idx, m_Count - 1); idx >= 0; --idx) if (match(m_Data[idx])) { return idx; }
-		return -1;
+		return NotFound;
 	}
 
 	/// <summary>
@@ -366,7 +366,7 @@ public sealed class FastList<T> : System.Collections.IList,
 	/// Checks to see if any element within the list matches specified criteria.
 	/// </summary>
 
-	public bool Exists (System.Predicate<T> match) { return (FindIndex(match) != IndexAll); }
+	public bool Exists (System.Predicate<T> match) { return (FindIndex(match) != NotFound); }
 
 	/// <summary>
 	/// Sort the buffer using the specified comparer.
@@ -482,5 +482,5 @@ public sealed class FastList<T> : System.Collections.IList,
 	/// <summary>
 	/// Same value as the not-found index, which Exists compares against.
 	/// </summary>
-	const int IndexAll = -1;
+	const int NotFound = -1;
 }
