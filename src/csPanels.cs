@@ -18,7 +18,7 @@ public class csPanels : MonoBehaviour
             instance = this;
         }
 
-        gamePanel = transform.FindChildByName("GamePanel").transform;
+        gamePanel = transform.FindChildByName("GamePanel");
         pausePanel = transform.FindChildByName("PausePanel");
         failedPanel = transform.FindChildByName("FailedPanel");
         completedPanel = transform.FindChildByName("CompletedPanel");
