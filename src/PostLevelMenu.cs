@@ -56,25 +56,23 @@ public class PostLevelMenu : MonoBehaviour
     [HideInInspector] public static int mLoadingLayer = 0;
     [HideInInspector] public static float TimeTallyStarted = 0;
     /// <summary>
-    /// One-shot flags for HandleIntroAnimations. They are not numbered in timeline order: a6 is the
-    /// level number, a7 and a8 are stars 2 and 3, a13 to a15 are the checkmarks, and a12 enables
-    /// input.
+    /// One-shot flags for HandleIntroAnimations, one for each step of the intro; they are not
+    /// declared in timeline order.
     /// </summary>
-    protected bool a1 = false;
-    protected bool a2 = false;
-    protected bool a3 = false;
-    protected bool a4 = false;
-    protected bool a5 = false;
-    protected bool a6 = false;
-    protected bool a7 = false;
-    protected bool a8 = false;
-    protected bool a9 = false;
-    protected bool a10 = false;
-    protected bool a11 = false;
-    protected bool a12 = false;
-    protected bool a13 = false;
-    protected bool a14 = false;
-    protected bool a15 = false;
+    protected bool introFramesShown = false;
+    protected bool introPanelShown = false;
+    protected bool introStar1Shown = false;
+    protected bool introHeadingShown = false;
+    protected bool introLevelNumberShown = false;
+    protected bool introStar2Shown = false;
+    protected bool introStar3Shown = false;
+    protected bool introReloadShown = false;
+    protected bool introMainMenuShown = false;
+    protected bool introContinueShown = false;
+    protected bool introInputEnabled = false;
+    protected bool introEscapeCheckShown = false;
+    protected bool introCrystalCheckShown = false;
+    protected bool introChallengeCheckShown = false;
 
     public enum MenuState
     {
@@ -258,11 +256,11 @@ public class PostLevelMenu : MonoBehaviour
         // achievement. The total of 1 to 3 picks the blue stars, the heading and the intro prefab.
         // Example: hidden item without achievement gives 2, so two blue stars and the "Great"
         // prefab.
-        int texts = 1;
-        if (csGameManager.FoundHiddenItem) ++texts;
-        if (csGameManager.GotAchievement) ++texts;
+        int goalsMet = 1;
+        if (csGameManager.FoundHiddenItem) ++goalsMet;
+        if (csGameManager.GotAchievement) ++goalsMet;
 
-        if (texts > 2)
+        if (goalsMet > 2)
         {
             Star3.TexturePosition = new Rect(GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_BlueStar);
             Star2.TexturePosition = new Rect(GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_BlueStar);
@@ -271,7 +269,7 @@ public class PostLevelMenu : MonoBehaviour
             // PlayIntro throws.
             Intro = (GameObject)GameObject.Instantiate(Resources.Load("Intros/PostLevel_Excellent"));
         }
-        else if (texts > 1)
+        else if (goalsMet > 1)
         {
             Star2.TexturePosition = new Rect(GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_BlueStar);
             Phrase.TexturePosition = new Rect(GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingGreat);
@@ -906,9 +904,9 @@ public class PostLevelMenu : MonoBehaviour
         float localTime = Time.realtimeSinceStartup - startTime;
 
         // Shift Header in to screen
-        if (localTime > 0.1f && !a1)
+        if (localTime > 0.1f && !introFramesShown)
         {
-            a1 = true;
+            introFramesShown = true;
             SelrolinGUIInterpolation.InterpolateGUI(BGTopStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0, 0, 0), new Vector3(0, (GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameTop.height + 40) * GUIAtlas.AspectMod.y, 0), 0.2f);
             SelrolinGUIInterpolation.InterpolateGUI(BGBottomStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0, 0, 0), new Vector3(0, -(GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameBottom.height + 30) * GUIAtlas.AspectMod.y, 0), 0.2f);
 
@@ -916,9 +914,9 @@ public class PostLevelMenu : MonoBehaviour
             SelrolinGUIInterpolation.InterpolateGUI(BGBottom, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0, 0, 0), new Vector3(0, (GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameBottom.height + 30) * -GUIAtlas.AspectMod.y, 0), 0.2f);
         }
 
-        if (localTime > 0.3f && !a2)
+        if (localTime > 0.3f && !introPanelShown)
         {
-            a2 = true;
+            introPanelShown = true;
             
             MainPanel.AnimateAlpha(1f, 0.3f, SelrolinGUIInterpolation.InterpolationTypes.EASEIN);
 
@@ -931,16 +929,16 @@ public class PostLevelMenu : MonoBehaviour
 
         }
 
-        if (localTime > 0.5f && !a6)
+        if (localTime > 0.5f && !introLevelNumberShown)
         {
-            a6 = true;
+            introLevelNumberShown = true;
             LevelText.AnimateAlpha(1f, 0.3f, SelrolinGUIInterpolation.InterpolationTypes.EASEIN);
         }
 
         // Star 1
-        if (localTime > 0.6f && !a3)
+        if (localTime > 0.6f && !introStar1Shown)
         {
-            a3 = true;
+            introStar1Shown = true;
             SelrolinGUIInterpolation.InterpolateGUI(Star1, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0.0f, 0, 0), new Vector3(1f, 0, 0), 0.2f);
 
             SelrolinGUIInterpolation.InterpolateGUI(EscapeText, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 0.2f);
@@ -948,9 +946,9 @@ public class PostLevelMenu : MonoBehaviour
         }
 
         // Star 2
-        if (localTime > 0.7f && !a7)
+        if (localTime > 0.7f && !introStar2Shown)
         {
-            a7 = true;
+            introStar2Shown = true;
             SelrolinGUIInterpolation.InterpolateGUI(Star2, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0.0f, 0, 0), new Vector3(1f, 0, 0), 0.2f);
 
             SelrolinGUIInterpolation.InterpolateGUI(CrystalText, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 0.2f);
@@ -958,9 +956,9 @@ public class PostLevelMenu : MonoBehaviour
         }
 
         // Star 3
-        if (localTime > 0.8f && !a8)
+        if (localTime > 0.8f && !introStar3Shown)
         {
-            a8 = true;
+            introStar3Shown = true;
             SelrolinGUIInterpolation.InterpolateGUI(Star3, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0.0f, 0, 0), new Vector3(1f, 0, 0), 0.2f);
 
             SelrolinGUIInterpolation.InterpolateGUI(ChallengeText, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 0.2f);
@@ -969,33 +967,33 @@ public class PostLevelMenu : MonoBehaviour
 
 
 
-        if (localTime > 2.6f && !a9)
+        if (localTime > 2.6f && !introReloadShown)
         {
-            a9 = true;
+            introReloadShown = true;
             SelrolinGUIInterpolation.InterpolateGUI(ReloadLevel, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 1.5f);
         }
 
-        if (localTime > 2.75f && !a10)
+        if (localTime > 2.75f && !introMainMenuShown)
         {
-            a10 = true;
+            introMainMenuShown = true;
             SelrolinGUIInterpolation.InterpolateGUI(MainMenu, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 1.5f);
         }
 
-        if (localTime > 2.9f && !a11)
+        if (localTime > 2.9f && !introContinueShown)
         {
-            a11 = true;
+            introContinueShown = true;
             SelrolinGUIInterpolation.InterpolateGUI(Continue, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 1.5f);
         }
 
-        if (localTime > 1.3f && !a13)
+        if (localTime > 1.3f && !introEscapeCheckShown)
         {
-            a13 = true;
+            introEscapeCheckShown = true;
             SelrolinGUIInterpolation.InterpolateGUI(EscapeCheckboxVal, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 1f);
         }
 
-        if (localTime > 1.5f && !a14)
+        if (localTime > 1.5f && !introCrystalCheckShown)
         {
-            a14 = true;
+            introCrystalCheckShown = true;
             // Crystal and challenge marks use the same flags that picked the star count in Setup.
             if (csGameManager.FoundHiddenItem)
             {
@@ -1003,18 +1001,18 @@ public class PostLevelMenu : MonoBehaviour
             }
         }
 
-        if (localTime > 1.7f && !a15)
+        if (localTime > 1.7f && !introChallengeCheckShown)
         {
-            a15 = true;
+            introChallengeCheckShown = true;
             if (csGameManager.GotAchievement)
             {
                 SelrolinGUIInterpolation.InterpolateGUI(ChallengeCheckboxVal, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0, 0, 0), new Vector3(1, 0, 0), 1f);
             }
         }
 
-        if (localTime > 1.8f && !a4)
+        if (localTime > 1.8f && !introHeadingShown)
         {
-            a4 = true;
+            introHeadingShown = true;
 
             // The heading shrinks from 10 times size to normal in 0.2 s.
             SelrolinGUIInterpolation.InterpolateGUI(Phrase, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(10, 0, 0), new Vector3(1, 0, 0), 0.2f);
@@ -1037,9 +1035,9 @@ public class PostLevelMenu : MonoBehaviour
         }
 
         // Input stays off until every button has begun growing in, the last at 2.9 s.
-        if (localTime > 3f && !a12)
+        if (localTime > 3f && !introInputEnabled)
         {
-            a12 = true;
+            introInputEnabled = true;
             isReadyToReceiveClicks = true;
         }
     }
