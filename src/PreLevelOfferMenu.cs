@@ -18,7 +18,7 @@ public class PreLevelOfferMenu : MonoBehaviour {
 	// Mouse press and release positions, plus flags for the intro animation steps
 	protected Vector2 mouseDown, mouseUp;
 	protected bool mouseDownLastFrame, mouseDownThisFrame;
-	protected bool a1, a2, a3;
+	protected bool framesShown, panelShown, tapPromptShown;
 	protected bool IsReadyToClick;
 
 	protected float startTime;
@@ -186,10 +186,7 @@ public class PreLevelOfferMenu : MonoBehaviour {
 		csGameManager.PlaySound(csGameManager.sClick, Vector3.zero);
 		csGameManager.GameplayActive = true;
 		Time.timeScale = csGameManager.GameTimeScale;
-		int x, y;
-		x = csGameManager.CurrentZone;
-		y = csGameManager.CurrentChapter;
-		ChapterData cData = csGameManager.Zones[x].Chapters[y];
+		ChapterData cData = csGameManager.Zones[csGameManager.CurrentZone].Chapters[csGameManager.CurrentChapter];
 		// Chapter index 0 opens the prologue HUD; every other index opens the normal HUD.
 		if(cData.Index.ToString() == "0")
 		{
@@ -215,9 +212,9 @@ public class PreLevelOfferMenu : MonoBehaviour {
 		}
 		// Each flag makes its step fire only once. The steps come at about 0.1 s (frames slide
 		// in), 0.2 s (panel, image and text fade in) and 1 s (tap prompt) after the first tick.
-		if((Time.realtimeSinceStartup - startTime) > 0.1f && a1 == false)
+		if((Time.realtimeSinceStartup - startTime) > 0.1f && framesShown == false)
 		{
-			a1 = true;
+			framesShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(BGTopStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0,(88 *GUIAtlas.AspectMod.y),0),0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottomStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0,-104 * GUIAtlas.AspectMod.y,0),0.2f);
 			
@@ -226,9 +223,9 @@ public class PreLevelOfferMenu : MonoBehaviour {
 			
 		}
 
-		if((Time.realtimeSinceStartup - startTime) > 0.2f && a2 == false)
+		if((Time.realtimeSinceStartup - startTime) > 0.2f && panelShown == false)
 		{
-			a2 = true;
+			panelShown = true;
 			
 			MainPanel.AnimateAlpha(1,0.3f,SelrolinGUIInterpolation.InterpolationTypes.EASEIN);
 			
@@ -237,9 +234,9 @@ public class PreLevelOfferMenu : MonoBehaviour {
 
 		}
 
-		if((Time.realtimeSinceStartup - startTime) > 1f && a3 == false)
+		if((Time.realtimeSinceStartup - startTime) > 1f && tapPromptShown == false)
 		{
-			a3 = true;
+			tapPromptShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(TapToUnpause, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0,0,0), new Vector3(1,0,0), 0.2f);
 			// Until this point a release is ignored, so a tap held over from earlier play cannot
 			// dismiss the tip at once.
