@@ -62,9 +62,9 @@ public class CustomizationMenu : MonoBehaviour
 	
 	public static float TimeStarted;
 	
-	protected bool a1 = false; //BG Fade-In
-	protected bool a2 = false; //CenterPanel Fade-In
-	protected bool a3 = false; //ButtonBackFade-In
+	protected bool bgFadedIn = false;
+	protected bool centerPanelFadedIn = false;
+	protected bool buttonBackFadedIn = false;
 	
 	protected bool showingHelp = false;
 	protected float startTime = 0;
@@ -316,8 +316,8 @@ public class CustomizationMenu : MonoBehaviour
 		float centerX = FWidth * 0.5f;
 		float centerY = FHeight * 0.5f;
 		
-		float xMod = (float)GUIAtlas.AspectMod.x;
-		float yMod = (float)GUIAtlas.AspectMod.y;
+		float xMod = GUIAtlas.AspectMod.x;
+		float yMod = GUIAtlas.AspectMod.y;
 		
 		//Full-Screen Sprites and Textures
 		BG.ScreenPosition = new Rect(0, 0, screenWidth, screenHeight);
@@ -348,8 +348,8 @@ public class CustomizationMenu : MonoBehaviour
 		float centerX = ScreenWidth * 0.5f;
 		float centerY = ScreenHeight * 0.5f;
 
-		float xMod = (float)GUIAtlas.AspectMod.x;
-		float yMod = (float)GUIAtlas.AspectMod.y;
+		float xMod = GUIAtlas.AspectMod.x;
+		float yMod = GUIAtlas.AspectMod.y;
 
 		float yPosMod = 35.0f;
 		float dCount = 0;
@@ -824,9 +824,9 @@ public class CustomizationMenu : MonoBehaviour
 		
 		float dControl = Time.realtimeSinceStartup - startTime;
 		
-		if( dControl > 0.1f && !a1 )
+		if( dControl > 0.1f && !bgFadedIn )
 		{
-			a1 = true;
+			bgFadedIn = true;
 		}
 	}
 	
@@ -956,8 +956,8 @@ public class CustomizationMenu : MonoBehaviour
 		float centerX = FWidth * 0.5f;
 		float centerY = FHeight * 0.5f;
 		
-		float xMod = (float)GUIAtlas.AspectMod.x;
-		float yMod = (float)GUIAtlas.AspectMod.y;
+		float xMod = GUIAtlas.AspectMod.x;
+		float yMod = GUIAtlas.AspectMod.y;
 
 		// Display the loading image.
 		LoadingBG.Alpha = 0.85f;
@@ -1087,7 +1087,7 @@ public class CustomizationMenu : MonoBehaviour
 			case 998:		return new Rect(GUIAtlas.CustomizationAtlas_GRAPHIC_HelmetIllusCut);
 			case 999:		return new Rect(GUIAtlas.CustomizationAtlas_GRAPHIC_BuyAllIllusCut);
 		}
-		return new Rect(GUIAtlas.CustomizationAtlas_GRAPHIC_HelmetIllusCut);;
+		return new Rect(GUIAtlas.CustomizationAtlas_GRAPHIC_HelmetIllusCut);
 	}
 	
 	public static Rect GetTypeRectForCustomization( int id )
