@@ -224,31 +224,31 @@ public class PrologueHUD : MonoBehaviour
             {
                 float _screenWidth = (float)screenWidth;
                 float _screenHeight = (float)screenHeight;
-                float _screenWidth_Act = _screenWidth * 0.5f;
-                float _screenHeight_Act = _screenHeight * 0.5f;
+                float halfScreenWidth = _screenWidth * 0.5f;
+                float halfScreenHeight = _screenHeight * 0.5f;
 
                 NeedsIntro = false;
 
                 // The panel centre sits 10 scaled pixels above screen centre; y grows downward.
-                MainPanel.SetPosition(new Vector2(_screenWidth_Act, _screenHeight_Act - 10f * AM_Y));
+                MainPanel.SetPosition(new Vector2(halfScreenWidth, halfScreenHeight - 10f * AM_Y));
 
                 // The three bottom covers share a top edge 66 scaled pixels below centre. BL ends
                 // at -212 and BR starts at +212, and BC fills the 424 between them.
-                PanelCoverBR.ScreenPosition = new Rect(_screenWidth_Act + 212f * AM_X, _screenHeight_Act + 66f * AM_Y, PanelCoverBR.TexturePosition.width * AM_X, PanelCoverBR.TexturePosition.height * AM_Y);
-                PanelCoverBL.ScreenPosition = new Rect(_screenWidth_Act - (212f + PanelCoverBL.TexturePosition.width) * AM_X, _screenHeight_Act + 66f * AM_Y, PanelCoverBL.TexturePosition.width * AM_X, PanelCoverBL.TexturePosition.height * AM_Y);
-                PanelCoverBC.ScreenPosition = new Rect(_screenWidth_Act - 212f * AM_X, _screenHeight_Act + 66f * AM_Y, 424f * AM_X, PanelCoverBL.TexturePosition.height * AM_Y);
+                PanelCoverBR.ScreenPosition = new Rect(halfScreenWidth + 212f * AM_X, halfScreenHeight + 66f * AM_Y, PanelCoverBR.TexturePosition.width * AM_X, PanelCoverBR.TexturePosition.height * AM_Y);
+                PanelCoverBL.ScreenPosition = new Rect(halfScreenWidth - (212f + PanelCoverBL.TexturePosition.width) * AM_X, halfScreenHeight + 66f * AM_Y, PanelCoverBL.TexturePosition.width * AM_X, PanelCoverBL.TexturePosition.height * AM_Y);
+                PanelCoverBC.ScreenPosition = new Rect(halfScreenWidth - 212f * AM_X, halfScreenHeight + 66f * AM_Y, 424f * AM_X, PanelCoverBL.TexturePosition.height * AM_Y);
                 // BD spans from BL's left edge to BR's right edge, using BL's width for both
                 // sides. Its height of 134 from -68 reaches +66, the covers' top edge. With BL 20
                 // wide the strip is 464 base pixels wide.
-                PanelCoverBD.ScreenPosition = new Rect(_screenWidth_Act - (212f + PanelCoverBL.TexturePosition.width) * AM_X, _screenHeight_Act -  68f * AM_Y, (424f + PanelCoverBL.TexturePosition.width * 2f) * AM_X , 134f * AM_Y);
+                PanelCoverBD.ScreenPosition = new Rect(halfScreenWidth - (212f + PanelCoverBL.TexturePosition.width) * AM_X, halfScreenHeight -  68f * AM_Y, (424f + PanelCoverBL.TexturePosition.width * 2f) * AM_X , 134f * AM_Y);
                 // LD is a 5-pixel strip of the same width, 80 scaled pixels above centre.
-                PanelCoverLD.ScreenPosition = new Rect(_screenWidth_Act - (212f + PanelCoverBL.TexturePosition.width) * AM_X, _screenHeight_Act -  80f * AM_Y, (424f + PanelCoverBL.TexturePosition.width * 2f) * AM_X , 5f * AM_Y);
+                PanelCoverLD.ScreenPosition = new Rect(halfScreenWidth - (212f + PanelCoverBL.TexturePosition.width) * AM_X, halfScreenHeight -  80f * AM_Y, (424f + PanelCoverBL.TexturePosition.width * 2f) * AM_X , 5f * AM_Y);
 
                 // The top of TapToContinue sits 60 scaled pixels above the bottom edge.
-                TapToContinue.ScreenPosition = new Rect(_screenWidth_Act - TapToContinue.TexturePosition.width * 0.5f * AM_X, _screenHeight - 60f * AM_Y, TapToContinue.TexturePosition.width * AM_X, TapToContinue.TexturePosition.height * AM_Y);
+                TapToContinue.ScreenPosition = new Rect(halfScreenWidth - TapToContinue.TexturePosition.width * 0.5f * AM_X, _screenHeight - 60f * AM_Y, TapToContinue.TexturePosition.width * AM_X, TapToContinue.TexturePosition.height * AM_Y);
                 // The image is centred horizontally, with its centre 20 scaled pixels below screen
                 // centre.
-                IntroImage.ScreenPosition = new Rect(_screenWidth_Act - IntroImage.TexturePosition.width * 0.5f * AM_X, _screenHeight_Act - (IntroImage.TexturePosition.height * 0.5f - 20f) * AM_Y, IntroImage.TexturePosition.width * AM_X, IntroImage.TexturePosition.height * AM_Y);
+                IntroImage.ScreenPosition = new Rect(halfScreenWidth - IntroImage.TexturePosition.width * 0.5f * AM_X, halfScreenHeight - (IntroImage.TexturePosition.height * 0.5f - 20f) * AM_Y, IntroImage.TexturePosition.width * AM_X, IntroImage.TexturePosition.height * AM_Y);
 
                 switch(csGameManager.CurrentPrologueLevel)
                 {
@@ -269,11 +269,11 @@ public class PrologueHUD : MonoBehaviour
                 // Vector3 carries the alpha, going from 0 to 1 over 0.3 seconds.
                 IntroText.Alpha = 0f;
                 // The text sits 140 scaled pixels below centre; the title below sits 124 above it.
-                IntroText.ScreenPosition = new Rect(_screenWidth_Act - IntroText.TexturePosition.width * 0.5f * AM_X, _screenHeight_Act + 140f * AM_Y, IntroText.TexturePosition.width * AM_X, IntroText.TexturePosition.height * AM_Y);
+                IntroText.ScreenPosition = new Rect(halfScreenWidth - IntroText.TexturePosition.width * 0.5f * AM_X, halfScreenHeight + 140f * AM_Y, IntroText.TexturePosition.width * AM_X, IntroText.TexturePosition.height * AM_Y);
                 SelrolinGUIInterpolation.InterpolateGUI(IntroText, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0.0f, 0f, 0f), new Vector3(1f, 0f, 0f), 0.3f);
 
                 IntroTitle.Alpha = 0f;
-                IntroTitle.ScreenPosition = new Rect(_screenWidth_Act - IntroTitle.TexturePosition.width * 0.5f * AM_X, _screenHeight_Act - 124f * AM_Y, IntroTitle.TexturePosition.width * AM_X, IntroTitle.TexturePosition.height * AM_Y);
+                IntroTitle.ScreenPosition = new Rect(halfScreenWidth - IntroTitle.TexturePosition.width * 0.5f * AM_X, halfScreenHeight - 124f * AM_Y, IntroTitle.TexturePosition.width * AM_X, IntroTitle.TexturePosition.height * AM_Y);
                 SelrolinGUIInterpolation.InterpolateGUI(IntroTitle, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0.0f, 0f, 0f), new Vector3(1f, 0f, 0f), 0.3f);
 
                 // From here DoUpdate holds the Fader at 0.9, and DoClick treats the next press as
@@ -1302,12 +1302,12 @@ public class PrologueHUD : MonoBehaviour
     {
         // Input.mousePosition has its origin at the bottom left. Flipping y puts the point in the
         // same top-left space as the sprite ScreenPosition rects and DFocus.
-        Vector2 AntiAlias = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+        Vector2 touchPosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
         
         //Started Clicking
         if(!mouseDownLastFrame && mouseDownThisFrame)
         {
-            mouseDown = new Vector2(AntiAlias.x, AntiAlias.y);
+            mouseDown = new Vector2(touchPosition.x, touchPosition.y);
 
             // This press only dismisses the intro and sets no DFocus. Its release is still handled
             // below, because IsIntro is already false by then. Releasing it on the pause button
@@ -1346,11 +1346,11 @@ public class PrologueHUD : MonoBehaviour
                 
                 // DFocus moves to the press only for the joystick schemes. DPad schemes keep
                 // whatever DFocus already holds.
-                if(!Pause.ScreenPosition.Contains(AntiAlias))
+                if(!Pause.ScreenPosition.Contains(touchPosition))
                 {
                     if (csGameManager.ControlScheme == csGameManager.ControlSchemes.JoystickFixed || csGameManager.ControlScheme == csGameManager.ControlSchemes.JoystickFloating)
                     {
-                        csGameManager.DFocus = new Vector2(AntiAlias.x, AntiAlias.y);
+                        csGameManager.DFocus = new Vector2(touchPosition.x, touchPosition.y);
                         UpdateJoystick();
                     }
                 }
@@ -1362,7 +1362,7 @@ public class PrologueHUD : MonoBehaviour
             //Stopped Clicking.
             if (mouseDownLastFrame && !mouseDownThisFrame)
             {
-                mouseUp = new Vector2(AntiAlias.x, AntiAlias.y);
+                mouseUp = new Vector2(touchPosition.x, touchPosition.y);
                 // A release after SwipeTime ends movement. A release inside SwipeTime leaves
                 // ContinueMoving as the swipe set it, so a quick flick keeps movement going after
                 // the finger lifts.
@@ -1423,7 +1423,7 @@ public class PrologueHUD : MonoBehaviour
 
             // Nothing here runs while the pointer is over the pause button, so DTimer, DTouch and
             // DMagnitude freeze there.
-            if (!Pause.ScreenPosition.Contains(AntiAlias))
+            if (!Pause.ScreenPosition.Contains(touchPosition))
             {
                 if (DFocused)
                 {
@@ -1437,13 +1437,13 @@ public class PrologueHUD : MonoBehaviour
                         {
                             // 5 is a squared distance, so the pointer must move more than about
                             // 2.2 pixels since the previous frame to count as a swipe.
-                            if (Mathf.Abs((LastTouchPosition - AntiAlias).sqrMagnitude) > 5f)
+                            if (Mathf.Abs((LastTouchPosition - touchPosition).sqrMagnitude) > 5f)
                             {
                                 csGameManager.ContinueMoving = true;
                             }
                         }
 
-                        csGameManager.DTouch = new Vector2(AntiAlias.x, AntiAlias.y);
+                        csGameManager.DTouch = new Vector2(touchPosition.x, touchPosition.y);
 
                         float diff = (csGameManager.DTouch - csGameManager.DFocus).sqrMagnitude;
 
@@ -1491,7 +1491,7 @@ public class PrologueHUD : MonoBehaviour
 
             // Updated on every frame outside the intro, pressed or not, so the swipe test always
             // compares against the previous frame's pointer.
-            LastTouchPosition = new Vector2(AntiAlias.x, AntiAlias.y);
+            LastTouchPosition = new Vector2(touchPosition.x, touchPosition.y);
         }
     }
 
