@@ -874,26 +874,26 @@ public class PrologueHUD : MonoBehaviour
             pathUp3.TexturePosition.height * AM_Y
             );
         
-        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
-        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
-        TooltipImages.Add(semiTransparentPanel);
-        semiTransparentPanel.ScreenPosition = new Rect(
+        Sprite greyPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, greyPanel);
+        greyPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
+        TooltipImages.Add(greyPanel);
+        greyPanel.ScreenPosition = new Rect(
             centerX - 185f * AM_X,
             centerY - 105f * AM_Y,
-            semiTransparentPanel.TexturePosition.width * AM_X,
-            semiTransparentPanel.TexturePosition.height * AM_Y
+            greyPanel.TexturePosition.width * AM_X,
+            greyPanel.TexturePosition.height * AM_Y
             );
 
-        Sprite semiTransparentPanel2 = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel2);
-        semiTransparentPanel2.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
-        TooltipImages.Add(semiTransparentPanel2);
-        semiTransparentPanel2.ScreenPosition = new Rect(
+        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
+        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
+        TooltipImages.Add(semiTransparentPanel);
+        semiTransparentPanel.ScreenPosition = new Rect(
             centerX - 195f * AM_X,
             centerY - 87f * AM_Y,
-            semiTransparentPanel2.TexturePosition.width * AM_X,
-            semiTransparentPanel2.TexturePosition.height * AM_Y
+            semiTransparentPanel.TexturePosition.width * AM_X,
+            semiTransparentPanel.TexturePosition.height * AM_Y
             );
 
         Sprite Hand = new Sprite(HUDAtlas);
@@ -936,26 +936,26 @@ public class PrologueHUD : MonoBehaviour
         TooltipPanel.SetPosition(new Vector2(centerX, centerY));
         TooltipPanel.SetSize(new Vector2(440f * AM_X, 100f * AM_Y));
 
-        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
-        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
-        TooltipImages.Add(semiTransparentPanel);
-        semiTransparentPanel.ScreenPosition = new Rect(
+        Sprite greyPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, greyPanel);
+        greyPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
+        TooltipImages.Add(greyPanel);
+        greyPanel.ScreenPosition = new Rect(
             centerX + 90f * AM_X,
             centerY - 105f * AM_Y,
-            semiTransparentPanel.TexturePosition.width * AM_X,
-            semiTransparentPanel.TexturePosition.height * AM_Y
+            greyPanel.TexturePosition.width * AM_X,
+            greyPanel.TexturePosition.height * AM_Y
             );
 
-        Sprite semiTransparentPanel2 = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel2);
-        semiTransparentPanel2.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
-        TooltipImages.Add(semiTransparentPanel2);
-        semiTransparentPanel2.ScreenPosition = new Rect(
+        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
+        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
+        TooltipImages.Add(semiTransparentPanel);
+        semiTransparentPanel.ScreenPosition = new Rect(
             centerX + 95f * AM_X,
             centerY - 87f * AM_Y,
-            semiTransparentPanel2.TexturePosition.width * AM_X,
-            semiTransparentPanel2.TexturePosition.height * AM_Y
+            semiTransparentPanel.TexturePosition.width * AM_X,
+            semiTransparentPanel.TexturePosition.height * AM_Y
             );
 
         Sprite Hand = new Sprite(HUDAtlas);
@@ -1031,26 +1031,26 @@ public class PrologueHUD : MonoBehaviour
         TooltipPanel.SetPosition(new Vector2(centerX, centerY));
         TooltipPanel.SetSize(new Vector2(440f * AM_X, 100f * AM_Y));
 
-        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
-        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
-        TooltipImages.Add(semiTransparentPanel);
-        semiTransparentPanel.ScreenPosition = new Rect(
+        Sprite greyPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, greyPanel);
+        greyPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
+        TooltipImages.Add(greyPanel);
+        greyPanel.ScreenPosition = new Rect(
             centerX + 90f * AM_X,
             centerY - 105f * AM_Y,
-            semiTransparentPanel.TexturePosition.width * AM_X,
-            semiTransparentPanel.TexturePosition.height * AM_Y
+            greyPanel.TexturePosition.width * AM_X,
+            greyPanel.TexturePosition.height * AM_Y
             );
 
-        Sprite semiTransparentPanel2 = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel2);
-        semiTransparentPanel2.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
-        TooltipImages.Add(semiTransparentPanel2);
-        semiTransparentPanel2.ScreenPosition = new Rect(
+        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
+        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
+        TooltipImages.Add(semiTransparentPanel);
+        semiTransparentPanel.ScreenPosition = new Rect(
             centerX + 95f * AM_X,
             centerY - 87f * AM_Y,
-            semiTransparentPanel2.TexturePosition.width * AM_X,
-            semiTransparentPanel2.TexturePosition.height * AM_Y
+            semiTransparentPanel.TexturePosition.width * AM_X,
+            semiTransparentPanel.TexturePosition.height * AM_Y
             );
 
         Sprite Hand = new Sprite(HUDAtlas);
@@ -1148,26 +1148,26 @@ public class PrologueHUD : MonoBehaviour
             pathUp3.TexturePosition.height * AM_Y
             );
         
-        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
-        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
-        TooltipImages.Add(semiTransparentPanel);
-        semiTransparentPanel.ScreenPosition = new Rect(
+        Sprite greyPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, greyPanel);
+        greyPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_GreyOpaqueStroked9Slice);
+        TooltipImages.Add(greyPanel);
+        greyPanel.ScreenPosition = new Rect(
             centerX - 185f * AM_X,
             centerY - 105f * AM_Y,
-            semiTransparentPanel.TexturePosition.width * AM_X,
-            semiTransparentPanel.TexturePosition.height * AM_Y
+            greyPanel.TexturePosition.width * AM_X,
+            greyPanel.TexturePosition.height * AM_Y
             );
 
-        Sprite semiTransparentPanel2 = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel2);
-        semiTransparentPanel2.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
-        TooltipImages.Add(semiTransparentPanel2);
-        semiTransparentPanel2.ScreenPosition = new Rect(
+        Sprite semiTransparentPanel = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, semiTransparentPanel);
+        semiTransparentPanel.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_SemiTransparent9Slice);
+        TooltipImages.Add(semiTransparentPanel);
+        semiTransparentPanel.ScreenPosition = new Rect(
             centerX - 195f * AM_X,
             centerY - 87f * AM_Y,
-            semiTransparentPanel2.TexturePosition.width * AM_X,
-            semiTransparentPanel2.TexturePosition.height * AM_Y
+            semiTransparentPanel.TexturePosition.width * AM_X,
+            semiTransparentPanel.TexturePosition.height * AM_Y
             );
 
         Sprite Hand = new Sprite(HUDAtlas);
@@ -1203,15 +1203,15 @@ public class PrologueHUD : MonoBehaviour
         TooltipPanel.SetPosition(new Vector2(centerX, centerY));
         TooltipPanel.SetSize(new Vector2(440f * AM_X, 100f * AM_Y));
 
-        Sprite Bolt = new Sprite(HUDAtlas);
-        SpriteCollection.PushBack(HUDLayer, Bolt);
-        Bolt.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_Rampage);
-        TooltipImages.Add(Bolt);
-        Bolt.ScreenPosition = new Rect(
+        Sprite RampageIcon = new Sprite(HUDAtlas);
+        SpriteCollection.PushBack(HUDLayer, RampageIcon);
+        RampageIcon.TexturePosition = new Rect(GUIAtlas.HUDAtlas_GRAPHIC_Rampage);
+        TooltipImages.Add(RampageIcon);
+        RampageIcon.ScreenPosition = new Rect(
             centerX + 115f * AM_X,
             centerY - 40f * AM_Y,
-            Bolt.TexturePosition.width * AM_X,
-            Bolt.TexturePosition.height * AM_Y
+            RampageIcon.TexturePosition.width * AM_X,
+            RampageIcon.TexturePosition.height * AM_Y
             );
     }
 
