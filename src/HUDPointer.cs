@@ -142,12 +142,12 @@ public class HUDPointer
             return -180;
         }
 
-        float adj = X2 - X1;
-        float opp = Y2 - Y1;
+        float dx = X2 - X1;
+        float dy = Y2 - Y1;
 
         // Measures the angle from the second axis toward x as atan(dx/dy) in degrees, so dx 1, dy
         // 1 gives 45. A negative dy subtracts 180, so dx 1, dy -1 gives -45 - 180 = -225.
-        double angle = Mathf.Atan((float)(adj / opp)) * (180 / Mathf.PI);
+        double angle = Mathf.Atan(dx / dy) * (180 / Mathf.PI);
 
         if (Y2 - Y1 < 0)
             angle -= 180;
