@@ -174,7 +174,7 @@ public class LevelSelect : MonoBehaviour
 		{
 			// Key for every map. Dictionary.Add throws on a repeated key, so adjusted indices must
 			// be distinct within a chapter.
-			int xI = csGameManager.GetAdjustedIndex(level.Index+1);
+			int adjustedIndex = csGameManager.GetAdjustedIndex(level.Index+1);
 			
 			// A tile counts as playable when all levels are forced playable, when it is the first
 			// adjusted slot, or when its save data has an A value above zero.
@@ -184,7 +184,7 @@ public class LevelSelect : MonoBehaviour
 			
 			if(level.Index < 132)
 			{
-				if(xI == 0)
+				if(adjustedIndex == 0)
 					draw = true;
 				if(csGameManager.LevelData.ContainsKey("L"+level.Index) && csGameManager.LevelData["L"+level.Index]["A"] > 0)
 					draw = true;
@@ -210,40 +210,40 @@ public class LevelSelect : MonoBehaviour
 					Sprite img = new Sprite(mat);
 					SpriteCollection.PushBack(SCplaneLayer,img);
 					img.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_LevelSquareButton;
-					LevelUnlockedSprites.Add(xI, img);
+					LevelUnlockedSprites.Add(adjustedIndex, img);
 					
-					Sprite img2 = new Sprite(mat);
-					SpriteCollection.PushBack(SCplaneLayer,img2);
+					Sprite star1 = new Sprite(mat);
+					SpriteCollection.PushBack(SCplaneLayer,star1);
 					if(csGameManager.LevelData["L"+levelNumber]["A"] >= 1)
 					{
-						img2.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue;
+						star1.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue;
 						totalStars++;
 					}
 					else
-						img2.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark;
-					LevelStar1Sprites.Add(xI,img2);
+						star1.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark;
+					LevelStar1Sprites.Add(adjustedIndex,star1);
 					
-					Sprite img3 = new Sprite(mat);
-					SpriteCollection.PushBack(SCplaneLayer,img3);
+					Sprite star2 = new Sprite(mat);
+					SpriteCollection.PushBack(SCplaneLayer,star2);
 					if(csGameManager.LevelData["L"+levelNumber]["A"] >= 2)
 					{
-						img3.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue;
+						star2.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue;
 						totalStars++;
 					}
 					else
-						img3.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark;
-					LevelStar2Sprites.Add(xI,img3);
+						star2.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark;
+					LevelStar2Sprites.Add(adjustedIndex,star2);
 					
-					Sprite img4 = new Sprite(mat);
-					SpriteCollection.PushBack(SCplaneLayer,img4);
+					Sprite star3 = new Sprite(mat);
+					SpriteCollection.PushBack(SCplaneLayer,star3);
 					if(csGameManager.LevelData["L"+levelNumber]["A"] >= 3)
 					{
-						img4.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue;
+						star3.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarBlue;
 						totalStars++;
 					}
 					else
-						img4.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark;						
-					LevelStar3Sprites.Add(xI,img4);
+						star3.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_SmallStarDark;						
+					LevelStar3Sprites.Add(adjustedIndex,star3);
 				}
 				else
 				{
@@ -253,7 +253,7 @@ public class LevelSelect : MonoBehaviour
 					Sprite img = new Sprite(mat);
 					SpriteCollection.PushBack(SCplaneLayer,img);
 					img.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_BonusLevelIcons;
-					LevelUnlockedSprites.Add(xI, img);
+					LevelUnlockedSprites.Add(adjustedIndex, img);
 					
 					if(csGameManager.LevelData["L"+levelNumber]["A"] > 0)
 					{
@@ -261,16 +261,16 @@ public class LevelSelect : MonoBehaviour
 						SpriteCollection.PushBack(SCplaneLayer,crystal);
 						crystal.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_MediumRedCrystal;
 						crystal.Scale = 1.25f;
-						LevelStar1Sprites.Add(xI,crystal);
+						LevelStar1Sprites.Add(adjustedIndex,crystal);
 					}
 				}
 				
 				// The label shows the adjusted slot plus one, not the level index, so the
 				// numbering follows grid order.
 				TextLabel numberText = new TextLabel(SCplaneLayer,matNum,GUIAtlas.TitleAtlas_NUMBERS_WhiteStroke);
-				numberText.SetText(""+(xI+1));
+				numberText.SetText(""+(adjustedIndex+1));
 				
-				LevelTextSprites.Add(xI,numberText);
+				LevelTextSprites.Add(adjustedIndex,numberText);
 			}
 			else
 			{
@@ -279,7 +279,7 @@ public class LevelSelect : MonoBehaviour
 				Sprite img = new Sprite(mat);
 				SpriteCollection.PushBack(SCplaneLayer,img);
 				img.TexturePosition = GUIAtlas.ChapterAtlas_GRAPHIC_LevelLockedSquareButton;
-				LevelLockedSprites.Add(xI,img);
+				LevelLockedSprites.Add(adjustedIndex,img);
 			}
 		}
 
@@ -717,14 +717,14 @@ public class LevelSelect : MonoBehaviour
 		// becomes -700 and TouchX eases on to -2000; otherwise TouchX eases back to -1000. A
 		// backward drag snaps forward only above 80%. Positive overscroll gives a negative
 		// remainder, pulling TouchX back to 0.
-		float distance_ = ((-TouchX)%((float)width));
+		float snapDistance = ((-TouchX)%((float)width));
 		
 		// The extra bound keeps a forward drag at or past the last page from flipping the
 		// distance, so overscroll there pulls back instead.
-		if(distance_ > 0.2f * width && TouchXAccel > 0 && TouchX > (lastPage*-width) )
-			distance_ = (width - distance_) * -1;
-		else if(distance_ > 0.8f*width && TouchXAccel < 0)
-			distance_ = (width - distance_) * -1;
+		if(snapDistance > 0.2f * width && TouchXAccel > 0 && TouchX > (lastPage*-width) )
+			snapDistance = (width - snapDistance) * -1;
+		else if(snapDistance > 0.8f*width && TouchXAccel < 0)
+			snapDistance = (width - snapDistance) * -1;
 		
 		activePage = Mathf.Round(Mathf.Abs(TouchX)/(float)width);
 
@@ -732,16 +732,16 @@ public class LevelSelect : MonoBehaviour
 		// five times the gap per second and rounds onto the boundary once within one pixel.
 		if(Holding == false && Shifting == false)
 		{
-			TouchX += distance_ * Time.deltaTime * 5;
-			if(Mathf.Abs(distance_) < 1 )
+			TouchX += snapDistance * Time.deltaTime * 5;
+			if(Mathf.Abs(snapDistance) < 1 )
 				TouchX = Mathf.Round(TouchX/(float)width) * width;
 		}
 		
 		// Layout is redone only while dragging or while the snap is still moving.
-		if(Holding || distance_ != lastDistance)
+		if(Holding || snapDistance != lastDistance)
 			Redraw(Screen.width,Screen.height);
 		
-		lastDistance = distance_;
+		lastDistance = snapDistance;
 	}
 	
 	/// <summary>
@@ -868,7 +868,7 @@ public class LevelSelect : MonoBehaviour
 		float Total = 0;
 		float spd = 800;
 		
-		float w2 = (Screen.width * 0.95f);
+		float shiftLength = (Screen.width * 0.95f);
 		
 		while(Shifting)
 		{
@@ -878,7 +878,7 @@ public class LevelSelect : MonoBehaviour
 			TouchX += amt;
 			Total += amt;
 			
-			if(Total > w2)
+			if(Total > shiftLength)
 				Shifting = false;
 				
 			yield return null;
@@ -897,7 +897,7 @@ public class LevelSelect : MonoBehaviour
 		float Total = 0;
 		float spd = 800;		
 		
-		float w2 = (Screen.width);
+		float shiftLength = (Screen.width);
 		
 		while(Shifting)
 		{
@@ -908,7 +908,7 @@ public class LevelSelect : MonoBehaviour
 			TouchX -= amt;
 			Total += amt;
 			
-			if(Total > w2)
+			if(Total > shiftLength)
 				Shifting = false;
 			
 			yield return null;
