@@ -472,22 +472,21 @@ public class LevelSelect : MonoBehaviour
 		{
 			Vector2 pos = new Vector2();
             int iA = csGameManager.GetAdjustedIndex(lvl.Index + 1);
-			float tmp = (float) iA;
 			
 			// Page = floor(iA/12), column = iA % 4, row = floor((iA % 12)/4). For iA = 13 that is
 			// page 1, column 1, row 0, so x is one design screen width, plus half of one, plus
 			// 141, minus 53, minus 211.5. Multiplying by AspectMod.x turns the page term back into
 			// whole screen widths, which TouchX cancels for the active page.
-			pos.x = ((width/aspectX) * Mathf.Floor(tmp/(buttonWidth * buttonHeight))) +
+			pos.x = ((width/aspectX) * Mathf.Floor(iA/(buttonWidth * buttonHeight))) +
 					((width/aspectX) * 0.5f) /* half width */ +
-					(tmp % buttonWidth) * 141
+					(iA % buttonWidth) * 141
 					- 53 /* cell half width */
 					- ((buttonWidth - 1) * 0.5f) * 141 /* Center Offset */;
 					
 			// Rows are offset by 1.5 rows from the middle, so row 0 sits 168 units above it before
 			// the extra 50 unit drop.
 			pos.y = ((height/aspectY) * 0.5f)
-					+ 50f + ((Mathf.Floor((tmp % (buttonWidth*buttonHeight))/buttonWidth) - (buttonHeight * 0.5f) ) * 112);		
+					+ 50f + ((Mathf.Floor((iA % (buttonWidth*buttonHeight))/buttonWidth) - (buttonHeight * 0.5f) ) * 112);		
 			
 			if(LevelUnlockedSprites.ContainsKey(iA))
 			{
@@ -688,8 +687,8 @@ public class LevelSelect : MonoBehaviour
 			if(TouchX > (width * 0.48f ))
 				TouchX = (width * 0.48f );
 
-			if( TouchX < ( ((float) lastPage + 1f - 0.52f) * width * -1) )
-				TouchX = ( ((float) lastPage + 1f - 0.52f) * width * -1);
+			if( TouchX < ( (lastPage + 1f - 0.52f) * width * -1) )
+				TouchX = ( (lastPage + 1f - 0.52f) * width * -1);
 				
 			
 			if(shift > 0)
@@ -717,7 +716,7 @@ public class LevelSelect : MonoBehaviour
 		// becomes -700 and TouchX eases on to -2000; otherwise TouchX eases back to -1000. A
 		// backward drag snaps forward only above 80%. Positive overscroll gives a negative
 		// remainder, pulling TouchX back to 0.
-		float snapDistance = ((-TouchX)%((float)width));
+		float snapDistance = ((-TouchX)%width);
 		
 		// The extra bound keeps a forward drag at or past the last page from flipping the
 		// distance, so overscroll there pulls back instead.
@@ -726,7 +725,7 @@ public class LevelSelect : MonoBehaviour
 		else if(snapDistance > 0.8f*width && TouchXAccel < 0)
 			snapDistance = (width - snapDistance) * -1;
 		
-		activePage = Mathf.Round(Mathf.Abs(TouchX)/(float)width);
+		activePage = Mathf.Round(Mathf.Abs(TouchX)/width);
 
 		// Easing runs only when neither a drag nor an arrow shift owns TouchX. It closes about
 		// five times the gap per second and rounds onto the boundary once within one pixel.
@@ -734,7 +733,7 @@ public class LevelSelect : MonoBehaviour
 		{
 			TouchX += snapDistance * Time.deltaTime * 5;
 			if(Mathf.Abs(snapDistance) < 1 )
-				TouchX = Mathf.Round(TouchX/(float)width) * width;
+				TouchX = Mathf.Round(TouchX/width) * width;
 		}
 		
 		// Layout is redone only while dragging or while the snap is still moving.
@@ -829,8 +828,8 @@ public class LevelSelect : MonoBehaviour
 				
 				if(TouchX > (width * 0.48f ))
 					TouchX = (width * 0.48f );
-				if( TouchX < ( ((float) lastPage + 1f - 0.52f) * width * -1 ))
-					TouchX = ( ((float) lastPage + 1f - 0.52f) * width * -1 );
+				if( TouchX < ( (lastPage + 1f - 0.52f) * width * -1 ))
+					TouchX = ( (lastPage + 1f - 0.52f) * width * -1 );
 					
 				
 				// shift > 0 means the pointer moved left, so TouchX falls toward later pages and
