@@ -451,20 +451,20 @@ public class ChapterSelect : MonoBehaviour{
 		}
 
 		//social stuff
-		Material msoicalMat = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mSocialAtlas_" + csGameManager.CurrentLanguage) as Material;
-		FacebookLikeButton = new Sprite(msoicalMat);
+		Material mSocialAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mSocialAtlas_" + csGameManager.CurrentLanguage) as Material;
+		FacebookLikeButton = new Sprite(mSocialAtlas);
 		SpriteCollection.PushBack(TopLayer, FacebookLikeButton);
 		FacebookLikeButton.TexturePosition = new Rect(GUIAtlas.SocialAtlas_Graphic_FacebookLikeButton);
 		
-		FreeCrystalsAmount = new Sprite(msoicalMat);
+		FreeCrystalsAmount = new Sprite(mSocialAtlas);
 		SpriteCollection.PushBack(TopLayer, FreeCrystalsAmount);
 		FreeCrystalsAmount.TexturePosition = new Rect(GUIAtlas.SocialAtlas_Text_Crystalsxfifty);
 		
-		GetFreeCrystals = new Sprite(msoicalMat);
+		GetFreeCrystals = new Sprite(mSocialAtlas);
 		SpriteCollection.PushBack(TopLayer, GetFreeCrystals);
 		GetFreeCrystals.TexturePosition = new Rect(GUIAtlas.SocialAtlas_Text_GetFreeCrystals);
 
-		LikeUs = new Sprite(msoicalMat);
+		LikeUs = new Sprite(mSocialAtlas);
 		SpriteCollection.PushBack(TopLayer, LikeUs);
 		LikeUs.TexturePosition = new Rect(GUIAtlas.SocialAtlas_Text_LikeUs);
 
@@ -557,9 +557,8 @@ public class ChapterSelect : MonoBehaviour{
 		float cMod = sWidth * dMod;
 
         // Atlas pixel sizes and offsets are multiplied by these to scale to the screen.
-        Vector2 fullToAspect = new Vector2(GUIAtlas.AspectMod.x, GUIAtlas.AspectMod.y);
-        float xMod = fullToAspect.x;
-		float yMod = fullToAspect.y;
+        float xMod = GUIAtlas.AspectMod.x;
+		float yMod = GUIAtlas.AspectMod.y;
 		
 		foreach (ZoneData zone in csGameManager.Zones)
         {
