@@ -595,10 +595,10 @@ public class PostLevelMenu : MonoBehaviour
     /// </summary>
     public void DoClick()
     {
-        float MouseX = (float)Input.mousePosition.x;
+        float MouseX = Input.mousePosition.x;
         // Input.mousePosition has its origin at the bottom left, while ScreenPosition rects use a
         // top-left origin, so y is flipped before hit testing.
-        float MouseY = (float)(Screen.height - Input.mousePosition.y);
+        float MouseY = Screen.height - Input.mousePosition.y;
 
         if (!mouseDownLastFrame && mouseDownThisFrame)
         {
