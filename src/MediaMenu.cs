@@ -46,11 +46,9 @@ public class MediaMenu : MonoBehaviour
 
 	public static float TimeStarted = 0.0f;
 
-	protected bool a1 = false;
-	protected bool a2 = false;
-	protected bool a3 = false;
+	protected bool introFramesShown = false;
 
-	protected bool Tapped = false;
+	protected bool Dragged = false;
 
 	protected float startTime = 0.0f;
 
@@ -64,9 +62,9 @@ public class MediaMenu : MonoBehaviour
 
 	public static int Setup()
 	{
-		Material mTallyBG = (Material)Resources.Load("GUI/Materials/Backgrounds/mTallyBG") as Material;
-		Material mMediaAtlas = (Material)Resources.Load("GUI/Materials/Generic/mMediaAtlas") as Material;
-		Material mTitleAtlas = (Material)Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
+		Material mTallyBG = Resources.Load("GUI/Materials/Backgrounds/mTallyBG") as Material;
+		Material mMediaAtlas = Resources.Load("GUI/Materials/Generic/mMediaAtlas") as Material;
+		Material mTitleAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
 
 		int layer = SpriteCollection.AddLayer();
 		
@@ -388,7 +386,7 @@ public class MediaMenu : MonoBehaviour
 			// under 1 s counts as a tap.
 			if(HoldCounter < 1)
 			{
-				if (!Tapped)
+				if (!Dragged)
 				{
 					int aPage = (int)Mathf.Round(activePage);
 					
@@ -417,7 +415,7 @@ public class MediaMenu : MonoBehaviour
 						}
 					}
 				}
-				Tapped = false;
+				Dragged = false;
 			}
 			
 			// Fires only when the press and the release are both on the button.
@@ -494,9 +492,9 @@ public class MediaMenu : MonoBehaviour
 		
 		float elapsed = Time.realtimeSinceStartup - startTime;
 		
-		if (elapsed > 0.1f && !a1)
+		if (elapsed > 0.1f && !introFramesShown)
 		{
-			a1 = true;
+			introFramesShown = true;
 			
 			SelrolinGUIInterpolation.InterpolateGUI(BGTopStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, (GUIAtlas.TitleAtlas_GRAPHIC_FrameTop.height + 40.0f) * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottomStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, -(GUIAtlas.TitleAtlas_GRAPHIC_FrameBottom.height + 30.0f) * GUIAtlas.AspectMod.y,0), 0.2f);
