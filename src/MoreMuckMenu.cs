@@ -40,8 +40,8 @@ public class MoreMuckMenu : MonoBehaviour {
 	
 	public static bool SetupCompleted = false;
 	
-	protected bool a1; protected bool a2; protected bool a3;
-	protected bool Tapped; 
+	protected bool adListRequested;
+	protected bool Dragged; 
 	
 	protected float startTime = 0f;
 	
@@ -105,8 +105,8 @@ public class MoreMuckMenu : MonoBehaviour {
 	}
 
 	public static void Redraw ( int screenWidth, int screenHeight ) {
-		float sw = (float) screenWidth;
-		float sh = (float) screenHeight;
+		float sw = screenWidth;
+		float sh = screenHeight;
 		float hw = sw * 0.5f;
 		float hh = sh * 0.5f;
 		
@@ -127,10 +127,10 @@ public class MoreMuckMenu : MonoBehaviour {
 	}
 	
 	public static void UpdateIcons () {
-		float sw = (float) Screen.width;
+		float sw = Screen.width;
 		float iw = sw * dMod;
 		
-		float sh = (float) Screen.height;
+		float sh = Screen.height;
 		
 		float hw = sw * 0.5f;
 		float hh = sh * 0.5f;
@@ -267,11 +267,11 @@ public class MoreMuckMenu : MonoBehaviour {
 			mouseDown = new Vector2(x, y);
 		}
 		// On release, a press counts as a tap only if it began and ended inside the same rect. A
-		// drag of more than 3 pixels sets Tapped and cancels it.
+		// drag of more than 3 pixels sets Dragged and cancels it.
 		if (mouseDownLastFrame && !mouseDownThisFrame) {
 			mouseUp = new Vector2(x, y);
 			
-			if (!Tapped) {
+			if (!Dragged) {
 				// Only holds under one second count, and only once images are loaded.
 				if (HoldCounter < 1f && csGameManager.AdDownloadCompleted && csGameManager.AdImageDownloadCompleted) {
 					int i = (int) Mathf.Round(activePage);
@@ -291,7 +291,7 @@ public class MoreMuckMenu : MonoBehaviour {
 				}
 			}
 			
-			Tapped = false;
+			Dragged = false;
 		}
 		if (mouseDownLastFrame && mouseDownThisFrame) {
 			// Per-frame drag delta, because mouseHold is reset at the end of every call.
@@ -312,7 +312,7 @@ public class MoreMuckMenu : MonoBehaviour {
 			HoldCounter += Time.deltaTime;
 			
 			if (distance > 3f || distance < -3f) {
-				Tapped = true;
+				Dragged = true;
 			}
 		}
 		else {
@@ -340,10 +340,10 @@ public class MoreMuckMenu : MonoBehaviour {
 		
 		float diff = Time.realtimeSinceStartup - startTime;
 		
-		// a1 ensures the ad list is requested once, about 0.1 s after the first update.
+		// The ad list is requested once, about 0.1 s after the first update.
 		if (diff > 0.1f) {
-		    if (!a1) {
-		        a1 = true;
+		    if (!adListRequested) {
+		        adListRequested = true;
 				
 				StartCoroutine(GetAdList());
 			}
