@@ -27,9 +27,7 @@ public class MediaViewer : MonoBehaviour
 
 	public static Sprite Title;
 	
-	protected bool a1 = false;
-	protected bool a2 = false;
-	protected bool a3 = false;
+	protected bool introDelayPassed = false;
 
 	/// <summary>
 	/// TouchX and TouchY offset the comic from the screen centre in pixels. TouchXAccel is drag
@@ -64,16 +62,16 @@ public class MediaViewer : MonoBehaviour
 
 	public static int Setup()
 	{
-		int t1 = SpriteCollection.AddLayer();
+		int layer = SpriteCollection.AddLayer();
 
-		Material m = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
+		Material mTitleAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
 		// Cached before any layout, because Redraw and UpdateImage read ax and ay; until this runs
 		// they are zero and give zero-size sprites.
 		ax = GUIAtlas.AspectMod.x;
 		ay = GUIAtlas.AspectMod.y;
 		//. Set up sprites
-		BG = new Sprite (m);
-		SpriteCollection.PushBack (t1, BG);
+		BG = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, BG);
 		BG.TexturePosition = new Rect (GUIAtlas.TitleAtlas_GRAPHIC_BlackSpace);
 		
 		
@@ -131,26 +129,26 @@ public class MediaViewer : MonoBehaviour
 		}
 		
 		Image = new Sprite (image);
-		SpriteCollection.PushBack (t1, Image);
+		SpriteCollection.PushBack (layer, Image);
 		Image.TexturePosition = imageRect;
 
-		BGBottomStretch = new Sprite (m);
-		SpriteCollection.PushBack (t1, BGBottomStretch);
+		BGBottomStretch = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, BGBottomStretch);
 		BGBottomStretch.TexturePosition = new Rect (GUIAtlas.TitleAtlas_GRAPHIC_FrameCenter);
-		BGTopStretch = new Sprite (m);
-		SpriteCollection.PushBack (t1, BGTopStretch);
+		BGTopStretch = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, BGTopStretch);
 		BGTopStretch.TexturePosition = new Rect (GUIAtlas.TitleAtlas_GRAPHIC_FrameCenter);
-		BGBottom = new Sprite (m);
-		SpriteCollection.PushBack (t1, BGBottom);
+		BGBottom = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, BGBottom);
 		BGBottom.TexturePosition = new Rect (GUIAtlas.TitleAtlas_GRAPHIC_FrameBottom);
-		BGTop = new Sprite (m);
-		SpriteCollection.PushBack (t1, BGTop);
+		BGTop = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, BGTop);
 		BGTop.TexturePosition = new Rect (GUIAtlas.TitleAtlas_GRAPHIC_FrameTop);
-		Title = new Sprite (m);
-		SpriteCollection.PushBack (t1, Title);
+		Title = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, Title);
 		Title.TexturePosition = new Rect (MediaMenu.GetRectForTitle(csGameManager.MediaID));
-		ButtonBack = new Sprite (m);
-		SpriteCollection.PushBack (t1, ButtonBack);
+		ButtonBack = new Sprite (mTitleAtlas);
+		SpriteCollection.PushBack (layer, ButtonBack);
 		ButtonBack.TexturePosition = new Rect (GUIAtlas.TitleAtlas_GRAPHIC_BackButton);
 		
 		
@@ -169,7 +167,7 @@ public class MediaViewer : MonoBehaviour
 
 		Redraw (Screen.width, Screen.height);
 
-		return t1;
+		return layer;
 	}
 
 	/// <summary>
@@ -179,8 +177,8 @@ public class MediaViewer : MonoBehaviour
 	/// </summary>
 	public static void Redraw(int screenWidth, int screenHeight)
 	{
-		float sw = (float)screenWidth;
-		float sh = (float)screenHeight;
+		float sw = screenWidth;
+		float sh = screenHeight;
 		float w2 = sw * 0.5f;
 		
 		BG.ScreenPosition = new Rect (0.0f,
@@ -316,7 +314,7 @@ public class MediaViewer : MonoBehaviour
 	/// Marks the current press as a gesture, either a pinch or a drag with momentum, so that its
 	/// release does not toggle the bars. DoClick clears it on every release.
 	/// </summary>
-	protected bool Tapped = false;
+	protected bool Dragged = false;
 
 	void DoUpdate()
 	{
@@ -345,9 +343,9 @@ public class MediaViewer : MonoBehaviour
             Touch touchOne = Input.GetTouch(1);
             
             // Find the magnitude of the vector (the distance) between the touches in each frame.
-            Vector2 tza = touchZero.position - touchOne.position;
-            Vector2 tzb = touchZero.position - touchZero.deltaPosition - (touchOne.position - touchOne.deltaPosition);
-            float pinchAmount = (tza.sqrMagnitude - tzb.sqrMagnitude);
+            Vector2 touchDelta = touchZero.position - touchOne.position;
+            Vector2 prevTouchDelta = touchZero.position - touchZero.deltaPosition - (touchOne.position - touchOne.deltaPosition);
+            float pinchAmount = (touchDelta.sqrMagnitude - prevTouchDelta.sqrMagnitude);
             
             ZoomLevel += pinchAmount * 0.000005f;
             
@@ -360,7 +358,7 @@ public class MediaViewer : MonoBehaviour
             // 1.5 on a strip 342 high with ay of 1 gives 85.5.
             TouchY = (ZoomLevel - 1.0f) * Image.TexturePosition.height * 0.5f * GUIAtlas.AspectMod.y;
             dirty = true;
-            Tapped = true;
+            Dragged = true;
 		} 
 		else 
 		{
@@ -395,7 +393,7 @@ public class MediaViewer : MonoBehaviour
 			// A step of more than one pixel counts as a drag, so the release that ends it will not
 			// toggle the bars.
 			if (Mathf.Abs(friction) > 1.0f)
-				Tapped = true;
+				Dragged = true;
 		}
 		if(dirty)
 		{
@@ -428,7 +426,7 @@ public class MediaViewer : MonoBehaviour
 			} 
 			else 
 			{
-				if (!Tapped) 
+				if (!Dragged) 
 				{
 					if (BarsLoaded) 
 					{
@@ -441,7 +439,7 @@ public class MediaViewer : MonoBehaviour
 				}
 			}
 			// Cleared on every release, so the next tap starts as a plain tap.
-			Tapped = false;
+			Dragged = false;
 		}
 		
 		// While the pointer is held, each frame's horizontal movement is added to the pending
@@ -467,8 +465,8 @@ public class MediaViewer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses real time, so the time scale does not affect it; a1 is set once 0.1 s has passed since
-	/// the first call.
+	/// Uses real time, so the time scale does not affect it; introDelayPassed is set once 0.1 s has
+	/// passed since the first call.
 	/// </summary>
 	public void HandleIntroAnimations()
 	{
@@ -478,9 +476,9 @@ public class MediaViewer : MonoBehaviour
 		float timePassed = Time.realtimeSinceStartup - startTime;
 		
 
-		if(timePassed > 0.1f && !a1)
+		if(timePassed > 0.1f && !introDelayPassed)
 		{
-			a1 = true;
+			introDelayPassed = true;
 		}
 	}
 	
