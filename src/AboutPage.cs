@@ -87,9 +87,9 @@ public class AboutPage : MonoBehaviour
 		TotalPages = 2;
 
 		//LevelCompleteBG
-		Material mBG = (Material)Resources.Load("GUI/Materials/Backgrounds/mStoreBG") as Material;
-		Material mTextAtlasAbout = (Material) Resources.Load("GUI/Materials/"+csGameManager.CurrentLanguage+"/mAboutAtlas_"+csGameManager.CurrentLanguage) as Material;
-		Material mTextAtlasSocial = (Material) Resources.Load("GUI/Materials/"+csGameManager.CurrentLanguage+"/mSocialAtlas_"+csGameManager.CurrentLanguage) as Material;
+		Material mBG = Resources.Load("GUI/Materials/Backgrounds/mStoreBG") as Material;
+		Material mTextAtlasAbout = Resources.Load("GUI/Materials/"+csGameManager.CurrentLanguage+"/mAboutAtlas_"+csGameManager.CurrentLanguage) as Material;
+		Material mTextAtlasSocial = Resources.Load("GUI/Materials/"+csGameManager.CurrentLanguage+"/mSocialAtlas_"+csGameManager.CurrentLanguage) as Material;
 			
 		//Add the base layers
 		int baseLayer = SpriteCollection.AddLayer();
@@ -539,9 +539,7 @@ public class AboutPage : MonoBehaviour
 		csGameManager.DisplayMenu("StartMenu");
 	}
 	
-	protected Boolean a1 = false;
-	protected Boolean a2 = false;
-	protected Boolean a3 = false;
+	protected Boolean introDelayPassed = false;
 	public void HandleIntroAnimations()
 	{
 		//Setup everything off the realtime since start
@@ -553,9 +551,9 @@ public class AboutPage : MonoBehaviour
 		}
 		
 		float seconds = Time.realtimeSinceStartup - startTime;
-		if (seconds > .1f && !a1)
+		if (seconds > .1f && !introDelayPassed)
 		{
-			a1 = true;
+			introDelayPassed = true;
 		}
 		
 	}
