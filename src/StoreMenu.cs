@@ -53,9 +53,7 @@ public class StoreMenu : MonoBehaviour
   public static bool ReturnToCustomizationMenu = false;
   public static bool ReturnToLevelSelectMenu = false;
 
-  protected bool a1 = false;
-  protected bool a2 = false;
-  protected bool a3 = false;
+  protected bool introDelayPassed = false;
 
   protected bool showingHelp = false;
 
@@ -623,9 +621,9 @@ public class StoreMenu : MonoBehaviour
 
     float dif = Time.realtimeSinceStartup - startTime;
 
-    if (dif > .1f && a1 == false)
+    if (dif > .1f && introDelayPassed == false)
     {
-      a1 = true;
+      introDelayPassed = true;
     }
   }
 
