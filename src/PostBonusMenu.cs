@@ -38,18 +38,15 @@ public class PostBonusMenu : MonoBehaviour
 	
 	public static float TimeTallyStarted;
 	
-	protected bool a1 = false;
-	protected bool a2 = false;
-	protected bool a3 = false;
-	protected bool a4 = false;
-	protected bool a5 = false;
-	protected bool a6 = false;
-	protected bool a7 = false;
-	protected bool a8 = false;
-	protected bool a9 = false;
-	protected bool a10 = false;
-	protected bool a11 = false;
-	protected bool a12 = false;
+	protected bool introFramesShown = false;
+	protected bool introPanelShown = false;
+	protected bool introCrystalShown = false;
+	protected bool introHeadingShown = false;
+	protected bool introLevelNumberShown = false;
+	protected bool introReloadShown = false;
+	protected bool introMainMenuShown = false;
+	protected bool introContinueShown = false;
+	protected bool introInputEnabled = false;
 	
 	protected Vector2 mouseDown;
 	protected Vector2 mouseUp;
@@ -327,8 +324,9 @@ public class PostBonusMenu : MonoBehaviour
 
 	private void DoUpdate()
 	{
-		// Input is ignored until 3 s into the intro (a12) and after the first choice. Each click
-		// handler sets ClickReceived at once, so a second press during its animation is dropped.
+		// Input is ignored until 3 s into the intro (introInputEnabled) and after the first choice.
+		// Each click handler sets ClickReceived at once, so a second press during its animation is
+		// dropped.
 		if(isReadyToReceiveClicks == true && ClickReceived == false)
 		{
 			mouseDownThisFrame = Input.GetKey (KeyCode.Mouse0);
@@ -517,18 +515,18 @@ public class PostBonusMenu : MonoBehaviour
 		float thisTime = Time.realtimeSinceStartup - startTime;
 	
 		// Move the bar up & down
-		if(thisTime > 0.1f && a1 == false)
+		if(thisTime > 0.1f && introFramesShown == false)
 		{
-			a1 = true;
+			introFramesShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(BGTopStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, (GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameTop.height + 40) * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottomStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, -(GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameBottom.height + 30) * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGTop, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, (GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameTop.height + 40) * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottom, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, (GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameBottom.height + 30) * -GUIAtlas.AspectMod.y,0), 0.2f);
 		}
 		
-		if(thisTime > 0.3f && a2 == false)
+		if(thisTime > 0.3f && introPanelShown == false)
 		{
-			a2 = true;
+			introPanelShown = true;
 			
 			MainPanel.AnimateAlpha(1.0f, 0.3f, SelrolinGUIInterpolation.InterpolationTypes.EASEIN);
 			// The dark covers fade only to 0.3 alpha, leaving the panel beneath visible.
@@ -541,49 +539,49 @@ public class PostBonusMenu : MonoBehaviour
 			SelrolinGUIInterpolation.InterpolateGUI(Illustration, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0,0,0), new Vector3(1,0,0), 0.3f);
 		}
 
-		if(thisTime > 0.5f && a6 == false)
+		if(thisTime > 0.5f && introLevelNumberShown == false)
 		{
-			a6 = true;
+			introLevelNumberShown = true;
 			LevelText.AnimateAlpha(1.0f, 0.3f, SelrolinGUIInterpolation.InterpolationTypes.EASEIN);
 		}
 		
-		if(thisTime > 0.6f && a3 == false)
+		if(thisTime > 0.6f && introCrystalShown == false)
 		{
-			a3 = true;
+			introCrystalShown = true;
 			
 			SelrolinGUIInterpolation.InterpolateGUI(CrystalImage, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0,0,0), new Vector3(1,0,0), 1.5f);
 			
 			ActivateUpdateCrystalText();
 		}
 
-		if(thisTime > 1f && a9 == false)
+		if(thisTime > 1f && introReloadShown == false)
 		{
-			a9 = true;
+			introReloadShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(ReloadLevel, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0,0,0), new Vector3(1,0,0), 1.5f);
 		}
 		
-		if(thisTime > 1.1f && a10 == false)
+		if(thisTime > 1.1f && introMainMenuShown == false)
 		{
-			a10 = true;
+			introMainMenuShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(MainMenu, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0,0,0), new Vector3(1,0,0), 1.5f);
 		}
 		
-		if(thisTime > 1.2f && a11 == false)
+		if(thisTime > 1.2f && introContinueShown == false)
 		{
-			a11 = true;
+			introContinueShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(Continue, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.ELASTIC, new Vector3(0,0,0), new Vector3(1,0,0), 1.5f);
 		}
 		
-		if(thisTime > 1.8f && a4 == false)
+		if(thisTime > 1.8f && introHeadingShown == false)
 		{
-			a4 = true;
+			introHeadingShown = true;
 			// The heading scales down from 10 to 1, so it drops into place and does not grow in.
 			SelrolinGUIInterpolation.InterpolateGUI(Phrase, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(10,0,0), new Vector3(1,0,0), 0.2f);
 		}
 
-		if(thisTime > 3f && a12 == false)
+		if(thisTime > 3f && introInputEnabled == false)
 		{
-			a12 = true;
+			introInputEnabled = true;
 			isReadyToReceiveClicks = true;
 		}
 	}
