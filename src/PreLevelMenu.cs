@@ -27,14 +27,14 @@ public class PreLevelMenu : MonoBehaviour {
 	protected Vector2 mouseUp;
 	protected bool mouseDownLastFrame = false;
 	protected bool mouseDownThisFrame = false;
-	protected bool a1 = false;
-	protected bool a2 = false;
-	protected bool a3 = false;
-	protected bool a4 = false;
-	protected bool a5 = false;
-	protected bool a6 = false;
-	protected bool a7 = false;
-	protected bool a8 = false;
+	protected bool introFramesShown = false;
+	protected bool introPanelShown = false;
+	protected bool introTitle1Shown = false;
+	protected bool introTapPromptShown = false;
+	protected bool introInputEnabled = false;
+	protected bool introTextShown = false;
+	protected bool introTitle2Shown = false;
+	protected bool introTitle3Shown = false;
 	protected float startTime = 0f;
 	protected bool ReadyToContinue = false;
 	protected bool isLoadingLevel = false;
@@ -67,11 +67,9 @@ public class PreLevelMenu : MonoBehaviour {
 		LevelData level = csGameManager.Zones[csGameManager.CurrentZone].Chapters[csGameManager.CurrentChapter].Levels[adjustedIndex];
 		if (level.FirstTimeDisplay != null)
 		{
-			string d = "_";
-			char[] charArr = d.ToCharArray();
 			// FirstTimeDisplay is read as "Category_Name", for example "Enemy_Ghost". It must hold
-			// at least one underscore because tmp[1] is always read.
-			string[] tmp = level.FirstTimeDisplay.Split(charArr);
+			// at least one underscore because parts[1] is always read.
+			string[] parts = level.FirstTimeDisplay.Split('_');
 			
 			// Create the panel
 			MainPanel = new GUIPanel(sl,texLoadingGraphics,GUIAtlas.LoadingGraphicsAtlas_9SLICE_Standard);
@@ -106,7 +104,7 @@ public class PreLevelMenu : MonoBehaviour {
 			Title2 = new Sprite(texLoadingText); SpriteCollection.PushBack(sl,Title2); Title2.Scale = 0;
 			Title3 = new Sprite(texLoadingText); SpriteCollection.PushBack(sl,Title3); Title3.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingExclamationMark; Title3.Scale = 0;
 			
-			switch (tmp[0])
+			switch (parts[0])
 			{
 			case "Challenge": Title2.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingChallenge; break;
 			case "Enemy": Title2.TexturePosition = GUIAtlas.LoadingTextAtlas_TEXT_OrangeHeadingEnemy; break;
@@ -117,10 +115,10 @@ public class PreLevelMenu : MonoBehaviour {
 			
 			// These lookups lower-case the name, but the illustration switch below is
 			// case-sensitive. "sneaky" would get title and description text but no illustration.
-			TitleText.TexturePosition = GetRectForTitle(tmp[1]);
-			DescriptionText.TexturePosition = GetRectForDescription(tmp[1]);
+			TitleText.TexturePosition = GetRectForTitle(parts[1]);
+			DescriptionText.TexturePosition = GetRectForDescription(parts[1]);
 			
-            switch (tmp[1])
+            switch (parts[1])
             {
             case "Sneaky": IllusImage.TexturePosition = GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_SneakyIllustration; break;
             case "Ghost": IllusImage.TexturePosition = GUIAtlas.LoadingGraphicsAtlas_GRAPHIC_GhostIllustration; break;
@@ -168,8 +166,8 @@ public class PreLevelMenu : MonoBehaviour {
 		// Screen dimensions
 		LevelData level = csGameManager.Zones[csGameManager.CurrentZone].Chapters[csGameManager.CurrentChapter].Levels[csGameManager.GetAdjustedIndex()];
 
-		float SW = (float) screenWidth;
-		float SH = (float) screenHeight;
+		float SW = screenWidth;
+		float SH = screenHeight;
 		float CX = SW * 0.5f;
 		float CY = SH * 0.5f;
 		float XMOD = GUIAtlas.AspectMod.x;
@@ -252,7 +250,7 @@ public class PreLevelMenu : MonoBehaviour {
 		ReadyToContinue = false;
 		// Without a briefing there is no panel, text or header to animate: those steps count as done.
 		LevelData level = csGameManager.Zones[csGameManager.CurrentZone].Chapters[csGameManager.CurrentChapter].Levels[csGameManager.GetAdjustedIndex()];
-		a2 = a3 = a6 = a7 = a8 = level.FirstTimeDisplay == null;
+		introPanelShown = introTitle1Shown = introTextShown = introTitle2Shown = introTitle3Shown = level.FirstTimeDisplay == null;
 		StartCoroutine(CoroutineUpdate());
 	}
 	
@@ -332,18 +330,18 @@ public class PreLevelMenu : MonoBehaviour {
 		
 		// Each flag makes its step fire once. After a long frame several steps can fire in the
 		// same call, in the order written.
-		if (t > 0.1f && !a1)
+		if (t > 0.1f && !introFramesShown)
 		{
-			a1 = true;
+			introFramesShown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(BGTopStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0,124 * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottomStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0,-104 * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGTop, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0,GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameTop.height*(GUIAtlas.AspectMod.y) + (96*GUIAtlas.AspectMod.y),0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottom, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0,(GUIAtlas.LoadingTextAtlas_GRAPHIC_FrameBottom.height + (74))*-GUIAtlas.AspectMod.y,0), 0.2f);
 		}
 		
-		if (t > 0.3f && !a2)
+		if (t > 0.3f && !introPanelShown)
 		{
-			a2 = true;
+			introPanelShown = true;
 			MainPanel.AnimateAlpha(0.6f, 0.3f,SelrolinGUIInterpolation.InterpolationTypes.EASEIN);
 			SelrolinGUIInterpolation.InterpolateGUI(PanelCoverBL, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0,0,0), new Vector3(1,0,0), 0.3f);
 			SelrolinGUIInterpolation.InterpolateGUI(PanelCoverBC, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0,0,0), new Vector3(1,0,0), 0.3f);
@@ -352,44 +350,44 @@ public class PreLevelMenu : MonoBehaviour {
 			SelrolinGUIInterpolation.InterpolateGUI(PanelCoverLD, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0,0,0), new Vector3(1,0,0), 0.3f);
 		}
 		
-		if (t > 0.5f && !a6)
+		if (t > 0.5f && !introTextShown)
 		{
-			a6 = true;
+			introTextShown = true;
 			TitleText.Alpha = 1;
 			DescriptionText.Alpha = 1;
 			IllusImage.Alpha = 1;	
 		}
 		
-		if (t > 0.6f && !a3)
+		if (t > 0.6f && !introTitle1Shown)
 		{
-			a3 = true;
+			introTitle1Shown = true;
 
 			SelrolinGUIInterpolation.InterpolateGUI(Title1, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(10,0,0), new Vector3(1,0,0), 0.2f);
 		}
 		
-		if (t > 0.7f && !a7)
+		if (t > 0.7f && !introTitle2Shown)
 		{
-			a7 = true;
+			introTitle2Shown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(Title2, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(10,0,0), new Vector3(1,0,0), 0.2f);
 		}
 		
-		if (t > 0.8f && !a8)
+		if (t > 0.8f && !introTitle3Shown)
 		{
-			a8 = true;
+			introTitle3Shown = true;
 			SelrolinGUIInterpolation.InterpolateGUI(Title3, SelrolinGUIInterpolation.ModTypes.SCALE, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(10,0,0), new Vector3(1,0,0), 0.2f);
 		}
 		
-		if (t > 1.8f && !a4) 
+		if (t > 1.8f && !introTapPromptShown) 
 		{
-			a4 = true;	
+			introTapPromptShown = true;	
 			
 			// The 0.2 s fade ends near 2.0 s, when taps start being accepted.
 			SelrolinGUIInterpolation.InterpolateGUI(TapToContinue, SelrolinGUIInterpolation.ModTypes.ALPHA, SelrolinGUIInterpolation.InterpolationTypes.EASEIN, new Vector3(0,0,0), new Vector3(1,0,0), 0.2f);
 		}
 		
-		if (t > 2.0f && !a5) 
+		if (t > 2.0f && !introInputEnabled) 
 		{
-			a5 = true;	
+			introInputEnabled = true;	
 			ReadyToContinue = true;
 		}
 		
