@@ -39,13 +39,12 @@ public class MotionComic:MonoBehaviour
   /// One-shot flags for the timed steps of an IntroAnimation method: each step fires on the first
   /// frame past its time and sets its flag so it never fires again in this instance.
   /// </summary>
-  protected bool a1=false;
-  protected bool a2=false;
-  protected bool a3=false;
-  protected bool a4=false;
-  protected bool a5=false;
-  protected bool a6=false;
-  protected bool a7=false;
+  protected bool step1Done=false;
+  protected bool step2Done=false;
+  protected bool step3Done=false;
+  protected bool step4Done=false;
+  protected bool step5Done=false;
+  protected bool step6Done=false;
   /// <summary>
   /// Static, so it keeps its value when one comic chains into the next; a new instance can then
   /// start its timeline on its first frame.
@@ -72,7 +71,7 @@ public class MotionComic:MonoBehaviour
     // csGameManager.CurrentLanguage.
     Material mTopBars=Resources.Load("GUI/Materials/"+csGameManager.CurrentLanguage+"/mTitleAtlas_"+csGameManager.CurrentLanguage) as Material;
     Material mTextBar=Resources.Load("GUI/Materials/"+csGameManager.CurrentLanguage+"/mLoadingTextAtlas_"+csGameManager.CurrentLanguage) as Material;
-    Material mInstagram;
+    Material mComic;
     Rect texturePosition=new Rect(0f,0f,0f,0f);
     // Each id selects a comic material and one of three horizontal strips of its 1024-wide atlas
     // (top, middle or bottom), and writes a PlayerPrefs flag. Several ids, including the default,
@@ -81,101 +80,101 @@ public class MotionComic:MonoBehaviour
     {
       case 1:
       {
-        mInstagram=Resources.Load("MotionComics/mComic1") as Material;
+        mComic=Resources.Load("MotionComics/mComic1") as Material;
         texturePosition=new Rect(0f,0f,1024f,342f);
         PreviewLabs.PlayerPrefs.SetInt("MC3",1);
       }
       break;
       case 2:
       {
-        mInstagram=Resources.Load("MotionComics/mComic1") as Material;
+        mComic=Resources.Load("MotionComics/mComic1") as Material;
         texturePosition=new Rect(0f,342f,1024f,341f);
         PreviewLabs.PlayerPrefs.SetInt("MC3",1);
       }
       break;
       case 3:
       {
-        mInstagram=Resources.Load("MotionComics/mComic1") as Material;
+        mComic=Resources.Load("MotionComics/mComic1") as Material;
         texturePosition=new Rect(0f,683f,1024f,341f);
         PreviewLabs.PlayerPrefs.SetInt("MC3",1);
       }
       break;
       case 4:
       {
-        mInstagram=Resources.Load("MotionComics/mComic2") as Material;
+        mComic=Resources.Load("MotionComics/mComic2") as Material;
         texturePosition=new Rect(0f,0f,1024f,342f);
         PreviewLabs.PlayerPrefs.SetInt("MC2",1);
       }
       break;
       case 5:
       {
-        mInstagram=Resources.Load("MotionComics/mComic2") as Material;
+        mComic=Resources.Load("MotionComics/mComic2") as Material;
         texturePosition=new Rect(0f,343f,1024f,338f);
         PreviewLabs.PlayerPrefs.SetInt("MC5",1);
       }
       break;
       case 6:
       {
-        mInstagram=Resources.Load("MotionComics/mComic2") as Material;
+        mComic=Resources.Load("MotionComics/mComic2") as Material;
         texturePosition=new Rect(0f,683f,1024f,341f);
         PreviewLabs.PlayerPrefs.SetInt("MC4",1);
       }
       break;
       case 7:
       {
-        mInstagram=Resources.Load("MotionComics/mComic3") as Material;
+        mComic=Resources.Load("MotionComics/mComic3") as Material;
         texturePosition=new Rect(0f,0f,1024f,342f);
         PreviewLabs.PlayerPrefs.SetInt("MC6",1);
       }
       break;
       case 8:
       {
-        mInstagram=Resources.Load("MotionComics/mComic3") as Material;
+        mComic=Resources.Load("MotionComics/mComic3") as Material;
         texturePosition=new Rect(0f,343f,1024f,338f);
         PreviewLabs.PlayerPrefs.SetInt("MC7",1);
       }
       break;
       case 9:
       {
-        mInstagram=Resources.Load("MotionComics/mComic3") as Material;
+        mComic=Resources.Load("MotionComics/mComic3") as Material;
         texturePosition=new Rect(0f,683f,1024f,341f);
         PreviewLabs.PlayerPrefs.SetInt("MC8",1);
       }
       break;
       case 10:
       {
-        mInstagram=Resources.Load("MotionComics/mComic4") as Material;
+        mComic=Resources.Load("MotionComics/mComic4") as Material;
         texturePosition=new Rect(0f,0f,1024f,342f);
         PreviewLabs.PlayerPrefs.SetInt("MC9",1);
       }
       break;
       case 11:
       {
-        mInstagram=Resources.Load("MotionComics/mComic4") as Material;
+        mComic=Resources.Load("MotionComics/mComic4") as Material;
         texturePosition=new Rect(0f,343f,1024f,338f);
         PreviewLabs.PlayerPrefs.SetInt("MC10",1);
       }
       break;
       case 12:
       {
-        mInstagram=Resources.Load("MotionComics/mComic4") as Material;
+        mComic=Resources.Load("MotionComics/mComic4") as Material;
         texturePosition=new Rect(0f,683f,1024f,341f);
         PreviewLabs.PlayerPrefs.SetInt("MC11",1);
       }
       break;
       default:
       {
-        mInstagram=Resources.Load("MotionComics/mComic1") as Material;
+        mComic=Resources.Load("MotionComics/mComic1") as Material;
         texturePosition=new Rect(0f,0f,1024f,342f);
         PreviewLabs.PlayerPrefs.SetInt("MC3",1);
       }
       break;
     }
     // Scale from the base resolution to the real screen. For a 1920-wide screen with a 1280-wide
-    // base, s1 is 1.5, so the -450 offset for comic 2 becomes -675 pixels.
-    float s1=(float)Screen.width/csGameManager.BaseResolution.x;
-    float s2=(float)Screen.height/csGameManager.BaseResolution.y;
-    Image=new Sprite(mInstagram);
+    // base, scaleX is 1.5, so the -450 offset for comic 2 becomes -675 pixels.
+    float scaleX=(float)Screen.width/csGameManager.BaseResolution.x;
+    float scaleY=(float)Screen.height/csGameManager.BaseResolution.y;
+    Image=new Sprite(mComic);
     SpriteCollection.PushBack(L,Image);
     Image.TexturePosition=texturePosition;
     // Default placement at the origin, sized from the strip with the 1.12 vertical stretch. Every
@@ -188,13 +187,13 @@ public class MotionComic:MonoBehaviour
       case 2:
       {
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(-450f*s1,150f*s2,(float)Image.TexturePosition.width*s1,(float)Image.TexturePosition.height*ys*s2);
+        Image.ScreenPosition=new Rect(-450f*scaleX,150f*scaleY,(float)Image.TexturePosition.width*scaleX,(float)Image.TexturePosition.height*ys*scaleY);
       }
       break;
       case 3:
       {
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(-550f*s1,150f*s2,(float)Image.TexturePosition.width*s1,(float)Image.TexturePosition.height*ys*s2);
+        Image.ScreenPosition=new Rect(-550f*scaleX,150f*scaleY,(float)Image.TexturePosition.width*scaleX,(float)Image.TexturePosition.height*ys*scaleY);
       }
       break;
       default:
@@ -202,8 +201,8 @@ public class MotionComic:MonoBehaviour
       break;
     }
     //Define here for use further in the method.
-    s1=GUIAtlas.AspectMod.x;
-    s2=GUIAtlas.AspectMod.y;
+    scaleX=GUIAtlas.AspectMod.x;
+    scaleY=GUIAtlas.AspectMod.y;
     TopBar=new Sprite(mTopBars);
     SpriteCollection.PushBack(L,TopBar);
     TopBar.TexturePosition=new Rect(GUIAtlas.TitleAtlas_GRAPHIC_BlackSpace);
@@ -220,7 +219,7 @@ public class MotionComic:MonoBehaviour
     Text.TexturePosition=new Rect(GUIAtlas.LoadingTextAtlas_TEXT_GreyTapAgainToSkip);
     // The skip hint is centred horizontally with its bottom edge 20 scaled units above the
     // screen's bottom. It stays hidden until ResetTap fades it in.
-    Text.ScreenPosition=new Rect(((float)Screen.width)*0.5f-Text.TexturePosition.width*0.5f*s1,((float)Screen.height)-(Text.TexturePosition.height+20f)*s2,Text.TexturePosition.width*s1,Text.TexturePosition.height*s2);
+    Text.ScreenPosition=new Rect(((float)Screen.width)*0.5f-Text.TexturePosition.width*0.5f*scaleX,((float)Screen.height)-(Text.TexturePosition.height+20f)*scaleY,Text.TexturePosition.width*scaleX,Text.TexturePosition.height*scaleY);
     Text.Alpha=0f;
     LoadingBG=new Sprite(mTopBars);
     SpriteCollection.PushBack(L,LoadingBG);
@@ -244,14 +243,14 @@ public class MotionComic:MonoBehaviour
     }
     // Centred horizontally and placed 90 scaled units above the vertical centre, so it sits above
     // the area title.
-    LoadingTextNE.ScreenPosition=new Rect(((float)Screen.width)*0.5f-LoadingTextNE.TexturePosition.width*0.5f*s1,(((float)Screen.height)*0.5f)-(LoadingTextNE.TexturePosition.height*0.5f+90f)*s2,LoadingTextNE.TexturePosition.width*s1,LoadingTextNE.TexturePosition.height*s2);
+    LoadingTextNE.ScreenPosition=new Rect(((float)Screen.width)*0.5f-LoadingTextNE.TexturePosition.width*0.5f*scaleX,(((float)Screen.height)*0.5f)-(LoadingTextNE.TexturePosition.height*0.5f+90f)*scaleY,LoadingTextNE.TexturePosition.width*scaleX,LoadingTextNE.TexturePosition.height*scaleY);
     LoadingTextNE.Alpha=0f;
     LoadingText=new Sprite(mTextBar);
     SpriteCollection.PushBack(L,LoadingText);
     // The area title for the current id; an id outside 1 to 12 gets an empty region and draws
     // nothing.
     LoadingText.TexturePosition=new Rect(GetRectForComicId(csGameManager.MotionComicId));
-    LoadingText.ScreenPosition=new Rect(((float)Screen.width)*0.5f-LoadingText.TexturePosition.width*0.5f*s1,((float)Screen.height)*0.5f-LoadingText.TexturePosition.height*0.5f*s2,LoadingText.TexturePosition.width*s1,LoadingText.TexturePosition.height*s2);
+    LoadingText.ScreenPosition=new Rect(((float)Screen.width)*0.5f-LoadingText.TexturePosition.width*0.5f*scaleX,((float)Screen.height)*0.5f-LoadingText.TexturePosition.height*0.5f*scaleY,LoadingText.TexturePosition.width*scaleX,LoadingText.TexturePosition.height*scaleY);
     LoadingText.Alpha=0f;
     // Lays out LoadingBG and Loading for the current screen size, since Setup itself gives them no
     // screen rect.
@@ -541,26 +540,26 @@ public class MotionComic:MonoBehaviour
      float ys=(float)Screen.height/csGameManager.BaseResolution.y;
      // At 0.1 seconds the panel is placed at (100, 150) base units, set to scale 1.4 and faded in
      // over one second.
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=1.4f;
         Image.ScreenPosition=new Rect(100f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      // At 2 seconds it zooms from 1.4 to 2 and pans toward -650 scaled units over one second.
-     if(time>2f&&a2==false)
+     if(time>2f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.EASEINOUT,new Vector3(1.4f,0f,0f),new Vector3(2f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.EASEINOUT,new Vector3(0f,0f,0f),new Vector3(-650f*xs,0f,0f),1f);
      }
      // At 4 seconds, unless the comic was skipped, the static id becomes 2 and the menu is shown
      // again, so Setup's case 2 and a fresh timeline take over. ComicIsPlaying stays true, so the
      // next panel starts without a tap.
-     if(time>4f&&a4==false)
+     if(time>4f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         if(ComicHasCompleted==false)
         {
            csGameManager.MotionComicId=2;
@@ -577,14 +576,14 @@ public class MotionComic:MonoBehaviour
   {
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.ELASTIC,new Vector3(0f,0f,0f),new Vector3(-100f*xs,0f,0f),1f);
      }
-     if(time>1.2f&&a4==false)
+     if(time>1.2f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         if(ComicHasCompleted==false)
         {
            csGameManager.MotionComicId=3;
@@ -602,24 +601,24 @@ public class MotionComic:MonoBehaviour
   {
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(0f,0f,0f),new Vector3(450f*xs,0f,0f),3f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(Image.Scale,0f,0f),new Vector3(1.3f,0f,0f),3f);
      }
-     if(time>1f&&a2==false)
+     if(time>1f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
      }
-     if(time>2f&&a3==false)
+     if(time>2f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>3.5f&&a4==false)
+     if(time>3.5f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
@@ -632,41 +631,41 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2.05f;
         Image.ScreenPosition=new Rect(-500f*xs,250f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>1f&&a2==false)
+     if(time>1f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         // Both position steps end on offsets scaled by AspectMod. The second starts at 3 seconds,
         // just as the 2-second first step ends at 1 + 2.
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(0f,0f,0f),new Vector3(400f*xs,-170f*ys,0f),2f);
      }
-     if(time>3f&&a3==false)
+     if(time>3f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(0f,0f,0f),new Vector3(580f*xs,0f,0f),2.5f);
      }
      // The zoom to 2.6 and the last pan both take three seconds from 6.5, so they are still
      // running when the fade-out starts at 7.5.
-     if(time>6.5f&&a4==false)
+     if(time>6.5f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(Image.Scale,0f,0f),new Vector3(2.6f,0f,0f),3f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(0f,0f,0f),new Vector3(100f*xs,0f,0f),3f);
      }
-     if(time>7.5f&&a5==false)
+     if(time>7.5f&&step5Done==false)
      {
-        a5=true;
+        step5Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),2f);
      }
-     if(time>10f&&a7==false)
+     if(time>10f&&step6Done==false)
      {
-        a7=true;
+        step6Done=true;
         ComicCompleted();
      }
   }
@@ -679,27 +678,27 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2.2f;
         Image.ScreenPosition=new Rect(480f*xs,270f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>1f&&a2==false)
+     if(time>1f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.LINEAR,new Vector3(Image.Scale,0f,0f),new Vector3(1.8f,0f,0f),3f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(-840f*xs,-100f*ys,0f),3f);
      }
-     if(time>4f&&a3==false)
+     if(time>4f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>5f&&a4==false)
+     if(time>5f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
@@ -715,30 +714,30 @@ public class MotionComic:MonoBehaviour
      float ys=GUIAtlas.AspectMod.y;
      float hSH=Screen.height;
      float hSH2=hSH*0.5f;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2.5f;
         Image.ScreenPosition=new Rect(0f*xs,hSH2-((float)Image.TexturePosition.height*0.5f+200f)*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>2f&&a2==false)
+     if(time>2f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,
         new Vector3(Image.Scale,0f,0f),new Vector3(1.25f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(0f,175f*ys,0f),1f);
      }
-     if(time>5f&&a3==false)
+     if(time>5f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>6f&&a4==false)
+     if(time>6f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
@@ -751,31 +750,31 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2f;
         Image.ScreenPosition=new Rect(500f*xs,120f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>3f&&a2==false)
+     if(time>3f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(Image.Scale,0f,0f),new Vector3(1.4f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(-600f*xs,50f*ys,0f),1f);
      }
-     if(time>5f&&a3==false)
+     if(time>5f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>6f&&a4==false)
+     if(time>6f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
@@ -791,30 +790,30 @@ public class MotionComic:MonoBehaviour
      float ys=GUIAtlas.AspectMod.y;
      float hSH=Screen.height;
      float hSH2=hSH*0.5f;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=1.3f;
         Image.ScreenPosition=new Rect(20f*xs,hSH2-((float)Image.TexturePosition.height*0.5f+35f)*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>1f&&a2==false)
+     if(time>1f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,
         new Vector3(Image.Scale,0f,0f),new Vector3(1.6f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,
         new Vector3(0f,0f,0f),new Vector3(-270f*xs,0f*ys,0f),1f);
      }
-     if(time>4f&&a3==false)
+     if(time>4f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>5f&&a4==false)
+     if(time>5f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
@@ -827,74 +826,75 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2f;
         Image.ScreenPosition=new Rect(400f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>3f&&a2==false)
+     if(time>3f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(Image.Scale,0f,0f),new Vector3(1.3f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(-510f*xs,0f,0f),1f);
      }
-     if(time>5f&&a3==false)
+     if(time>5f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>6f&&a4==false)
+     if(time>6f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
   /// <summary>
   /// Two pans overlap: the eased one runs from 0.5 to 1.5 seconds, and the elastic one starts at
-  /// 1.5. The fade runs from 4 to 5 seconds, and a5 rather than a4 marks completion at 5.
+  /// 1.5. The fade runs from 4 to 5 seconds, and step5Done rather than step4Done marks completion
+  /// at 5.
   /// </summary>
   public void IntroAnimation_10()
   {
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2f;
         Image.ScreenPosition=new Rect(280f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>0.5f&&a2==false)
+     if(time>0.5f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(-160f*xs,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(Image.Scale,0f,0f),new Vector3(1.3f,0f,0f),1f);
      }
-     if(time>1.5f&&a3==false)
+     if(time>1.5f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.ELASTIC,new Vector3(0f,0f,0f),new Vector3(-200f*xs,0f,0f),1f);
      }
-     if(time>4f&&a4==false)
+     if(time>4f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>5f&&a5==false)
+     if(time>5f&&step5Done==false)
      {
-        a5=true;
+        step5Done=true;
         ComicCompleted();
      }
   }
@@ -909,30 +909,30 @@ public class MotionComic:MonoBehaviour
      float ys=GUIAtlas.AspectMod.y;
      float hSH=Screen.height;
      float hSH2=hSH*0.5f;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=2f;
         Image.ScreenPosition=new Rect(190f*xs,hSH2-(float)Image.TexturePosition.height*0.5f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>3f&&a2==false)
+     if(time>3f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(Image.Scale,0f,0f),new Vector3(1.3f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(-200f*xs,-35f*ys,0f),1f);
      }
-     if(time>5f&&a3==false)
+     if(time>5f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>6f&&a4==false)
+     if(time>6f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
@@ -945,30 +945,30 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     if(time>0.1f&&a1==false)
+     if(time>0.1f&&step1Done==false)
      {
-        a1=true;
+        step1Done=true;
         Image.Scale=1.8f;
         Image.ScreenPosition=new Rect(400f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
-     if(time>1.5f&&a2==false)
+     if(time>1.5f&&step2Done==false)
      {
-        a2=true;
+        step2Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.SCALE,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(Image.Scale,0f,0f),new Vector3(1.7f,0f,0f),1f);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.POSITION,
         SelrolinGUIInterpolation.InterpolationTypes.EASEOUT,new Vector3(0f,0f,0f),new Vector3(-700f*xs,0f,0f),1f);
      }
-     if(time>4f&&a3==false)
+     if(time>4f&&step3Done==false)
      {
-        a3=true;
+        step3Done=true;
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(1f,0f,0f),new Vector3(0f,0f,0f),1f);
      }
-     if(time>5f&&a4==false)
+     if(time>5f&&step4Done==false)
      {
-        a4=true;
+        step4Done=true;
         ComicCompleted();
      }
   }
