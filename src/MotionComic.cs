@@ -172,14 +172,14 @@ public class MotionComic:MonoBehaviour
     }
     // Scale from the base resolution to the real screen. For a 1920-wide screen with a 1280-wide
     // base, scaleX is 1.5, so the -450 offset for comic 2 becomes -675 pixels.
-    float scaleX=(float)Screen.width/csGameManager.BaseResolution.x;
-    float scaleY=(float)Screen.height/csGameManager.BaseResolution.y;
+    float scaleX=Screen.width/csGameManager.BaseResolution.x;
+    float scaleY=Screen.height/csGameManager.BaseResolution.y;
     Image=new Sprite(mComic);
     SpriteCollection.PushBack(L,Image);
     Image.TexturePosition=texturePosition;
     // Default placement at the origin, sized from the strip with the 1.12 vertical stretch. Every
     // IntroAnimation except 2 and 3 replaces it at 0.1 seconds.
-    Image.ScreenPosition=new Rect(0f,0f,(float)Image.TexturePosition.width*GUIAtlas.AspectMod.x,(float)Image.TexturePosition.height*ys*GUIAtlas.AspectMod.y);
+    Image.ScreenPosition=new Rect(0f,0f,Image.TexturePosition.width*GUIAtlas.AspectMod.x,Image.TexturePosition.height*ys*GUIAtlas.AspectMod.y);
     // Comics 2 and 3 follow comic 1 directly, so they start already visible at scale 2 and shifted
     // left. Every other id starts fully transparent and fades in from its own script.
     switch(csGameManager.MotionComicId)
@@ -187,13 +187,13 @@ public class MotionComic:MonoBehaviour
       case 2:
       {
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(-450f*scaleX,150f*scaleY,(float)Image.TexturePosition.width*scaleX,(float)Image.TexturePosition.height*ys*scaleY);
+        Image.ScreenPosition=new Rect(-450f*scaleX,150f*scaleY,Image.TexturePosition.width*scaleX,Image.TexturePosition.height*ys*scaleY);
       }
       break;
       case 3:
       {
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(-550f*scaleX,150f*scaleY,(float)Image.TexturePosition.width*scaleX,(float)Image.TexturePosition.height*ys*scaleY);
+        Image.ScreenPosition=new Rect(-550f*scaleX,150f*scaleY,Image.TexturePosition.width*scaleX,Image.TexturePosition.height*ys*scaleY);
       }
       break;
       default:
@@ -219,7 +219,7 @@ public class MotionComic:MonoBehaviour
     Text.TexturePosition=new Rect(GUIAtlas.LoadingTextAtlas_TEXT_GreyTapAgainToSkip);
     // The skip hint is centred horizontally with its bottom edge 20 scaled units above the
     // screen's bottom. It stays hidden until ResetTap fades it in.
-    Text.ScreenPosition=new Rect(((float)Screen.width)*0.5f-Text.TexturePosition.width*0.5f*scaleX,((float)Screen.height)-(Text.TexturePosition.height+20f)*scaleY,Text.TexturePosition.width*scaleX,Text.TexturePosition.height*scaleY);
+    Text.ScreenPosition=new Rect(Screen.width*0.5f-Text.TexturePosition.width*0.5f*scaleX,Screen.height-(Text.TexturePosition.height+20f)*scaleY,Text.TexturePosition.width*scaleX,Text.TexturePosition.height*scaleY);
     Text.Alpha=0f;
     LoadingBG=new Sprite(mTopBars);
     SpriteCollection.PushBack(L,LoadingBG);
@@ -243,14 +243,14 @@ public class MotionComic:MonoBehaviour
     }
     // Centred horizontally and placed 90 scaled units above the vertical centre, so it sits above
     // the area title.
-    LoadingTextNE.ScreenPosition=new Rect(((float)Screen.width)*0.5f-LoadingTextNE.TexturePosition.width*0.5f*scaleX,(((float)Screen.height)*0.5f)-(LoadingTextNE.TexturePosition.height*0.5f+90f)*scaleY,LoadingTextNE.TexturePosition.width*scaleX,LoadingTextNE.TexturePosition.height*scaleY);
+    LoadingTextNE.ScreenPosition=new Rect(Screen.width*0.5f-LoadingTextNE.TexturePosition.width*0.5f*scaleX,(Screen.height*0.5f)-(LoadingTextNE.TexturePosition.height*0.5f+90f)*scaleY,LoadingTextNE.TexturePosition.width*scaleX,LoadingTextNE.TexturePosition.height*scaleY);
     LoadingTextNE.Alpha=0f;
     LoadingText=new Sprite(mTextBar);
     SpriteCollection.PushBack(L,LoadingText);
     // The area title for the current id; an id outside 1 to 12 gets an empty region and draws
     // nothing.
     LoadingText.TexturePosition=new Rect(GetRectForComicId(csGameManager.MotionComicId));
-    LoadingText.ScreenPosition=new Rect(((float)Screen.width)*0.5f-LoadingText.TexturePosition.width*0.5f*scaleX,((float)Screen.height)*0.5f-LoadingText.TexturePosition.height*0.5f*scaleY,LoadingText.TexturePosition.width*scaleX,LoadingText.TexturePosition.height*scaleY);
+    LoadingText.ScreenPosition=new Rect(Screen.width*0.5f-LoadingText.TexturePosition.width*0.5f*scaleX,Screen.height*0.5f-LoadingText.TexturePosition.height*0.5f*scaleY,LoadingText.TexturePosition.width*scaleX,LoadingText.TexturePosition.height*scaleY);
     LoadingText.Alpha=0f;
     // Lays out LoadingBG and Loading for the current screen size, since Setup itself gives them no
     // screen rect.
@@ -299,8 +299,8 @@ public class MotionComic:MonoBehaviour
   /// </summary>
   public static void Redraw(int screenWidth,int screenHeight)
   {
-    float w=(float)screenWidth;
-    float h=(float)screenHeight;
+    float w=screenWidth;
+    float h=screenHeight;
     float halfWidth=w*0.5f;
     float halfHeight=h*0.5f;
     float xs=GUIAtlas.AspectMod.x;
@@ -536,15 +536,15 @@ public class MotionComic:MonoBehaviour
   public void IntroAnimation_1()
   {
      float time=Time.realtimeSinceStartup-startTime;
-     float xs=(float)Screen.width/csGameManager.BaseResolution.x;
-     float ys=(float)Screen.height/csGameManager.BaseResolution.y;
+     float xs=Screen.width/csGameManager.BaseResolution.x;
+     float ys=Screen.height/csGameManager.BaseResolution.y;
      // At 0.1 seconds the panel is placed at (100, 150) base units, set to scale 1.4 and faded in
      // over one second.
      if(time>0.1f&&step1Done==false)
      {
         step1Done=true;
         Image.Scale=1.4f;
-        Image.ScreenPosition=new Rect(100f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(100f*xs,150f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      // At 2 seconds it zooms from 1.4 to 2 and pans toward -650 scaled units over one second.
@@ -635,7 +635,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2.05f;
-        Image.ScreenPosition=new Rect(-500f*xs,250f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(-500f*xs,250f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>1f&&step2Done==false)
@@ -682,7 +682,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2.2f;
-        Image.ScreenPosition=new Rect(480f*xs,270f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(480f*xs,270f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>1f&&step2Done==false)
@@ -718,7 +718,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2.5f;
-        Image.ScreenPosition=new Rect(0f*xs,hSH2-((float)Image.TexturePosition.height*0.5f+200f)*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(0f*xs,hSH2-(Image.TexturePosition.height*0.5f+200f)*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>2f&&step2Done==false)
@@ -754,7 +754,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(500f*xs,120f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(500f*xs,120f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
@@ -794,7 +794,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=1.3f;
-        Image.ScreenPosition=new Rect(20f*xs,hSH2-((float)Image.TexturePosition.height*0.5f+35f)*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(20f*xs,hSH2-(Image.TexturePosition.height*0.5f+35f)*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>1f&&step2Done==false)
@@ -830,7 +830,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(400f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(400f*xs,150f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
@@ -868,7 +868,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(280f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(280f*xs,150f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,
         SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
@@ -913,7 +913,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(190f*xs,hSH2-(float)Image.TexturePosition.height*0.5f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(190f*xs,hSH2-Image.TexturePosition.height*0.5f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>3f&&step2Done==false)
@@ -949,7 +949,7 @@ public class MotionComic:MonoBehaviour
      {
         step1Done=true;
         Image.Scale=1.8f;
-        Image.ScreenPosition=new Rect(400f*xs,150f*ys,(float)Image.TexturePosition.width*xs,(float)Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(400f*xs,150f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>1.5f&&step2Done==false)
