@@ -41,50 +41,50 @@ public class GamecenterMenu : MonoBehaviour
     {
         int layer = SpriteCollection.AddLayer();
 
-        Material mat = Resources.Load("GUI/Materials/Backgrounds/mStartMenuBG") as Material;
+        Material backgroundMat = Resources.Load("GUI/Materials/Backgrounds/mStartMenuBG") as Material;
         // The title and menu atlases load from a folder and file named after the current language,
         // so each language needs both materials.
-        Material mat2 = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
-        Material mat3 = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mGamecenterAtlas_" + csGameManager.CurrentLanguage) as Material;
+        Material titleAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
+        Material gamecenterAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mGamecenterAtlas_" + csGameManager.CurrentLanguage) as Material;
 		
         float aspectModX = GUIAtlas.AspectMod.x;
         float aspectModY = GUIAtlas.AspectMod.y;
 
         // Setup start menu BG
-        BG = new Sprite(mat);
+        BG = new Sprite(backgroundMat);
         // Sprites go onto the layer in the order they are made: background, modal, the two panels,
         // then the back button, the title and the two menu buttons.
         SpriteCollection.PushBack(layer, BG);
         BG.TexturePosition = new Rect(0f, 0f, 1024, 1024);
 
-        Modal = new Sprite(mat2);
+        Modal = new Sprite(titleAtlas);
         SpriteCollection.PushBack(layer, Modal);
         Modal.TexturePosition = new Rect(GUIAtlas.TitleAtlas_GRAPHIC_BlackSpace);
 		Modal.Alpha = 0.85f;
 		
-        Panel = new GUIPanel(layer, mat2, GUIAtlas.TitleAtlas_9SLICE_Standard);
+        Panel = new GUIPanel(layer, titleAtlas, GUIAtlas.TitleAtlas_9SLICE_Standard);
         Panel.SetSize(new Vector2(660 * aspectModX, 300 * aspectModY));
 		Panel.SetAlpha(0.7f);
 
         // Panel2 is 26 by 28 scaled units smaller than Panel, and Redraw places it 2 units lower
         // in y, giving an inset inner panel.
-        Panel2 = new GUIPanel(layer, mat2, GUIAtlas.TitleAtlas_9SLICE_Dimmer);
+        Panel2 = new GUIPanel(layer, titleAtlas, GUIAtlas.TitleAtlas_9SLICE_Dimmer);
         Panel2.SetSize(new Vector2(634 * aspectModX, 272 * aspectModY));
         Panel2.SetAlpha(0.7f);
 
-        BackButton = new Sprite(mat2);
+        BackButton = new Sprite(titleAtlas);
         SpriteCollection.PushBack(layer, BackButton);
         BackButton.TexturePosition = new Rect(GUIAtlas.TitleAtlas_GRAPHIC_BackButton);
 
-        TitleText = new Sprite(mat3);
+        TitleText = new Sprite(gamecenterAtlas);
         SpriteCollection.PushBack(layer, TitleText);
         TitleText.TexturePosition = new Rect(GUIAtlas.GamecenterAtlas_GRAPHIC_Title);
 
-        AchievementButton = new Sprite(mat3);
+        AchievementButton = new Sprite(gamecenterAtlas);
         SpriteCollection.PushBack(layer, AchievementButton);
         AchievementButton.TexturePosition = new Rect(GUIAtlas.GamecenterAtlas_GRAPHIC_Achievement);
 
-        LeaderboardButton = new Sprite(mat3);
+        LeaderboardButton = new Sprite(gamecenterAtlas);
         SpriteCollection.PushBack(layer, LeaderboardButton);
         LeaderboardButton.TexturePosition = new Rect(GUIAtlas.GamecenterAtlas_GRAPHIC_Leaderboards);
 
@@ -98,8 +98,8 @@ public class GamecenterMenu : MonoBehaviour
 
     public static void Redraw(int screenWidth, int screenHeight)
     {
-        float screenX = (float)screenWidth;
-        float screenY = (float)screenHeight;
+        float screenX = screenWidth;
+        float screenY = screenHeight;
         float halfScreenX = screenX * 0.5f;
         float halfscreenY = screenY * 0.5f;
 		
