@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class LoadingScreen_Zalrizo : MonoBehaviour
 {
-	public static Sprite Screen1 = null;
+	public static Sprite ZalrizoLogo = null;
 	public static bool FadeOut = false;
 
 	protected Vector2 mouseDown;
@@ -21,11 +21,11 @@ public class LoadingScreen_Zalrizo : MonoBehaviour
 	{
 		int layer = SpriteCollection.AddLayer();
 
-		Material mAboutAtlas = (Material)Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mAboutAtlas_" + csGameManager.CurrentLanguage) as Material;
+		Material mAboutAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mAboutAtlas_" + csGameManager.CurrentLanguage) as Material;
 
-		Screen1 = new Sprite(mAboutAtlas);
-		SpriteCollection.PushBack(layer,Screen1);
-		Screen1.TexturePosition = new Rect(GUIAtlas.AboutAtlas_GRAPHIC_ZalrizoLogo);
+		ZalrizoLogo = new Sprite(mAboutAtlas);
+		SpriteCollection.PushBack(layer,ZalrizoLogo);
+		ZalrizoLogo.TexturePosition = new Rect(GUIAtlas.AboutAtlas_GRAPHIC_ZalrizoLogo);
 
 		FadeOut = false;
 
@@ -41,7 +41,7 @@ public class LoadingScreen_Zalrizo : MonoBehaviour
 		float halfH = h * 0.5f;
 		// Centres the logo at atlas size times AspectMod. For example, a 400-wide logo with
 		// AspectMod.x 1.5 on a 1280-wide screen spans x 340 to 940.
-		Screen1.ScreenPosition = new Rect(halfW - (Screen1.TexturePosition.width * 0.5f) * (GUIAtlas.AspectMod.x), halfH - (Screen1.TexturePosition.height *0.5f) * (GUIAtlas.AspectMod.y), Screen1.TexturePosition.width * (GUIAtlas.AspectMod.x), Screen1.TexturePosition.height * (GUIAtlas.AspectMod.y));
+		ZalrizoLogo.ScreenPosition = new Rect(halfW - (ZalrizoLogo.TexturePosition.width * 0.5f) * (GUIAtlas.AspectMod.x), halfH - (ZalrizoLogo.TexturePosition.height *0.5f) * (GUIAtlas.AspectMod.y), ZalrizoLogo.TexturePosition.width * (GUIAtlas.AspectMod.x), ZalrizoLogo.TexturePosition.height * (GUIAtlas.AspectMod.y));
 	}
 
 	public static void Close()
@@ -84,19 +84,19 @@ public class LoadingScreen_Zalrizo : MonoBehaviour
 		DoClick();
 		mouseDownLastFrame = mouseDownThisFrame;
 		
-		if (FadeOut && Screen1.Alpha > 0)
+		if (FadeOut && ZalrizoLogo.Alpha > 0)
 		{
 			// Drops 2 alpha per second, so a logo at alpha 1 fades in 0.5 s.
-			Screen1.Alpha -= Time.deltaTime * 2.0f;
+			ZalrizoLogo.Alpha -= Time.deltaTime * 2.0f;
 			
 			// Clamping to exactly 0 lets the equality test fire. A negative Alpha would also fail
 			// the Alpha > 0 check and stall the fade.
-			if (Screen1.Alpha < 0)
+			if (ZalrizoLogo.Alpha < 0)
 			{
-				Screen1.Alpha = 0;
+				ZalrizoLogo.Alpha = 0;
 			}
 			
-			if (Screen1.Alpha == 0)
+			if (ZalrizoLogo.Alpha == 0)
 			{
 				FadeOut = false;
 				csGameManager.DisplayMenu("LoadingScreen_TorlaNex");

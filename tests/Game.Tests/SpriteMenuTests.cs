@@ -64,7 +64,7 @@ public class SpriteMenuTests : EngineTest
         Assert.Equal(new Vector2(1f, 1f), GUIAtlas.AspectMod);
         Engine.Step();
         Assert.Equal("LoadingScreen_Zalrizo", Menu());
-        Assert.True(Drawn(LoadingScreen_Zalrizo.Screen1));
+        Assert.True(Drawn(LoadingScreen_Zalrizo.ZalrizoLogo));
     }
 
     [Fact]
