@@ -27,7 +27,7 @@ public class LoadingScreen_TorlaNex : MonoBehaviour
 	{
 		int layer = SpriteCollection.AddLayer();
 
-		Material mAboutAtlas = (Material)Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mAboutAtlas_" + csGameManager.CurrentLanguage) as Material;
+		Material mAboutAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mAboutAtlas_" + csGameManager.CurrentLanguage) as Material;
 		SelrolinLogo = new Sprite(mAboutAtlas);
 		SpriteCollection.PushBack(layer,SelrolinLogo);
 		SelrolinLogo.TexturePosition = new Rect(GUIAtlas.AboutAtlas_TEXT_SelrolinSplat);
