@@ -179,9 +179,9 @@ public class StartMenu : MonoBehaviour {
 	/// </summary>
 	public static void Redraw(int screenWidth, int screenHeight)
 	{
-		float screenWidthf = (float)screenWidth;
-		float screenHeightf = (float)screenHeight;
-		float screenWithHalf = screenWidthf * 0.5f;
+		float screenWidthf = screenWidth;
+		float screenHeightf = screenHeight;
+		float screenWidthHalf = screenWidthf * 0.5f;
 		float screenHeightHalf = screenHeightf * 0.5f;
 		
 		float modX = GUIAtlas.AspectMod.x;
@@ -189,7 +189,7 @@ public class StartMenu : MonoBehaviour {
 		
 		IntroBG.ScreenPosition = new Rect(0, 0, screenWidthf, screenHeightf);
 		
-		ButtonPlay.ScreenPosition = new Rect(screenWithHalf - ((ButtonPlay.TexturePosition.width * modX) * 0.5f), screenHeightHalf - ((ButtonPlay.TexturePosition.height * 0.5f) * modY) + 100, (ButtonPlay.TexturePosition.width * modX), (ButtonPlay.TexturePosition.height * modY));
+		ButtonPlay.ScreenPosition = new Rect(screenWidthHalf - ((ButtonPlay.TexturePosition.width * modX) * 0.5f), screenHeightHalf - ((ButtonPlay.TexturePosition.height * 0.5f) * modY) + 100, (ButtonPlay.TexturePosition.width * modX), (ButtonPlay.TexturePosition.height * modY));
 		
 		// Info sits against the right edge at the top, and media against the left edge at the
 		// bottom.
@@ -210,7 +210,7 @@ public class StartMenu : MonoBehaviour {
 		float modX = GUIAtlas.AspectMod.x;
 		float modY = GUIAtlas.AspectMod.y;
 		
-		float screenHeightf = (float)Screen.height;
+		float screenHeightf = Screen.height;
 		
 		IsShowingAdExclamation = true;
 		
