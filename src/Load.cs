@@ -56,13 +56,13 @@ public class Load : MonoBehaviour
 
         
         csGameManager.BuildZoneLibrary();
-        int num1 = 0;
+        int levelCount = 0;
         foreach (ZoneData zone in csGameManager.Zones)
         {
             foreach (ChapterData chapter in zone.Chapters)
-                num1 += chapter.Levels.Count;
+                levelCount += chapter.Levels.Count;
         }
-        csGameManager.FinalLevel = num1;
+        csGameManager.FinalLevel = levelCount;
         csGameManager.HasShownControlSelection = false;
 
         DontDestroyOnLoad(csGameManagerGo);
