@@ -37,12 +37,12 @@ public class GUIPanel
 		
 		foreach (KeyValuePair<string, Rect> sliceInfo in  SliceAtlas)
 		{
-			Sprite temp = new Sprite(MaterialAtlas);
+			Sprite slice = new Sprite(MaterialAtlas);
             // Each slice goes onto the layer as soon as it is made, in the dictionary's
             // enumeration order.
-            SpriteCollection.PushBack(Layer, temp);
-			temp.TexturePosition = new Rect(sliceInfo.Value);
-			Slices.Add(sliceInfo.Key, temp);
+            SpriteCollection.PushBack(Layer, slice);
+			slice.TexturePosition = new Rect(sliceInfo.Value);
+			Slices.Add(sliceInfo.Key, slice);
 		}
     }
 
