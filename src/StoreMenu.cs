@@ -182,15 +182,15 @@ public class StoreMenu : MonoBehaviour
 
   public static void Redraw(int screenWidth, int screenHeight)
   {
-    float x = (float)screenWidth;
-    float y = (float)screenHeight;
+    float x = screenWidth;
+    float y = screenHeight;
 
     float centerWidth = x * 0.50f;
 
     float xMod = GUIAtlas.AspectMod.x;
     float yMod = GUIAtlas.AspectMod.y;
 
-    BG.ScreenPosition = new Rect(0f,0f,(float)screenWidth, (float)screenHeight);
+    BG.ScreenPosition = new Rect(0f,0f,screenWidth, screenHeight);
     LuminContainer.ScreenPosition = new Rect((centerWidth - (LuminContainer.TexturePosition.width * 0.5f) * xMod),y - ((LuminContainer.TexturePosition.height + 20f) * yMod),LuminContainer.TexturePosition.width * xMod, LuminContainer.TexturePosition.height * yMod);
 
 
