@@ -177,7 +177,7 @@ public class MediaMenu : MonoBehaviour
 	public static void UpdateIcons ()
 	{
 		float w = Screen.width;
-		float distance = w * dMod;
+		float spacing = w * dMod;
 		
 		float h = Screen.height;
 		float halfW = w * 0.5f;
@@ -189,13 +189,13 @@ public class MediaMenu : MonoBehaviour
 		{
 			// The centre of page i is TouchX + spacing * i + halfW.
 			Titles[i].ScreenPosition = new Rect(
-			    TouchX + distance * i + halfW - Titles[i].TexturePosition.width * aX * 0.5f,
+			    TouchX + spacing * i + halfW - Titles[i].TexturePosition.width * aX * 0.5f,
 			    halfH - (Titles[i].TexturePosition.height * 0.5f + 115.0f) * aY,
 			    Titles[i].TexturePosition.width * aX,
 			    Titles[i].TexturePosition.height * aY);
 			
 			Icons[i].ScreenPosition = new Rect(
-			    TouchX + distance * i + halfW - Icons[i].TexturePosition.width * aX * 0.5f,
+			    TouchX + spacing * i + halfW - Icons[i].TexturePosition.width * aX * 0.5f,
 			    halfH - (Icons[i].TexturePosition.height - 45.0f) * aY * 0.5f,
 			    Icons[i].TexturePosition.width * aX,
 			    Icons[i].TexturePosition.height * aY);
@@ -203,11 +203,11 @@ public class MediaMenu : MonoBehaviour
 			if (Modals.ContainsKey(i))
 			{
 				Modals[i].SetPosition(new Vector2(
-				    TouchX + distance * i + halfW - 1 * aX,
+				    TouchX + spacing * i + halfW - 1 * aX,
 				    halfH + 23.0f * aY));
 				
 				Locks[i].ScreenPosition = new Rect(
-				    TouchX + distance * i + halfW - Locks[i].TexturePosition.width * aX * 0.5f,
+				    TouchX + spacing * i + halfW - Locks[i].TexturePosition.width * aX * 0.5f,
 				    halfH - (Locks[i].TexturePosition.height - 45.0f) * aY * 0.5f,
 				    Locks[i].TexturePosition.width * aX,
 				    Locks[i].TexturePosition.height * aY);
@@ -218,7 +218,7 @@ public class MediaMenu : MonoBehaviour
 			// Fades with distance from screen centre, with a floor of 0.2. On a 1000-wide screen
 			// the centred page is at 1, and a page 620 px away would be at 0.07, so it shows at
 			// 0.2.
-			float opacity = 1.0f - Mathf.Abs((distance * i + TouchX) / Screen.width) * 1.5f;
+			float opacity = 1.0f - Mathf.Abs((spacing * i + TouchX) / Screen.width) * 1.5f;
 
 			if (opacity < 0.2f)
 			{
@@ -433,19 +433,19 @@ public class MediaMenu : MonoBehaviour
 			// A drag starts only after 0.05 s, so short taps do not move the list.
 			if (HoldCounter > 0.05f)
 			{
-				float distance = Screen.width * dMod;
+				float spacing = Screen.width * dMod;
 				// mouseHold is reset every frame below, so this is the per-frame finger movement.
 				float distanceX = mouseHold.x - x;
 				TouchX -= distanceX;
 				
-				if (TouchX > distance * 0.48f)
+				if (TouchX > spacing * 0.48f)
 				{
-					TouchX = distance * 0.48f;
+					TouchX = spacing * 0.48f;
 				}
 				
-				if(TouchX < (TotalPages - 0.52f) * distance * -1)
+				if(TouchX < (TotalPages - 0.52f) * spacing * -1)
 				{
-					TouchX = (TotalPages - 0.52f) * distance * -1;
+					TouchX = (TotalPages - 0.52f) * spacing * -1;
 				}
 				
 				if(distanceX > 0)
