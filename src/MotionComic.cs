@@ -712,13 +712,13 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     float hSH=Screen.height;
-     float hSH2=hSH*0.5f;
+     float screenHeight=Screen.height;
+     float halfScreenHeight=screenHeight*0.5f;
      if(time>0.1f&&step1Done==false)
      {
         step1Done=true;
         Image.Scale=2.5f;
-        Image.ScreenPosition=new Rect(0f*xs,hSH2-(Image.TexturePosition.height*0.5f+200f)*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(0f*xs,halfScreenHeight-(Image.TexturePosition.height*0.5f+200f)*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>2f&&step2Done==false)
@@ -788,13 +788,13 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     float hSH=Screen.height;
-     float hSH2=hSH*0.5f;
+     float screenHeight=Screen.height;
+     float halfScreenHeight=screenHeight*0.5f;
      if(time>0.1f&&step1Done==false)
      {
         step1Done=true;
         Image.Scale=1.3f;
-        Image.ScreenPosition=new Rect(20f*xs,hSH2-(Image.TexturePosition.height*0.5f+35f)*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(20f*xs,halfScreenHeight-(Image.TexturePosition.height*0.5f+35f)*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>1f&&step2Done==false)
@@ -907,13 +907,13 @@ public class MotionComic:MonoBehaviour
      float time=Time.realtimeSinceStartup-startTime;
      float xs=GUIAtlas.AspectMod.x;
      float ys=GUIAtlas.AspectMod.y;
-     float hSH=Screen.height;
-     float hSH2=hSH*0.5f;
+     float screenHeight=Screen.height;
+     float halfScreenHeight=screenHeight*0.5f;
      if(time>0.1f&&step1Done==false)
      {
         step1Done=true;
         Image.Scale=2f;
-        Image.ScreenPosition=new Rect(190f*xs,hSH2-Image.TexturePosition.height*0.5f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
+        Image.ScreenPosition=new Rect(190f*xs,halfScreenHeight-Image.TexturePosition.height*0.5f*ys,Image.TexturePosition.width*xs,Image.TexturePosition.height*MotionComic.ys*ys);
         SelrolinGUIInterpolation.InterpolateGUI(Image,SelrolinGUIInterpolation.ModTypes.ALPHA,SelrolinGUIInterpolation.InterpolationTypes.EASEIN,new Vector3(0f,0f,0f),new Vector3(1f,0f,0f),1f);
      }
      if(time>3f&&step2Done==false)
