@@ -46,11 +46,9 @@ public class MediaMenu : MonoBehaviour
 
 	public static float TimeStarted = 0.0f;
 
-	protected bool a1 = false;
-	protected bool a2 = false;
-	protected bool a3 = false;
+	protected bool introFramesShown = false;
 
-	protected bool Tapped = false;
+	protected bool Dragged = false;
 
 	protected float startTime = 0.0f;
 
@@ -64,9 +62,9 @@ public class MediaMenu : MonoBehaviour
 
 	public static int Setup()
 	{
-		Material mTallyBG = (Material)Resources.Load("GUI/Materials/Backgrounds/mTallyBG") as Material;
-		Material mMediaAtlas = (Material)Resources.Load("GUI/Materials/Generic/mMediaAtlas") as Material;
-		Material mTitleAtlas = (Material)Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
+		Material mTallyBG = Resources.Load("GUI/Materials/Backgrounds/mTallyBG") as Material;
+		Material mMediaAtlas = Resources.Load("GUI/Materials/Generic/mMediaAtlas") as Material;
+		Material mTitleAtlas = Resources.Load("GUI/Materials/" + csGameManager.CurrentLanguage + "/mTitleAtlas_" + csGameManager.CurrentLanguage) as Material;
 
 		int layer = SpriteCollection.AddLayer();
 		
@@ -179,7 +177,7 @@ public class MediaMenu : MonoBehaviour
 	public static void UpdateIcons ()
 	{
 		float w = Screen.width;
-		float distance = w * dMod;
+		float spacing = w * dMod;
 		
 		float h = Screen.height;
 		float halfW = w * 0.5f;
@@ -191,13 +189,13 @@ public class MediaMenu : MonoBehaviour
 		{
 			// The centre of page i is TouchX + spacing * i + halfW.
 			Titles[i].ScreenPosition = new Rect(
-			    TouchX + distance * i + halfW - Titles[i].TexturePosition.width * aX * 0.5f,
+			    TouchX + spacing * i + halfW - Titles[i].TexturePosition.width * aX * 0.5f,
 			    halfH - (Titles[i].TexturePosition.height * 0.5f + 115.0f) * aY,
 			    Titles[i].TexturePosition.width * aX,
 			    Titles[i].TexturePosition.height * aY);
 			
 			Icons[i].ScreenPosition = new Rect(
-			    TouchX + distance * i + halfW - Icons[i].TexturePosition.width * aX * 0.5f,
+			    TouchX + spacing * i + halfW - Icons[i].TexturePosition.width * aX * 0.5f,
 			    halfH - (Icons[i].TexturePosition.height - 45.0f) * aY * 0.5f,
 			    Icons[i].TexturePosition.width * aX,
 			    Icons[i].TexturePosition.height * aY);
@@ -205,11 +203,11 @@ public class MediaMenu : MonoBehaviour
 			if (Modals.ContainsKey(i))
 			{
 				Modals[i].SetPosition(new Vector2(
-				    TouchX + distance * i + halfW - 1 * aX,
+				    TouchX + spacing * i + halfW - 1 * aX,
 				    halfH + 23.0f * aY));
 				
 				Locks[i].ScreenPosition = new Rect(
-				    TouchX + distance * i + halfW - Locks[i].TexturePosition.width * aX * 0.5f,
+				    TouchX + spacing * i + halfW - Locks[i].TexturePosition.width * aX * 0.5f,
 				    halfH - (Locks[i].TexturePosition.height - 45.0f) * aY * 0.5f,
 				    Locks[i].TexturePosition.width * aX,
 				    Locks[i].TexturePosition.height * aY);
@@ -220,7 +218,7 @@ public class MediaMenu : MonoBehaviour
 			// Fades with distance from screen centre, with a floor of 0.2. On a 1000-wide screen
 			// the centred page is at 1, and a page 620 px away would be at 0.07, so it shows at
 			// 0.2.
-			float opacity = 1.0f - Mathf.Abs((distance * i + TouchX) / Screen.width) * 1.5f;
+			float opacity = 1.0f - Mathf.Abs((spacing * i + TouchX) / Screen.width) * 1.5f;
 
 			if (opacity < 0.2f)
 			{
@@ -388,7 +386,7 @@ public class MediaMenu : MonoBehaviour
 			// under 1 s counts as a tap.
 			if(HoldCounter < 1)
 			{
-				if (!Tapped)
+				if (!Dragged)
 				{
 					int aPage = (int)Mathf.Round(activePage);
 					
@@ -417,7 +415,7 @@ public class MediaMenu : MonoBehaviour
 						}
 					}
 				}
-				Tapped = false;
+				Dragged = false;
 			}
 			
 			// Fires only when the press and the release are both on the button.
@@ -435,19 +433,19 @@ public class MediaMenu : MonoBehaviour
 			// A drag starts only after 0.05 s, so short taps do not move the list.
 			if (HoldCounter > 0.05f)
 			{
-				float distance = Screen.width * dMod;
+				float spacing = Screen.width * dMod;
 				// mouseHold is reset every frame below, so this is the per-frame finger movement.
 				float distanceX = mouseHold.x - x;
 				TouchX -= distanceX;
 				
-				if (TouchX > distance * 0.48f)
+				if (TouchX > spacing * 0.48f)
 				{
-					TouchX = distance * 0.48f;
+					TouchX = spacing * 0.48f;
 				}
 				
-				if(TouchX < (TotalPages - 0.52f) * distance * -1)
+				if(TouchX < (TotalPages - 0.52f) * spacing * -1)
 				{
-					TouchX = (TotalPages - 0.52f) * distance * -1;
+					TouchX = (TotalPages - 0.52f) * spacing * -1;
 				}
 				
 				if(distanceX > 0)
@@ -494,9 +492,9 @@ public class MediaMenu : MonoBehaviour
 		
 		float elapsed = Time.realtimeSinceStartup - startTime;
 		
-		if (elapsed > 0.1f && !a1)
+		if (elapsed > 0.1f && !introFramesShown)
 		{
-			a1 = true;
+			introFramesShown = true;
 			
 			SelrolinGUIInterpolation.InterpolateGUI(BGTopStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, (GUIAtlas.TitleAtlas_GRAPHIC_FrameTop.height + 40.0f) * GUIAtlas.AspectMod.y,0), 0.2f);
 			SelrolinGUIInterpolation.InterpolateGUI(BGBottomStretch, SelrolinGUIInterpolation.ModTypes.POSITION, SelrolinGUIInterpolation.InterpolationTypes.EASEOUT, new Vector3(0,0,0), new Vector3(0, -(GUIAtlas.TitleAtlas_GRAPHIC_FrameBottom.height + 30.0f) * GUIAtlas.AspectMod.y,0), 0.2f);

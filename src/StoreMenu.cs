@@ -53,9 +53,7 @@ public class StoreMenu : MonoBehaviour
   public static bool ReturnToCustomizationMenu = false;
   public static bool ReturnToLevelSelectMenu = false;
 
-  protected bool a1 = false;
-  protected bool a2 = false;
-  protected bool a3 = false;
+  protected bool introDelayPassed = false;
 
   protected bool showingHelp = false;
 
@@ -184,15 +182,15 @@ public class StoreMenu : MonoBehaviour
 
   public static void Redraw(int screenWidth, int screenHeight)
   {
-    float x = (float)screenWidth;
-    float y = (float)screenHeight;
+    float x = screenWidth;
+    float y = screenHeight;
 
     float centerWidth = x * 0.50f;
 
     float xMod = GUIAtlas.AspectMod.x;
     float yMod = GUIAtlas.AspectMod.y;
 
-    BG.ScreenPosition = new Rect(0f,0f,(float)screenWidth, (float)screenHeight);
+    BG.ScreenPosition = new Rect(0f,0f,screenWidth, screenHeight);
     LuminContainer.ScreenPosition = new Rect((centerWidth - (LuminContainer.TexturePosition.width * 0.5f) * xMod),y - ((LuminContainer.TexturePosition.height + 20f) * yMod),LuminContainer.TexturePosition.width * xMod, LuminContainer.TexturePosition.height * yMod);
 
 
@@ -623,9 +621,9 @@ public class StoreMenu : MonoBehaviour
 
     float dif = Time.realtimeSinceStartup - startTime;
 
-    if (dif > .1f && a1 == false)
+    if (dif > .1f && introDelayPassed == false)
     {
-      a1 = true;
+      introDelayPassed = true;
     }
   }
 
