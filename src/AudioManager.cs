@@ -4,7 +4,7 @@ using System.Collections;
 public class AudioManager : MonoBehaviour 
 {
 
-    public static AudioManager m_Instabce;
+    public static AudioManager m_Instance;
 
     public AudioSource gem;
     public AudioSource beDtected;
@@ -32,7 +32,7 @@ public class AudioManager : MonoBehaviour
 
     void Start()
     {
-       m_Instabce=this;
+       m_Instance=this;
         bgMusicIndex = 7;
     }
 

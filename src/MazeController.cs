@@ -433,13 +433,13 @@ public class MazeController : MonoBehaviour
 		
         if (!isGameEnded)
         {
-            AudioManager.m_Instabce.death.Play();
+            AudioManager.m_Instance.death.Play();
         }
 
 		isGameEnded = true;
 
-		AudioManager.m_Instabce.step.Stop();
-		AudioManager.m_Instabce.StopBGMusic();
+		AudioManager.m_Instance.step.Stop();
+		AudioManager.m_Instance.StopBGMusic();
 
 		
 		pausePanel.localPosition = new Vector3(9999f, 9999f, 9999f);
@@ -515,12 +515,12 @@ public class MazeController : MonoBehaviour
 	
 	void PlayWinSound()
 	{
-		AudioManager.m_Instabce.win.Play();
+		AudioManager.m_Instance.win.Play();
 	}
 	
 	void PlayLoseSound()
 	{
-		AudioManager.m_Instabce.lose.Play();
+		AudioManager.m_Instance.lose.Play();
 	}
 	
 	public void CheckMission(int missionIn)
@@ -536,7 +536,7 @@ public class MazeController : MonoBehaviour
 				
 				cross.enabled = true;
 				
-				AudioManager.m_Instabce.missionFailed.Play();
+				AudioManager.m_Instance.missionFailed.Play();
 			}
 		
 		if (missionIn == 6 && mission_3 == "6")
@@ -547,7 +547,7 @@ public class MazeController : MonoBehaviour
 				
 					cross.enabled = true;
 				
-					AudioManager.m_Instabce.missionFailed.Play();
+					AudioManager.m_Instance.missionFailed.Play();
 				}
 			else
 			{
@@ -559,7 +559,7 @@ public class MazeController : MonoBehaviour
 				
 					cross.enabled = true;
 				
-					AudioManager.m_Instabce.missionFailed.Play();
+					AudioManager.m_Instance.missionFailed.Play();
 				}
 			}
 			}
@@ -570,7 +570,7 @@ public class MazeController : MonoBehaviour
 				
 				cross.enabled = true;
 				
-				AudioManager.m_Instabce.missionFailed.Play();
+				AudioManager.m_Instance.missionFailed.Play();
 			}
 	}
 	
@@ -589,7 +589,7 @@ public class MazeController : MonoBehaviour
 				
 				cross.enabled = true;
 				
-				AudioManager.m_Instabce.missionFailed.Play();
+				AudioManager.m_Instance.missionFailed.Play();
 			}
 	}
 	
@@ -599,8 +599,8 @@ public class MazeController : MonoBehaviour
 		GameObject.Find("InvertedTriangle_TypeC")._SetActiveRecursively(false);
 		isGameEnded = true;
 
-		AudioManager.m_Instabce.step.Stop();
-		AudioManager.m_Instabce.StopBGMusic();
+		AudioManager.m_Instance.step.Stop();
+		AudioManager.m_Instance.StopBGMusic();
 		Invoke("PlayWinSound", 1f);
 		
 		if (level != 5 && level != 10 && level != 15)
@@ -714,7 +714,7 @@ public class MazeController : MonoBehaviour
 				Animator star_1 = GameObject.Find("Star_1").GetComponent<Animator>();
 				star_1.Play("Star");
 
-				AudioManager.m_Instabce.star.Play();
+				AudioManager.m_Instance.star.Play();
 
 			}
 		
@@ -725,7 +725,7 @@ public class MazeController : MonoBehaviour
 				Animator star_2 = GameObject.Find("Star_2").GetComponent<Animator>();
 				star_2.Play("Star");
 
-				AudioManager.m_Instabce.star.Play();
+				AudioManager.m_Instance.star.Play();
 
 			}
 		
@@ -736,7 +736,7 @@ public class MazeController : MonoBehaviour
 				Animator star_3 = GameObject.Find("Star_3").GetComponent<Animator>();
 				star_3.Play("Star");
 
-				AudioManager.m_Instabce.star.Play();
+				AudioManager.m_Instance.star.Play();
 
 			}
 	}
@@ -1263,7 +1263,7 @@ public class MazeController : MonoBehaviour
 					if (!isMoving)
 					{
 						character.LookAt(new Vector3(targetFloor.position.x, character.position.y, targetFloor.position.z));
-						AudioManager.m_Instabce.step.Play();
+						AudioManager.m_Instance.step.Play();
 					}
 					isMoving = true;
 					Debug.Log("Run");
@@ -1299,7 +1299,7 @@ public class MazeController : MonoBehaviour
 		// Reach the destination
 		if (runGap > 0.1f && character != null && navMeshAgent.remainingDistance < 1f && isMoving && navMeshAgent.hasPath)
 			{
-				AudioManager.m_Instabce.step.Stop();
+				AudioManager.m_Instance.step.Stop();
 				Debug.Log("Stop");
 				characterAnimator.SetInteger("RunState", 0);
 				normalMan.transform.localPosition = Vector3.zero;
