@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GlobalValue : MonoBehaviour {
 
-    public static bool isHandelModel;
+    public static bool isHandleMode;
 
     public static GlobalValue m_Instance = null;
 
@@ -14,31 +14,31 @@ public class GlobalValue : MonoBehaviour {
         }
         if (!PlayerPrefs.HasKey("InputMode"))
         {
-            SetModel(0);
+            SetMode(0);
         }
         else
         {
             if (PlayerPrefs.GetInt("InputMode") == 0)
             {
-                isHandelModel = false;
+                isHandleMode = false;
             }
             else
             {
-                isHandelModel = true;
+                isHandleMode = true;
             }
         }
 	}
 	
-    public static void SetModel(int _model)
+    public static void SetMode(int mode)
     {
-        PlayerPrefs.SetInt("InputMode", _model);
-        if (_model == 0)
+        PlayerPrefs.SetInt("InputMode", mode);
+        if (mode == 0)
         {
-            isHandelModel = false;
+            isHandleMode = false;
         }
         else
         {
-            isHandelModel = true;
+            isHandleMode = true;
         }
     }
 }

@@ -37,7 +37,7 @@ public class HandleManager : MonoBehaviour
     {
         get
         {
-            if (isConnected && GlobalValue.isHandelModel)
+            if (isConnected && GlobalValue.isHandleMode)
             {
                 return hand;
             }

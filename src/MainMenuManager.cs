@@ -82,7 +82,7 @@ public class MainMenuManager : MonoBehaviour
 
     void Start()
 	{
-		if(GlobalValue.isHandelModel){
+		if(GlobalValue.isHandleMode){
 			BtnRender.sprite=_Active;
 		}else{
 			BtnRender.sprite=_Button;
@@ -243,7 +243,7 @@ public class MainMenuManager : MonoBehaviour
 
 		if (!HandleManager.Instance.isConnected)
 		{
-			GlobalValue.SetModel(0);
+			GlobalValue.SetMode(0);
 			BtnRender.gameObject.SetActive(false);	
 		}else
 		{
@@ -368,13 +368,13 @@ public class MainMenuManager : MonoBehaviour
 
                                 case "InputModeBtn":
                                     {
-										if(GlobalValue.isHandelModel){
+										if(GlobalValue.isHandleMode){
 											//手柄设置回普通模式
-											GlobalValue.SetModel(0);
+											GlobalValue.SetMode(0);
 											BtnRender.sprite=_Button;
 										}else{
 											//普通模式设置到手柄模式
-											GlobalValue.SetModel(1);
+											GlobalValue.SetMode(1);
 											BtnRender.sprite=_Active;
 										}
                                         break;

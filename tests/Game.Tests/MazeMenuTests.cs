@@ -180,7 +180,7 @@ public class MazeMenuTests : MazeTest
     [Fact]
     public void InputModeButtonSwitchesTheModeWhileAControllerIsConnected()
     {
-        GlobalValue.SetModel(1);
+        GlobalValue.SetMode(1);
         OVRInput.SetConnected(OVRInput.Controller.RTrackedRemote);
         MainMenuManager menu = Menu();
         menu._Active = new UnityEngine.Sprite();

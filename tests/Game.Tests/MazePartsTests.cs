@@ -11,12 +11,12 @@ public class MazePartsTests : EngineTest
     {
         new GameObject("GlobalValue").AddComponent<GlobalValue>();
         Assert.Equal(0, PlayerPrefs.GetInt("InputMode", -1));
-        Assert.False(GlobalValue.isHandelModel);
+        Assert.False(GlobalValue.isHandleMode);
 
-        GlobalValue.SetModel(1);
-        GlobalValue.isHandelModel = false;
+        GlobalValue.SetMode(1);
+        GlobalValue.isHandleMode = false;
         new GameObject("GlobalValue").AddComponent<GlobalValue>();
-        Assert.True(GlobalValue.isHandelModel);
+        Assert.True(GlobalValue.isHandleMode);
     }
 
     [Fact]
