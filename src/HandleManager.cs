@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The VR pointer of the menu and the levels, created where they first ask for it. Its ray starts
 // at the hand controller while one is connected and the controller mode is on, else at the head
-// camera; OnSelected / OnDisselected set isSelected.
+// camera; OnSelected / OnDeselected set isSelected.
 public class HandleManager : MonoBehaviour
 {
     static HandleManager m_Instance;
@@ -50,7 +50,7 @@ public class HandleManager : MonoBehaviour
         isSelected = true;
     }
 
-    public void OnDisselected()
+    public void OnDeselected()
     {
         isSelected = false;
     }

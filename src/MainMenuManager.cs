@@ -395,13 +395,13 @@ public class MainMenuManager : MonoBehaviour
                     {
                         isSelecting = false;
                         filled.fillAmount = 0f;
-                        HandleManager.Instance.OnDisselected();
+                        HandleManager.Instance.OnDeselected();
                     }
                     if (isLift)
                     {
                         isLift = false;
                         filled.fillAmount = 0f;
-                        HandleManager.Instance.OnDisselected();
+                        HandleManager.Instance.OnDeselected();
                     }
                 }
             }

@@ -1360,7 +1360,7 @@ public class MazeController : MonoBehaviour
 			}
 		else
 			{
-				HandleManager.Instance.OnDisselected();
+				HandleManager.Instance.OnDeselected();
 			}
 	}
 }

@@ -100,7 +100,7 @@ public class MazeLevel : MonoBehaviour {
         {
             MainMenuManager.m_Instance.targetCircle.canvasRenderer.SetAlpha(0);
             MainMenuManager.m_Instance.filled.canvasRenderer.SetAlpha(0);
-            HandleManager.Instance.OnDisselected();
+            HandleManager.Instance.OnDeselected();
             isClicked = true;
             MainMenuManager.m_Instance.ReadyToStart();
             PlayerPrefs.SetInt("selectedLevel", level);
