@@ -32,7 +32,7 @@ public class MazeController : MonoBehaviour
 	public SpriteRenderer target;
 	public SpriteRenderer targetFilled;
 	public SpriteRenderer rotate;
-	public bool targetHidden;
+	public bool targetOnFloor;
 	public GameObject perspectivePoint_1;
 	public GameObject perspectivePoint_2;
 	public GameObject perspectivePoint_3;
@@ -324,7 +324,7 @@ public class MazeController : MonoBehaviour
 		isPaused = false;
 		isMoving = false;
 		
-		targetHidden = false;
+		targetOnFloor = false;
 		diamond.enabled = false;
 		
 		holdTime = 0;
@@ -1211,9 +1211,9 @@ public class MazeController : MonoBehaviour
 
 						targetFloor.position = new Vector3(hit.point.x, 0.1f, hit.point.z);
 						
-						if (!targetHidden)
+						if (!targetOnFloor)
 						{
-							targetHidden = true;
+							targetOnFloor = true;
 						}
 						
 						ShowFill(true);
@@ -1223,9 +1223,9 @@ public class MazeController : MonoBehaviour
 					}
 				else
 					{
-						if (targetHidden)
+						if (targetOnFloor)
 							{
-								targetHidden = false;
+								targetOnFloor = false;
 								ShowFill(false);
 								ChangeLaser(false);
 								target.enabled = true;
@@ -1258,7 +1258,7 @@ public class MazeController : MonoBehaviour
 			isIdling = true;
 
 
-			if (idleTime > 0.2f && rangeIndex != 3 && !isRotating && !isPaused && targetHidden && !csGameManager.GameplayEnded && Vector3.Distance(targetFloor.position, character.position) > 2.5f)
+			if (idleTime > 0.2f && rangeIndex != 3 && !isRotating && !isPaused && targetOnFloor && !csGameManager.GameplayEnded && Vector3.Distance(targetFloor.position, character.position) > 2.5f)
 				{
 					if (!isMoving)
 					{

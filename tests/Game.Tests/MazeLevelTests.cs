@@ -85,7 +85,7 @@ public class MazeLevelTests : MazeTest
         Assert.Equal(0f, maze.loading.color.a);
         head.LookAt(new Vector3(3f, -0.9f, 8f));
         Engine.Step();
-        Assert.True(maze.targetHidden && HandleManager.Instance.isSelected);
+        Assert.True(maze.targetOnFloor && HandleManager.Instance.isSelected);
         Assert.Equal(new Vector3(3f, 0.1f, 8f), maze.targetFloor.position);
 
         Engine.PressKey(KeyCode.Space);
