@@ -107,8 +107,8 @@ public class MazeController : MonoBehaviour
 	public UnityEngine.UI.Text quantity_3;
 
 	private NavMeshPath navpath;
-	public int collectGem;
-	public int gemPreGame;
+	public int starsEarned;
+	public int previousStars;
 	
 	private bool mission3Failed;
 	private float runGap;
@@ -352,15 +352,15 @@ public class MazeController : MonoBehaviour
         
 		if (PlayerPrefs.HasKey("LevelStar_" + level.ToString()))
 			{
-				gemPreGame = PlayerPrefs.GetInt("LevelStar_" + level.ToString());
+				previousStars = PlayerPrefs.GetInt("LevelStar_" + level.ToString());
 			}
 			else
 			{
-				gemPreGame = 0;
+				previousStars = 0;
 			}
         
 		
-		collectGem = 0;
+		starsEarned = 0;
 		
 		if (mission_3 == "3")
 			{
@@ -461,14 +461,14 @@ public class MazeController : MonoBehaviour
 	{
 		if (mission == "1")
 			{
-				collectGem = collectGem + 1;
+				starsEarned = starsEarned + 1;
 			}
 		
 		if (mission == "2")
 			{
 				if (gemsGot == value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -476,7 +476,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (timer < value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -484,7 +484,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (!isDetected)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -492,7 +492,7 @@ public class MazeController : MonoBehaviour
 			{
                 if (enemiesKilled > value || enemiesKilled == value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -500,7 +500,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (buddiesRescued == value || buddiesRescued > value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -508,7 +508,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (propsGot == 0)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 	}
@@ -617,13 +617,13 @@ public class MazeController : MonoBehaviour
 		CheckMission(mission_2, value_2);
 		CheckMission(mission_3, value_3);
 		
-		StartCoroutine("ShowStars", collectGem);
+		StartCoroutine("ShowStars", starsEarned);
 		
 		Invoke("GamePause", 1.5f);
 		
-		if (collectGem > gemPreGame)
+		if (starsEarned > previousStars)
 			{
-				PlayerPrefs.SetInt("LevelStar_" + level.ToString(), collectGem);
+				PlayerPrefs.SetInt("LevelStar_" + level.ToString(), starsEarned);
 			}
 
         if (level == 5)
@@ -707,9 +707,9 @@ public class MazeController : MonoBehaviour
 		completedPanel.localPosition = new Vector3(0f, 0f, 0f);
 	}
 	
-	IEnumerator ShowStars(int gem)
+	IEnumerator ShowStars(int stars)
 	{
-		if (gem > 0)
+		if (stars > 0)
 			{
 				Animator star_1 = GameObject.Find("Star_1").GetComponent<Animator>();
 				star_1.Play("Star");
@@ -720,7 +720,7 @@ public class MazeController : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		if (gem > 1)
+		if (stars > 1)
 			{
 				Animator star_2 = GameObject.Find("Star_2").GetComponent<Animator>();
 				star_2.Play("Star");
@@ -731,7 +731,7 @@ public class MazeController : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		if (gem > 2)
+		if (stars > 2)
 			{
 				Animator star_3 = GameObject.Find("Star_3").GetComponent<Animator>();
 				star_3.Play("Star");

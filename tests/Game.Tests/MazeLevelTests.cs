@@ -199,7 +199,7 @@ public class MazeLevelTests : MazeTest
         maze.gemsGot = 3;
         maze.isDetected = true;
         maze.GameCompleted();
-        Assert.Equal(1, maze.collectGem);
+        Assert.Equal(1, maze.starsEarned);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelStar_2"));
     }
 
