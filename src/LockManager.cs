@@ -64,8 +64,7 @@ public class LockManager : MonoBehaviour {
             this.transform.localPosition = new Vector3(99999.0f, 99999.0f, 99999.0f);
         }
 
-        int tempLock = PlayerPrefs.GetInt("LevelLockedStatus_" + level.ToString());
-        if (tempLock == 1)
+        if (PlayerPrefs.GetInt("LevelLockedStatus_" + level.ToString()) == 1)
         {
             mazeLevel.isLocked = false;
             mazeLevel.ActivateLevel();

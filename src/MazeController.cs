@@ -988,7 +988,6 @@ public class MazeController : MonoBehaviour
 
 		mainCamera = HandleManager.Instance.rayTrans;
 
-		Vector3 fwd = mainCamera.position + (mainCamera.forward * 500);
 		Ray ray = new Ray(mainCamera.position, mainCamera.forward * 500f);
 		RaycastHit hit;
 		

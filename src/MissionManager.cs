@@ -62,9 +62,6 @@ public class MissionManager : MonoBehaviour
 
     public void GetTextData()
     {
-        string sections = string.Empty;
-        string line = string.Empty;
-
         GetAllLevelDataByName(fileName);
     }
 
