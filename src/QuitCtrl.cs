@@ -6,8 +6,8 @@ public class QuitCtrl : MonoBehaviour
     public Font font;
     private Rect rect;
     public GameObject box;
-    float ww = 340f;
-    float hh = 220f;
+    float windowWidth = 340f;
+    float windowHeight = 220f;
 
     void Update()
     {
@@ -16,7 +16,7 @@ public class QuitCtrl : MonoBehaviour
 
     void Start()
     {
-        rect = new Rect(Screen.width / 2 - ww / 2, Screen.height / 2 - hh / 2, ww, hh);
+        rect = new Rect(Screen.width / 2 - windowWidth / 2, Screen.height / 2 - windowHeight / 2, windowWidth, windowHeight);
     }
 
     void OnGUI()
