@@ -32,7 +32,7 @@ public class MazeController : MonoBehaviour
 	public SpriteRenderer target;
 	public SpriteRenderer targetFilled;
 	public SpriteRenderer rotate;
-	public bool targetHidden;
+	public bool targetOnFloor;
 	public GameObject perspectivePoint_1;
 	public GameObject perspectivePoint_2;
 	public GameObject perspectivePoint_3;
@@ -107,8 +107,8 @@ public class MazeController : MonoBehaviour
 	public UnityEngine.UI.Text quantity_3;
 
 	private NavMeshPath navpath;
-	public int collectGem;
-	public int gemPreGame;
+	public int starsEarned;
+	public int previousStars;
 	
 	private bool mission3Failed;
 	private float runGap;
@@ -324,7 +324,7 @@ public class MazeController : MonoBehaviour
 		isPaused = false;
 		isMoving = false;
 		
-		targetHidden = false;
+		targetOnFloor = false;
 		diamond.enabled = false;
 		
 		holdTime = 0;
@@ -352,15 +352,15 @@ public class MazeController : MonoBehaviour
         
 		if (PlayerPrefs.HasKey("LevelStar_" + level.ToString()))
 			{
-				gemPreGame = PlayerPrefs.GetInt("LevelStar_" + level.ToString());
+				previousStars = PlayerPrefs.GetInt("LevelStar_" + level.ToString());
 			}
 			else
 			{
-				gemPreGame = 0;
+				previousStars = 0;
 			}
         
 		
-		collectGem = 0;
+		starsEarned = 0;
 		
 		if (mission_3 == "3")
 			{
@@ -433,13 +433,13 @@ public class MazeController : MonoBehaviour
 		
         if (!isGameEnded)
         {
-            AudioManager.m_Instabce.death.Play();
+            AudioManager.m_Instance.death.Play();
         }
 
 		isGameEnded = true;
 
-		AudioManager.m_Instabce.step.Stop();
-		AudioManager.m_Instabce.StopBGMusic();
+		AudioManager.m_Instance.step.Stop();
+		AudioManager.m_Instance.StopBGMusic();
 
 		
 		pausePanel.localPosition = new Vector3(9999f, 9999f, 9999f);
@@ -461,14 +461,14 @@ public class MazeController : MonoBehaviour
 	{
 		if (mission == "1")
 			{
-				collectGem = collectGem + 1;
+				starsEarned = starsEarned + 1;
 			}
 		
 		if (mission == "2")
 			{
 				if (gemsGot == value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -476,7 +476,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (timer < value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -484,7 +484,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (!isDetected)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -492,7 +492,7 @@ public class MazeController : MonoBehaviour
 			{
                 if (enemiesKilled > value || enemiesKilled == value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -500,7 +500,7 @@ public class MazeController : MonoBehaviour
 			{
 				if (buddiesRescued == value || buddiesRescued > value)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 		
@@ -508,19 +508,19 @@ public class MazeController : MonoBehaviour
 			{
 				if (propsGot == 0)
 					{
-						collectGem = collectGem + 1;
+						starsEarned = starsEarned + 1;
 					}
 			}
 	}
 	
 	void PlayWinSound()
 	{
-		AudioManager.m_Instabce.win.Play();
+		AudioManager.m_Instance.win.Play();
 	}
 	
 	void PlayLoseSound()
 	{
-		AudioManager.m_Instabce.lose.Play();
+		AudioManager.m_Instance.lose.Play();
 	}
 	
 	public void CheckMission(int missionIn)
@@ -536,7 +536,7 @@ public class MazeController : MonoBehaviour
 				
 				cross.enabled = true;
 				
-				AudioManager.m_Instabce.missionFailed.Play();
+				AudioManager.m_Instance.missionFailed.Play();
 			}
 		
 		if (missionIn == 6 && mission_3 == "6")
@@ -547,7 +547,7 @@ public class MazeController : MonoBehaviour
 				
 					cross.enabled = true;
 				
-					AudioManager.m_Instabce.missionFailed.Play();
+					AudioManager.m_Instance.missionFailed.Play();
 				}
 			else
 			{
@@ -559,7 +559,7 @@ public class MazeController : MonoBehaviour
 				
 					cross.enabled = true;
 				
-					AudioManager.m_Instabce.missionFailed.Play();
+					AudioManager.m_Instance.missionFailed.Play();
 				}
 			}
 			}
@@ -570,7 +570,7 @@ public class MazeController : MonoBehaviour
 				
 				cross.enabled = true;
 				
-				AudioManager.m_Instabce.missionFailed.Play();
+				AudioManager.m_Instance.missionFailed.Play();
 			}
 	}
 	
@@ -589,7 +589,7 @@ public class MazeController : MonoBehaviour
 				
 				cross.enabled = true;
 				
-				AudioManager.m_Instabce.missionFailed.Play();
+				AudioManager.m_Instance.missionFailed.Play();
 			}
 	}
 	
@@ -599,8 +599,8 @@ public class MazeController : MonoBehaviour
 		GameObject.Find("InvertedTriangle_TypeC")._SetActiveRecursively(false);
 		isGameEnded = true;
 
-		AudioManager.m_Instabce.step.Stop();
-		AudioManager.m_Instabce.StopBGMusic();
+		AudioManager.m_Instance.step.Stop();
+		AudioManager.m_Instance.StopBGMusic();
 		Invoke("PlayWinSound", 1f);
 		
 		if (level != 5 && level != 10 && level != 15)
@@ -617,13 +617,13 @@ public class MazeController : MonoBehaviour
 		CheckMission(mission_2, value_2);
 		CheckMission(mission_3, value_3);
 		
-		StartCoroutine("ShowStars", collectGem);
+		StartCoroutine("ShowStars", starsEarned);
 		
 		Invoke("GamePause", 1.5f);
 		
-		if (collectGem > gemPreGame)
+		if (starsEarned > previousStars)
 			{
-				PlayerPrefs.SetInt("LevelStar_" + level.ToString(), collectGem);
+				PlayerPrefs.SetInt("LevelStar_" + level.ToString(), starsEarned);
 			}
 
         if (level == 5)
@@ -707,36 +707,36 @@ public class MazeController : MonoBehaviour
 		completedPanel.localPosition = new Vector3(0f, 0f, 0f);
 	}
 	
-	IEnumerator ShowStars(int gem)
+	IEnumerator ShowStars(int stars)
 	{
-		if (gem > 0)
+		if (stars > 0)
 			{
 				Animator star_1 = GameObject.Find("Star_1").GetComponent<Animator>();
 				star_1.Play("Star");
 
-				AudioManager.m_Instabce.star.Play();
+				AudioManager.m_Instance.star.Play();
 
 			}
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		if (gem > 1)
+		if (stars > 1)
 			{
 				Animator star_2 = GameObject.Find("Star_2").GetComponent<Animator>();
 				star_2.Play("Star");
 
-				AudioManager.m_Instabce.star.Play();
+				AudioManager.m_Instance.star.Play();
 
 			}
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		if (gem > 2)
+		if (stars > 2)
 			{
 				Animator star_3 = GameObject.Find("Star_3").GetComponent<Animator>();
 				star_3.Play("Star");
 
-				AudioManager.m_Instabce.star.Play();
+				AudioManager.m_Instance.star.Play();
 
 			}
 	}
@@ -988,7 +988,6 @@ public class MazeController : MonoBehaviour
 
 		mainCamera = HandleManager.Instance.rayTrans;
 
-		Vector3 fwd = mainCamera.position + (mainCamera.forward * 500);
 		Ray ray = new Ray(mainCamera.position, mainCamera.forward * 500f);
 		RaycastHit hit;
 		
@@ -1211,9 +1210,9 @@ public class MazeController : MonoBehaviour
 
 						targetFloor.position = new Vector3(hit.point.x, 0.1f, hit.point.z);
 						
-						if (!targetHidden)
+						if (!targetOnFloor)
 						{
-							targetHidden = true;
+							targetOnFloor = true;
 						}
 						
 						ShowFill(true);
@@ -1223,9 +1222,9 @@ public class MazeController : MonoBehaviour
 					}
 				else
 					{
-						if (targetHidden)
+						if (targetOnFloor)
 							{
-								targetHidden = false;
+								targetOnFloor = false;
 								ShowFill(false);
 								ChangeLaser(false);
 								target.enabled = true;
@@ -1258,12 +1257,12 @@ public class MazeController : MonoBehaviour
 			isIdling = true;
 
 
-			if (idleTime > 0.2f && rangeIndex != 3 && !isRotating && !isPaused && targetHidden && !csGameManager.GameplayEnded && Vector3.Distance(targetFloor.position, character.position) > 2.5f)
+			if (idleTime > 0.2f && rangeIndex != 3 && !isRotating && !isPaused && targetOnFloor && !csGameManager.GameplayEnded && Vector3.Distance(targetFloor.position, character.position) > 2.5f)
 				{
 					if (!isMoving)
 					{
 						character.LookAt(new Vector3(targetFloor.position.x, character.position.y, targetFloor.position.z));
-						AudioManager.m_Instabce.step.Play();
+						AudioManager.m_Instance.step.Play();
 					}
 					isMoving = true;
 					Debug.Log("Run");
@@ -1299,7 +1298,7 @@ public class MazeController : MonoBehaviour
 		// Reach the destination
 		if (runGap > 0.1f && character != null && navMeshAgent.remainingDistance < 1f && isMoving && navMeshAgent.hasPath)
 			{
-				AudioManager.m_Instabce.step.Stop();
+				AudioManager.m_Instance.step.Stop();
 				Debug.Log("Stop");
 				characterAnimator.SetInteger("RunState", 0);
 				normalMan.transform.localPosition = Vector3.zero;
@@ -1360,7 +1359,7 @@ public class MazeController : MonoBehaviour
 			}
 		else
 			{
-				HandleManager.Instance.OnDisselected();
+				HandleManager.Instance.OnDeselected();
 			}
 	}
 }

@@ -85,7 +85,7 @@ public class MazeLevelTests : MazeTest
         Assert.Equal(0f, maze.loading.color.a);
         head.LookAt(new Vector3(3f, -0.9f, 8f));
         Engine.Step();
-        Assert.True(maze.targetHidden && HandleManager.Instance.isSelected);
+        Assert.True(maze.targetOnFloor && HandleManager.Instance.isSelected);
         Assert.Equal(new Vector3(3f, 0.1f, 8f), maze.targetFloor.position);
 
         Engine.PressKey(KeyCode.Space);
@@ -199,7 +199,7 @@ public class MazeLevelTests : MazeTest
         maze.gemsGot = 3;
         maze.isDetected = true;
         maze.GameCompleted();
-        Assert.Equal(1, maze.collectGem);
+        Assert.Equal(1, maze.starsEarned);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelStar_2"));
     }
 
