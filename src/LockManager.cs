@@ -64,7 +64,8 @@ public class LockManager : MonoBehaviour {
             this.transform.localPosition = new Vector3(99999.0f, 99999.0f, 99999.0f);
         }
 
-        if (PlayerPrefs.GetInt("LevelLockedStatus_" + level.ToString()) == 1)
+        int tempLock = PlayerPrefs.GetInt("LevelLockedStatus_" + level.ToString());
+        if (tempLock == 1)
         {
             mazeLevel.isLocked = false;
             mazeLevel.ActivateLevel();
